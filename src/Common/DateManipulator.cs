@@ -1,4 +1,5 @@
 using Zenravo.Common.StringHandle;
+using Zenravo.Common.DataTypes;
 using System;
 
 namespace Zenravo.Common

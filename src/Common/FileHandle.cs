@@ -190,10 +190,9 @@ namespace Zenravo.Common
 				if (_callResult != null)
 				{
 					_onlyName = _callResult.Name;
-					// Folder is left empty even after a successful pick; only FullFileName and
-					// OnlyName carry the location.
-					_folder = string.Empty;
+					// Folder holds the directory of the picked file. / Folder - папка выбранного файла.
 					_fullFileName = _callResult.Path.LocalPath;
+					_folder = Path.GetDirectoryName(_fullFileName) ?? string.Empty;
 					_isSelected = true;
 				}
 				else
@@ -243,8 +242,8 @@ namespace Zenravo.Common
 				foreach (var f in _callResult)
 				{
 					_onlyName = f.Name;
-					_folder = string.Empty;
 					_fullFileName = f.Path.LocalPath;
+					_folder = Path.GetDirectoryName(_fullFileName) ?? string.Empty;
 					_fullFileNames.Add(_fullFileName);
 					_isSelected = true;
 				}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Zenravo.Common;
@@ -6,7 +7,7 @@ namespace Zenravo.Common;
 /// <summary>
 /// Translated texts for one language, keyed by enum value.
 /// </summary>
-public class LanguageDictionary
+public class LanguageDictionary : IEnumerable
 {
     public readonly string Language;
 
@@ -32,6 +33,8 @@ public class LanguageDictionary
         // Dictionary.Add throws on a duplicate key, so each key can be registered only once.
         _dictionary.Add(Key, Value);
     }
+
+    public IEnumerator GetEnumerator() => _dictionary.GetEnumerator();
 
     public LanguageDictionary(string Language)
     {

@@ -35,18 +35,18 @@ namespace Zenravo.Common.UIControls
 		/// Label column sizes to its text; the text box column takes the remaining width as a star
 		/// share.
 		/// </summary>
-		public InputTextBox(string header, string startvalue, double maxwidth)
+		public InputTextBox(string text, string textValue, double maxTextBoxWidth)
 		{
 			HorizontalAlignment = HorizontalAlignment.Stretch;
 			Margin = new Thickness(3);
 			// Runs before the grid is built, which works because label and textBox are created
 			// with the fields.
-			SetValues(header, startvalue, maxwidth);
+			SetValues(text, textValue, maxTextBoxWidth);
 			RowDefinition rowDefinition = new RowDefinition(); rowDefinition.Height = GridLength.Auto;
 			RowDefinitions.Add(rowDefinition);
 			ColumnDefinition columnlabelDefinition = new ColumnDefinition(); columnlabelDefinition.Width = new GridLength(0, GridUnitType.Auto);
 			ColumnDefinitions.Add(columnlabelDefinition);
-			ColumnDefinition columntextboxDefinition = new ColumnDefinition(); columntextboxDefinition.Width = new GridLength(maxwidth, GridUnitType.Star);
+			ColumnDefinition columntextboxDefinition = new ColumnDefinition(); columntextboxDefinition.Width = new GridLength(maxTextBoxWidth, GridUnitType.Star);
 			ColumnDefinitions.Add(columntextboxDefinition);
 			Children.Add(label);
 			SetRow(label, 0); SetColumn(label, 0);

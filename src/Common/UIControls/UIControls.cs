@@ -130,10 +130,10 @@ namespace Zenravo.Common.UIControls
 
 		public static LinearGradientBrush VerticalGradienBrush(Color ColorTop, Color ColorBottom)
 		{
-			// With RelativeUnit.Relative the points are read as percentages, so (50,0) to (50,100)
+			// With RelativeUnit.Relative the points are fractions of the size, so (0.5,0) to (0.5,1)
 			// draws a vertical gradient from top centre to bottom centre.
-			Avalonia.Point _start = new(50.0, 0.0);
-			Avalonia.Point _end = new(50.0, 100.0); ;
+			Avalonia.Point _start = new(0.5, 0.0);
+			Avalonia.Point _end = new(0.5, 1.0); ;
 			var _br = new LinearGradientBrush();
 
 			var _sigTop = new GradientStop()
@@ -351,7 +351,7 @@ namespace Zenravo.Common.UIControls
 			Content = tb;
 		}
 
-		public SomeButton(DialogCloseResult Target, string Tip) : this()
+		public SomeButton(DialogCloseResult Target, string Tip = "") : this()
 		{
 			TextBlock tb = new();
 

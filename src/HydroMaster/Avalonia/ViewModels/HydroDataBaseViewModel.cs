@@ -10,10 +10,8 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using ReactiveUI;
-using Zenravo.Avalonia.Tools;
 using Zenravo.HydroMaster.Avalonia.Views;
 using Zenravo.Common.UIControls;
-using Zenravo.Common.Statistics;
 using Zenravo.Common.StringHandle;
 
 namespace Zenravo.HydroMaster.Avalonia.ViewModels {
@@ -308,26 +306,26 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
             DataTolerance_CanExecute = Observable.Return(true);
             // The second lambda is an identity selector, so the command is enabled exactly while
             // the watched bool is true.
-            CollapseRivers_CanExecute = this.WhenAnyValue(vm => vm.IsRiverDataGridVisible, vm => vm);
-            CollapsePosts_CanExecute = this.WhenAnyValue(vm => vm.IsPostDataGridVisible, vm => vm);
-            CollapseObserved_CanExecute = this.WhenAnyValue(vm => vm.IsObservedDataGridVisible, vm => vm);
-            CollapseProlonged_CanExecute = this.WhenAnyValue(vm => vm.IsProlongedDataGridVisible, vm => vm);
-            Collapse_CanExecute = this.WhenAnyValue(vm => vm.IsAnyDataGridVisible, vm => vm);
-            ExpandRivers_CanExecute = this.WhenAnyValue(vm => vm.IsRiverDataGridVisible, vm => vm);
-            ExpandPosts_CanExecute = this.WhenAnyValue(vm => vm.IsPostDataGridVisible, vm => vm);
-            ExpandObserved_CanExecute = this.WhenAnyValue(vm => vm.IsObservedDataGridVisible, vm => vm);
-            ExpandProlonged_CanExecute = this.WhenAnyValue(vm => vm.IsProlongedDataGridVisible, vm => vm);
-            Expand_CanExecute = this.WhenAnyValue(vm => vm.IsAnyDataGridVisible, vm => vm);
-            AddRiver_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemRiversSelected, vm => vm);
-            EraseRivers_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemRiversAndRiverRecordSelected, vm => vm);
-            ShowRiverLinks_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemRiversAndRiverRecordSelected, vm => vm);
-            RiverProperties_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemRiversAndRiverRecordSelected, vm => vm);
-            AddPost_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemPostsSelected, vm => vm);
-            ErasePosts_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemPostsAndPostRecordSelected, vm => vm);
-            PostProperties_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemPostsAndPostRecordSelected, vm => vm);
-            AddObserved_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemObservedDataSelectedAndGridVisible, vm => vm);
-            EraseObserved_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemObservedDataAndObservedRecordSelected, vm => vm);
-            DeleteProlonged_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemProlongedDataSelectedAndGridVisible, vm => vm);
+            CollapseRivers_CanExecute = this.WhenAnyValue(vm => vm.IsRiverDataGridVisible);
+            CollapsePosts_CanExecute = this.WhenAnyValue(vm => vm.IsPostDataGridVisible);
+            CollapseObserved_CanExecute = this.WhenAnyValue(vm => vm.IsObservedDataGridVisible);
+            CollapseProlonged_CanExecute = this.WhenAnyValue(vm => vm.IsProlongedDataGridVisible);
+            Collapse_CanExecute = this.WhenAnyValue(vm => vm.IsAnyDataGridVisible);
+            ExpandRivers_CanExecute = this.WhenAnyValue(vm => vm.IsRiverDataGridVisible);
+            ExpandPosts_CanExecute = this.WhenAnyValue(vm => vm.IsPostDataGridVisible);
+            ExpandObserved_CanExecute = this.WhenAnyValue(vm => vm.IsObservedDataGridVisible);
+            ExpandProlonged_CanExecute = this.WhenAnyValue(vm => vm.IsProlongedDataGridVisible);
+            Expand_CanExecute = this.WhenAnyValue(vm => vm.IsAnyDataGridVisible);
+            AddRiver_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemRiversSelected);
+            EraseRivers_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemRiversAndRiverRecordSelected);
+            ShowRiverLinks_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemRiversAndRiverRecordSelected);
+            RiverProperties_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemRiversAndRiverRecordSelected);
+            AddPost_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemPostsSelected);
+            ErasePosts_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemPostsAndPostRecordSelected);
+            PostProperties_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemPostsAndPostRecordSelected);
+            AddObserved_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemObservedDataSelectedAndGridVisible);
+            EraseObserved_CanExecute = this.WhenAnyValue(vm => vm.IsSelectedTabItemObservedDataAndObservedRecordSelected);
+            DeleteProlonged_CanExecute = this.WhenAnyValue(vm => vm.IsTabItemProlongedDataSelectedAndGridVisible);
 
             Command_DataTolerance = ReactiveCommand.Create(DataTolerance_Execute, DataTolerance_CanExecute);
             // All four collapse commands share one action and differ only in which grid must be
@@ -927,7 +925,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                             && desktop.MainWindow != null) {
                         await dlgQuestion.ShowDialog(desktop.MainWindow);
                     }
-                    if (dlgQuestion.CloseResult == DialogCloseResult.OK) {
+                    if (dlgQuestion.CloseResult == DialogCloseResult.Yes) {
                         // The list is reused to collect the years actually removed, so the report
                         // below counts real removals, not requests.
                         lstRemoveData = new List<string>();
@@ -1034,6 +1032,22 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 if (_isObservedDataChanged) {
                     IsChanged = true;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Writes pending grid edits (observed years, posts, rivers) into the model.
+        /// Записывает несохранённые правки таблиц (наблюдения, посты, реки) в модель.
+        /// </summary>
+        public void RefreshChangedData() {
+            if (IsObservedDataChanged) {
+                RefreshObservedData();
+            }
+            if (IsHydroPostListChanged) {
+                RefreshHydroPostList();
+            }
+            if (IsRiverListChanged) {
+                RefreshRiverList();
             }
         }
 
@@ -1320,7 +1334,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                             && desktop.MainWindow != null) {
                         await dlgQuestion.ShowDialog(desktop.MainWindow);
                     }
-                    if (dlgQuestion.CloseResult == DialogCloseResult.OK) {
+                    if (dlgQuestion.CloseResult == DialogCloseResult.Yes) {
                         lstRemoveData = new List<string>();
                         if (PostDataTable != null) {
                             List<int> lstIndex = new List<int>();
@@ -2301,7 +2315,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                         && desktop.MainWindow != null) {
                                     await dlg.ShowDialog(desktop.MainWindow);
                                 }
-                                if (dlg.CloseResult == DialogCloseResult.OK) {
+                                if (dlg.CloseResult == DialogCloseResult.Yes) {
                                     for (int intRowCounter = 0;
                                         intRowCounter < HydroDataBaseInstance.Posts[intPostCounter].ProlongedData.Count;
                                         intRowCounter++) {
@@ -2648,7 +2662,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                             && desktop.MainWindow != null) {
                         await dlg.ShowDialog(desktop.MainWindow);
                     }
-                    if (dlg.CloseResult == DialogCloseResult.OK) {
+                    if (dlg.CloseResult == DialogCloseResult.Yes) {
                         bEraseRivers = true;
                     }
                 }

@@ -5,7 +5,6 @@ using ReactiveUI;
 using System;
 using System.Collections.Generic;
 using System.Reactive;
-using HydroMasterAvalonia.Language;
 
 namespace Zenravo.HydroMaster.Avalonia.ViewModels
 {

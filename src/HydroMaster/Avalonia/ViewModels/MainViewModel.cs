@@ -134,7 +134,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             // This replaces the constant false from the field initializer. It is a live stream of
             // IsOpened, so Save, Close, Import, Export and the evaluation items enable and disable
             // as a database opens and closes.
-            DataBaseIsOpened = this.WhenAnyValue(vm => vm.IsOpened, isOpened => isOpened);
+            DataBaseIsOpened = this.WhenAnyValue(vm => vm.IsOpened);
             // On the first call HydroDataBaseItems is empty, so the commands bound here are the
             // main view model's own handlers.
             BindCommands();
@@ -315,8 +315,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 // they are always available.
                 Command_Create = ReactiveCommand.Create(Create_Execute, Create_CanExecute);
                 Command_Open = ReactiveCommand.Create(Open_Execute, Open_CanExecute);
-                Command_Save = ReactiveCommand.Create(Save_Execute, Save_CanExecute);
-                Command_WriteAs = ReactiveCommand.Create(WriteAs_Execute, WriteAs_CanExecute);
+                Command_Save = ReactiveCommand.CreateFromTask(Save_Execute, Save_CanExecute);
+                Command_WriteAs = ReactiveCommand.CreateFromTask(WriteAs_Execute, WriteAs_CanExecute);
                 Command_Close = ReactiveCommand.Create(Close_Execute, Close_CanExecute);
                 Command_ImportHCD = ReactiveCommand.Create(ImportHCD_Execute, ImportHCD_CanExecute);
                 Command_ExportHCD = ReactiveCommand.Create(ExportHCD_Execute, ExportHCD_CanExecute);
@@ -364,8 +364,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 // collection itself rather than one database.
                 Command_Create = ReactiveCommand.Create(Create_Execute, Create_CanExecute);
                 Command_Open = ReactiveCommand.Create(Open_Execute, Open_CanExecute);
-                Command_Save = ReactiveCommand.Create(Save_Execute, Save_CanExecute);
-                Command_WriteAs = ReactiveCommand.Create(WriteAs_Execute, WriteAs_CanExecute);
+                Command_Save = ReactiveCommand.CreateFromTask(Save_Execute, Save_CanExecute);
+                Command_WriteAs = ReactiveCommand.CreateFromTask(WriteAs_Execute, WriteAs_CanExecute);
                 Command_Close = ReactiveCommand.Create(Close_Execute, Close_CanExecute);
                 Command_ImportHCD = ReactiveCommand.Create(ImportHCD_Execute, ImportHCD_CanExecute);
                 Command_ExportHCD = ReactiveCommand.Create(ExportHCD_Execute, ExportHCD_CanExecute);
@@ -689,10 +689,11 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         /// Writes the open database to its stored path, in the format given by that path's
         /// extension. Without a stored path it falls through to Write As.
         /// </summary>
-        private async void Save_Execute()
+        private async Task Save_Execute()
         {
             if (HydroDataBaseItems.Count > 0)
             {
+                HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                 // Empty QDay entries are removed before serialization, per the existing note.
                 // Every path out of this block restores them at its end, whether the write
                 // succeeded or not.
@@ -764,7 +765,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 {
                     // A database never saved (for example one just created) has no path, so the
                     // user is asked for one.
-                    WriteAs_Execute();
+                    await WriteAs_Execute();
                 }
 
                 // Restores the entries removed above, so the in-memory data is the same as before
@@ -780,10 +781,11 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         /// Asks for a new file and writes the database there. On success it adopts that path for
         /// later saves.
         /// </summary>
-        private async void WriteAs_Execute()
+        private async Task WriteAs_Execute()
         {
             if (HydroDataBaseItems.Count > 0)
             {
+                HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                 // This is also reached from Save with the entries already removed.
                 // RestoreEmptyQDay at the end of both methods puts them back.
                 HydroDataBaseItems[SelectedHydroDataBaseIndex].HydroDataBaseInstance.KillEmptyQDay(); // empty qday spoil binary serialization
@@ -889,20 +891,20 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                                               Resource.Text(Resource.Key.Dialog_Confirm_Content2) + "\n" + 
                                               Resource.Text(Resource.Key.Dialog_Confirm_Content3),
                                               Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning),
-                                              allowCancel: true);
+                                              true);
                     var ss = global::Avalonia.Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime;
                     if ((ss != null) && (ss.MainWindow != null))
                     {
                         await dlg.ShowDialog(ss.MainWindow);
                     }
 
-                    // OK means save and then close. No means discard. Any other result, such as
+                    // Yes means save and then close. No means discard. Any other result, such as
                     // Cancel, leaves the database open.
-                    if (dlg.CloseResult == DialogCloseResult.OK)
+                    if (dlg.CloseResult == DialogCloseResult.Yes)
                     { // save & close
-                        // Save_Execute returns void, and the database is closed below only if
-                        // IsChanged has been cleared by the time this check runs.
-                        Save_Execute();
+                        // The save is awaited, and the database is closed below only if it
+                        // cleared IsChanged.
+                        await Save_Execute();
 
                         if (!HydroDataBaseItems[SelectedHydroDataBaseIndex].IsChanged)
                         { // Close
@@ -960,6 +962,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 // the database untouched.
                 if ((dlg).CloseResult == DialogCloseResult.OK)
                 {// add date from csv to current opened HydroDataBase
+                    HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                     // The four options are read before the file picker opens, so they reflect the
                     // dialog as it was closed.
                     bool bAddRiversAndPostsWithInvalidCode = dlg.AddRiversAndPostsWithInvalidCode;
@@ -1093,6 +1096,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
 
                 if ((dlg).CloseResult == DialogCloseResult.OK)
                 {
+                    HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                     bool bOnlySelectedPosts = dlg.OnlySelectedPosts;
                     bool bOnlySelectedRivers = dlg.OnlySelectedRivers;
                     bool bOnlyDependentRivers = dlg.OnlyDependentRivers;

@@ -4,7 +4,6 @@ using Zenravo.Common.DataTypes;
 using Zenravo.Common.UIControls;
 using Avalonia.Layout;
 using System;
-using Zenravo.Common.Tolerances;
 using Zenravo.Common;
 using Zenravo.HydroMaster.Avalonia.ViewModels;
 using UiResource = Zenravo.Common.Resource;

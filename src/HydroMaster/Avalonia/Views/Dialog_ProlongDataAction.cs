@@ -1315,8 +1315,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             if (HydroDataBase.HydroDataBaseInstance != null)
             {
                 // The range and count describe values already stored for this data type, and they
-                // are shown in the overwrite question. When nothing is stored yet, the count is 0,
-                // no question is asked, and nothing is saved.
+                // are shown in the overwrite question.
                 int MinYear = int.MaxValue;
                 int MaxYear = int.MinValue;
                 int HydroPostValueCount = 0;
@@ -1344,99 +1343,105 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     }
                 }
 
+                // Values already stored for this type are overwritten only after the question;
+                // with none stored they are written at once.
+                // Уже записанные значения этого типа перезаписываются только после вопроса;
+                // если их нет, значения записываются сразу.
+                DialogCloseResult answer = DialogCloseResult.Yes;
                 if (HydroPostValueCount > 0)
                 {
                     QuestionDLG dlg = new QuestionDLG(Resource.Text(Resource.Key.Dialog_RewriteProlongedData_Content1) + hydroPostInfo + Resource.Text(Resource.Key.Dialog_RewriteProlongedData_Content2) + Resource.Text(Resource.Key.Dialog_RewriteProlongedData_Content3) + MinYear.ToString() + Resource.Text(Resource.Key.Dialog_RewriteProlongedData_Content4) + MaxYear.ToString() + Resource.Text(Resource.Key.Dialog_RewriteProlongedData_Content5) + HydroPostValueCount.ToString() + Resource.Text(Resource.Key.Dialog_RewriteProlongedData_Content6),
                                 Resource.Text(Resource.Key.Dialog_RewriteProlongedData_Title), false);
                     await dlg.ShowDialog(this);
+                    answer = dlg.CloseResult;
+                }
 
-                    if (dlg.CloseResult == DialogCloseResult.Yes)
+                if (answer == DialogCloseResult.Yes)
+                {
+                    int DataSeriaSavedIntoDataBase = 0;
+                    int DataSeriaFailed = 0;
+
+                    int Q_DataTypeIndex = -1;
+                    // The dialog's data type index is mapped through HCD_DataTypeIndex before
+                    // writing. If there is no mapping, nothing is written and IsChanged stays
+                    // unset, but the report still shows zero saved.
+                    if (HydroDictionaries.HCD_DataTypeIndex.TryGetValue(SelectedHydroDataTypeIndex, out Q_DataTypeIndex))
                     {
-                        int DataSeriaSavedIntoDataBase = 0;
-                        int DataSeriaFailed = 0;
-
-                        int Q_DataTypeIndex = -1;
-                        // The dialog's data type index is mapped through HCD_DataTypeIndex before
-                        // writing. If there is no mapping, nothing is written and IsChanged stays
-                        // unset, but the report still shows zero saved.
-                        if (HydroDictionaries.HCD_DataTypeIndex.TryGetValue(SelectedHydroDataTypeIndex, out Q_DataTypeIndex))
+                        foreach (HydroPost post in HydroDataBase.HydroDataBaseInstance.Posts)
                         {
-                            foreach (HydroPost post in HydroDataBase.HydroDataBaseInstance.Posts)
+                            if (post.GetId == TargetPostId)
                             {
-                                if (post.GetId == TargetPostId)
+                                foreach (ProlongDataActionViewModel dataAction in Context.ProlongActionDataTable)
                                 {
-                                    foreach (ProlongDataActionViewModel dataAction in Context.ProlongActionDataTable)
+                                    double ProlongedValue = double.NaN;
+                                    double ErrorValue = double.NaN;
+                                    // Every row of the table is written, not just the filled
+                                    // years. Observed years are stored with error 0. Gap years
+                                    // store the estimate and its absolute error, which are NaN
+                                    // when the year was not filled.
+                                    if (double.IsNaN(dataAction.GetTargetValue))
                                     {
-                                        double ProlongedValue = double.NaN;
-                                        double ErrorValue = double.NaN;
-                                        // Every row of the table is written, not just the filled
-                                        // years. Observed years are stored with error 0. Gap years
-                                        // store the estimate and its absolute error, which are NaN
-                                        // when the year was not filled.
-                                        if (double.IsNaN(dataAction.GetTargetValue))
-                                        {
-                                            ProlongedValue = dataAction.GetProlongedValue;
-                                            ErrorValue = dataAction.GetErrorAbs;
-                                        }
-                                        else
-                                        {
-                                            ProlongedValue = dataAction.GetTargetValue;
-                                            ErrorValue = 0;
-                                        }
-
-                                        bool ValueSaved = false;
-                                        // An existing entry for the same year is overwritten in
-                                        // place. Otherwise a new entry is added, so each year gets
-                                        // at most one entry from this loop.
-                                        foreach (HydroDataSerieProlonged dataSerie in post.ProlongedData)
-                                        {
-                                            if (dataSerie.Year == dataAction.Year)
-                                            {
-                                                dataSerie.Set(Q_DataTypeIndex, ProlongedValue, ErrorValue);
-                                                ValueSaved = true;
-                                                break;
-                                            }
-                                        }
-
-                                        if (!ValueSaved)
-                                        {
-                                            HydroDataSerieProlonged newProlongedValue = new HydroDataSerieProlonged(dataAction.Year);
-                                            newProlongedValue.Set(Q_DataTypeIndex, ProlongedValue, ErrorValue);
-                                            post.ProlongedData.Add(newProlongedValue);
-                                            ValueSaved = true;
-                                        }
-
-                                        if (ValueSaved)
-                                        {
-                                            DataSeriaSavedIntoDataBase++;
-                                        }
-                                        else
-                                        {
-                                            DataSeriaFailed++;
-                                        }
-
+                                        ProlongedValue = dataAction.GetProlongedValue;
+                                        ErrorValue = dataAction.GetErrorAbs;
                                     }
+                                    else
+                                    {
+                                        ProlongedValue = dataAction.GetTargetValue;
+                                        ErrorValue = 0;
+                                    }
+
+                                    bool ValueSaved = false;
+                                    // An existing entry for the same year is overwritten in
+                                    // place. Otherwise a new entry is added, so each year gets
+                                    // at most one entry from this loop.
+                                    foreach (HydroDataSerieProlonged dataSerie in post.ProlongedData)
+                                    {
+                                        if (dataSerie.Year == dataAction.Year)
+                                        {
+                                            dataSerie.Set(Q_DataTypeIndex, ProlongedValue, ErrorValue);
+                                            ValueSaved = true;
+                                            break;
+                                        }
+                                    }
+
+                                    if (!ValueSaved)
+                                    {
+                                        HydroDataSerieProlonged newProlongedValue = new HydroDataSerieProlonged(dataAction.Year);
+                                        newProlongedValue.Set(Q_DataTypeIndex, ProlongedValue, ErrorValue);
+                                        post.ProlongedData.Add(newProlongedValue);
+                                        ValueSaved = true;
+                                    }
+
+                                    if (ValueSaved)
+                                    {
+                                        DataSeriaSavedIntoDataBase++;
+                                    }
+                                    else
+                                    {
+                                        DataSeriaFailed++;
+                                    }
+
                                 }
                             }
-                            HydroDataBase.IsChanged = true;
                         }
-
-                        string InfoValue = Resource.Text(Resource.Key.Message_ProlongedValueSavedCount) + DataSeriaSavedIntoDataBase.ToString();
-                        string FailsValue = string.Empty;
-                        // The saved flag is set only when no row failed. In the shown flow every
-                        // row counts as saved.
-                        if (DataSeriaFailed > 0)
-                        {
-                            FailsValue = Resource.Text(Resource.Key.Message_ProlongedValueFailedCount) + DataSeriaFailed.ToString();
-                            InfoValue = InfoValue + "\n" + FailsValue;
-                        }
-                        else
-                        {
-                            IsProlongedValuesSavedIntoDataBase = true;
-                        }
-                        MessageDLG message = new MessageDLG(InfoValue, Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Information), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
-                        await message.ShowDialog(this);
+                        HydroDataBase.IsChanged = true;
                     }
+
+                    string InfoValue = Resource.Text(Resource.Key.Message_ProlongedValueSavedCount) + DataSeriaSavedIntoDataBase.ToString();
+                    string FailsValue = string.Empty;
+                    // The saved flag is set only when no row failed. In the shown flow every
+                    // row counts as saved.
+                    if (DataSeriaFailed > 0)
+                    {
+                        FailsValue = Resource.Text(Resource.Key.Message_ProlongedValueFailedCount) + DataSeriaFailed.ToString();
+                        InfoValue = InfoValue + "\n" + FailsValue;
+                    }
+                    else
+                    {
+                        IsProlongedValuesSavedIntoDataBase = true;
+                    }
+                    MessageDLG message = new MessageDLG(InfoValue, Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Information), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
+                    await message.ShowDialog(this);
                 }
             }
         }

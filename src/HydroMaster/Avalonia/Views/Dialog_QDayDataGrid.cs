@@ -390,11 +390,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             {
                 this.DataGridBeginningEditProcessing = true;
 
-                // Only rows whose DataContext is an ObservedDataViewModel are flagged. Other row
-                // types pass through unchanged.
-                if (args.Row.DataContext is ObservedDataViewModel)
+                // The edited QDayViewModel row is flagged, so it keeps the user's raw text.
+                // Редактируемая строка QDayViewModel помечается и хранит введённый текст.
+                if (args.Row.DataContext is QDayViewModel)
                 {
-                    ObservedDataViewModel Obs = args.Row.DataContext as ObservedDataViewModel;
+                    QDayViewModel Obs = args.Row.DataContext as QDayViewModel;
 
                     if (Obs != null)
                     {

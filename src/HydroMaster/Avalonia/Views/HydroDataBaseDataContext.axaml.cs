@@ -6,6 +6,7 @@ using ReactiveUI;
 
 
 namespace Zenravo.HydroMaster.Avalonia.Views;
+using Avalonia = global::Avalonia;
 
 /// <summary>
 /// Mirrors which of fifty long-term series are switched on. Each series has a bool attached

@@ -2,17 +2,10 @@ using Avalonia.Controls;
 using Zenravo.Common.UIControls;
 using System.Collections.Generic;
 using Avalonia.Interactivity;
-using Zenravo.HydroMaster.Avalonia.ControlModels;
 using Avalonia.Media;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
-using Zenravo.Common.Logger;
 using Zenravo.Common;
-using Zenravo.Common.Globalisation;
-using Zenravo.HydroMaster.Core.ExtendedDataTable;
-using Zenravo.HydroMaster.Core.DataRepost;
-using Zenravo.HydroMaster.Core.DataTable;
-using Zenravo.HydroMaster.Core.FileData;
 using Avalonia.Platform.Storage;
 using Zenravo.HydroMaster.Avalonia.Views;
 
@@ -45,7 +38,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Note), "QYearAverage_Note", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
 
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_QMomentYearMax), "QMomentYearMax", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
-                    DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Note), "QYearMax_Note", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
+                    DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Note), "QMomentYearMax_Note", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
 
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_QMomentYearMin), "QMomentYearMin", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Date), "QMomentYearMin_Date", DataGridLength.SizeToHeader, MIN_DATE_COLUMN_WIDTH),
@@ -142,8 +135,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_QRainFloodMaxAveragePerDay), "QRainFloodMaxAveragePerDay", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
 
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_RainFloodRunoffDepth), "RainFloodRunoffDepth", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
-                    DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_RainFloodRunoffDepthBefore), "RainFloodRunoffDepthBefore", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
-                    DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_QRainFloodBefore), "QRainFloodBefore", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
+                    DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_RainFloodRunoffDepthBefore), "RainFloodRunoffDepth_Before", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
+                    DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_QRainFloodBefore), "QRainFlood_Before", DataGridLength.SizeToHeader, MIN_COLUMN_WIDTH),
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_QRainFloodBefore_Date), "QRainFlood_Before_Date", DataGridLength.SizeToHeader, MIN_DATE_COLUMN_WIDTH),
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_QRainFlood_End_Date), "QRainFlood_End_Date", DataGridLength.SizeToHeader, MIN_DATE_COLUMN_WIDTH),
                     DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Template, Resource.Text(Resource.Key.DataGrid_Title_RainFloodRaiseDuration), "RainFloodRaiseDuration",

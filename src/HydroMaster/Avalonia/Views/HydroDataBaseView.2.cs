@@ -13,8 +13,8 @@ using Avalonia.VisualTree;
 using Zenravo.Common.UIControls;
 using Zenravo.HydroMaster.Avalonia.ViewModels;
 using System;
-using static Zenravo.HydroMaster.Avalonia.Resource;
-using Key = Zenravo.HydroMaster.Avalonia.Resource.Key;
+using static Zenravo.HydroMaster.Resource;
+using Key = Zenravo.HydroMaster.Resource.Key;
 
 namespace Zenravo.HydroMaster.Avalonia.Views
 {

@@ -31,27 +31,27 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         /// </summary>
         private List<DataGridColumn> ObservedDataTableColumns_LevelsYear => [
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Year), 
-                      nameof(GECO_System.GECO_Integration.HydroPostDay.Year), new DataGridLength(1, DataGridLengthUnitType.SizeToCells), 
+                      nameof(ViewModels.ObservedDataViewModel.Year), new DataGridLength(1, DataGridLengthUnitType.SizeToCells), 
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelYearAverage),
-                      nameof(GECO_System.GECO_Integration.HydroPostDay.LevelYearAverage), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelYearAverage), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelYearMin),
-                      nameof(GECO_System.GECO_Integration.HydroPostDay.LevelYearMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelYearMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelYearMax),
-                      nameof(GECO_System.GECO_Integration.HydroPostDay.LevelYearMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelYearMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelYearMax_Date),
-                      nameof(GECO_System.GECO_Integration.HydroPostDay.LevelYearMax_Date), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelYearMax_Date), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_DATE_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Note), 
-                      nameof(GECO_System.GECO_Integration.HydroPostDay.LevelYearMax_Note), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelYearMax_Note), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false)
         ];
 
@@ -67,55 +67,55 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         /// </summary>
         private List<DataGridColumn> ObservedDataTableColumns_LevelsIce =>  [
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Year), 
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.Year), new DataGridLength(1, DataGridLengthUnitType.SizeToCells),
+                      nameof(ViewModels.ObservedDataViewModel.Year), new DataGridLength(1, DataGridLengthUnitType.SizeToCells),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelSpringIceDriftMax),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelSpringIceDriftMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelSpringIceDriftMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelSpringIceDriftMax_Date),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelSpringIceDriftMax_Date), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelSpringIceDriftMax_Date), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_DATE_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelSpringIceDriftMin),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelSpringIceDriftMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelSpringIceDriftMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelOpenWaterMax),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelOpenWaterMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelOpenWaterMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelOpenWaterMin),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelOpenWaterMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelOpenWaterMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelIceHigh),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelIceHigh), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelIceHigh), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelIceLow),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelIceLow), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelIceLow), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelGlaciationMax),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelGlaciationMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelGlaciationMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelGlaciationMin),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelGlaciationMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelGlaciationMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelAutumnIceDriftMax),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelAutumnIceDriftMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelAutumnIceDriftMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_LevelAutumnIceDriftMin),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.LevelAutumnIceDriftMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.LevelAutumnIceDriftMin), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_IceThicknessMax),
-                      nameof(GECO_System.GECO_Integration.HydroPostLevelsNSMP.IceThicknessMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.IceThicknessMax), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false)
         ];
 
@@ -130,39 +130,39 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         /// </summary>
         private List<DataGridColumn> ObservedDataTableColumns_Custom => [
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_Year),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.Year), new DataGridLength(1, DataGridLengthUnitType.SizeToCells),
+                      nameof(ViewModels.ObservedDataViewModel.Year), new DataGridLength(1, DataGridLengthUnitType.SizeToCells),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserValue_1),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserValue_1), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserValue1), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserValue_2),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserValue_2), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserValue2), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserValue_3),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserValue_3), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserValue3), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserValue_4),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserValue_4), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserValue4), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserValue_5),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserValue_5), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserValue5), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserString_1),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserString_1), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserString1), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserString_2),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserString_2), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserString2), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false),
 
             GetColumn(DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_UserString_3),
-                      nameof(GECO_System.GECO_Integration.HydroPostCustomData.UserString_3), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
+                      nameof(ViewModels.ObservedDataViewModel.UserString3), new DataGridLength(1, DataGridLengthUnitType.SizeToHeader),
                       MIN_COLUMN_WIDTH, false)
 
         ];

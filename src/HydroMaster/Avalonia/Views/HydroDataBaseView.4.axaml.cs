@@ -7,7 +7,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using Zenravo.HydroMaster.Avalonia.ViewModels;
 using Zenravo.Common.UIControls;
-using Zenravo.HydroMaster.Avalonia.Models;
 using Avalonia.Layout;
 using System.Collections.Generic;
 using System.Linq;

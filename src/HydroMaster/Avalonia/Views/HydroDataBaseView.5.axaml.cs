@@ -115,7 +115,7 @@ public partial class HydroDataBaseView : UserControl
 						}
 					}
 					else if(columnName == "QYearAverage_Note"
-						    || columnName == "QYearMax_Note"
+						    || columnName == "QMomentYearMax_Note"
 						    || columnName == "LevelYearMax_Note"
 						    || columnName == "QMomentYearMin_Note"
 						    || columnName == "QMonthYearMinAverage_Note"
@@ -138,7 +138,7 @@ public partial class HydroDataBaseView : UserControl
 							}
 
 						}
-						else if (columnName == "QYearMax_Note")
+						else if (columnName == "QMomentYearMax_Note")
 						{
 							if (String.IsNullOrEmpty(itemRow.QMomentYearMax))
 							{
@@ -241,7 +241,7 @@ public partial class HydroDataBaseView : UserControl
 								{
 									itemRow.QYearAverage_Note = Strings.GetStringFromInteger(selectedNoteValue, true);
 								}
-								else if (columnName == "QYearMax_Note")
+								else if (columnName == "QMomentYearMax_Note")
 								{
 									itemRow.QMomentYearMax_Note = Strings.GetStringFromInteger(selectedNoteValue, true);
 								}

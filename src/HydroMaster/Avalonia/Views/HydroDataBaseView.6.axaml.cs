@@ -15,15 +15,11 @@ using Avalonia.Threading;
 using Zenravo.Common;
 using static Zenravo.HydroMaster.Avalonia.ViewModels.HydroDataBaseViewModel;
 using Avalonia;
-using System.Data.SQLite;
 using Avalonia.Controls.ApplicationLifetimes;
 using Zenravo.Common.UIControls;
 using Avalonia.Data;
-using Zenravo.Software.VisualGIS.Avalonia.Views;
 using Avalonia.Media.Imaging;
 using Avalonia.Rendering.Utilities;
-using static Zenravo.HydroMaster.Avalonia.ViewModels.MainWindowViewModel;
-using Zenravo.Common.AliasNames;
 using Avalonia.Controls.Primitives;
 
 
@@ -915,6 +911,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     lstProlongedDataColumnMaxWidth[iColumnIndex] = column.ActualWidth;
                 }
                 column.Width = DataGridLength.SizeToCells;
+
+                iColumnIndex++;
             }
 
             ResizeDataGrid();
@@ -952,6 +950,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     lstObservedDataColumnMaxWidth[iColumnIndex] = column.ActualWidth;
                 }
                 column.Width = DataGridLength.SizeToCells;
+
+                iColumnIndex++;
             }
 
             ResizeDataGrid();
@@ -976,8 +976,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         public void CollapseRivers()
         {
             int iColumnIndex = 0;
-            // This version moves the index along with each column, so each river column keeps its
-            // own remembered width.
+            // The index moves along with each column, so each column keeps its own remembered
+            // width.
             foreach (DataGridColumn column in dgRivers.Columns)
             {
                 if (column.ActualWidth >= lstRiversColumnMaxWidth[iColumnIndex])

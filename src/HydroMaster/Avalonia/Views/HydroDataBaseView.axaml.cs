@@ -1,6 +1,5 @@
 #region Usings
 
-using ExtensionMethods;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,11 +20,7 @@ using Avalonia.Platform;
 using Avalonia.Rendering;
 using Avalonia.Threading;
 using DynamicData;
-using Zenravo.Common.Diagnostics;
 using Zenravo.Common.UIControls;
-using Zenravo.Context;
-using Zenravo.HydroMaster.Avalonia.DataContexts;
-using Zenravo.HydroMaster.UIActions;
 
 #endregion
 

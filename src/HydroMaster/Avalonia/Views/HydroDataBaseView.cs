@@ -8,7 +8,6 @@ namespace Zenravo.HydroMaster.Avalonia.Views
     using global::Avalonia.Layout;
     using global::Avalonia.Markup.Xaml;
     using global::Avalonia.Media;
-    using Common;
     using Common.UIControls;
     using HydroMaster.Avalonia.ViewModels;
 

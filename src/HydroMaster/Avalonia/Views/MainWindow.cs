@@ -11,8 +11,8 @@ using Avalonia.LogicalTree;
 using Avalonia.Styling;
 using Avalonia.VisualTree;
 using Zenravo.Common.UIControls;
-using static Zenravo.HydroMaster.Avalonia.Resource;
-using Key = Zenravo.HydroMaster.Avalonia.Resource.Key;
+using static Zenravo.HydroMaster.Resource;
+using Key = Zenravo.HydroMaster.Resource.Key;
 
 namespace Zenravo.HydroMaster.Avalonia.Views
 {
