@@ -1050,9 +1050,9 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                                 OpenedHydroDataBaseView.ConstructRiverDataGrid();
                                 OpenedHydroDataBaseView.ConstructPostDataGrid();
                             }
-                            // Import marks the database changed unless the instance reports itself
-                            // saved.
-                            HydroDataBaseItems[SelectedHydroDataBaseIndex].IsChanged = !((HydroDataBaseItems[SelectedHydroDataBaseIndex].HydroDataBaseInstance.IsSaved));
+                            // An import that changed the instance marks the database changed; an
+                            // earlier unsaved change stays marked.
+                            HydroDataBaseItems[SelectedHydroDataBaseIndex].IsChanged |= !((HydroDataBaseItems[SelectedHydroDataBaseIndex].HydroDataBaseInstance.IsSaved));
                         }
                         else
                         {
