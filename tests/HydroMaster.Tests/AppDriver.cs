@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Controls.Platform;
+using Avalonia.Headless;
+using Avalonia.Interactivity;
+using Avalonia.LogicalTree;
+using Avalonia.Platform.Storage;
+using Avalonia.ReactiveUI;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using Xunit;
+using Zenravo.HydroMaster.Avalonia;
+using Zenravo.HydroMaster.Avalonia.ViewModels;
+using Zenravo.HydroMaster.Avalonia.Views;
+
+[assembly: Avalonia.Headless.AvaloniaTestApplication(typeof(Zenravo.HydroMaster.Tests.TestAppBuilder))]
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Zenravo.HydroMaster.Tests
+{
+    /// <summary>
+    /// The program's own App on the headless platform; file pickers answer with PickerStub.NextPath.
+    /// </summary>
+    public static class TestAppBuilder
+    {
+        /// <summary>
+        /// Each test gets a new App with a classic desktop lifetime, so the App's own start
+        /// creates the main window. The builder's lifetime field has no public setter.
+        /// </summary>
+        public static AppBuilder BuildAvaloniaApp()
+        {
+            AppBuilder builder = AppBuilder.Configure<App>()
+                .UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = true })
+                .UseReactiveUI()
+                .AfterSetup(_ => BindPicker());
+            typeof(AppBuilder).GetField("_lifetime", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(builder, new ClassicDesktopStyleApplicationLifetime { ShutdownMode = ShutdownMode.OnExplicitShutdown });
+            return builder;
+        }
+
+        // The locator's binding API is left out of Avalonia's reference assemblies.
+        private static void BindPicker()
+        {
+            object locator = typeof(AvaloniaLocator).GetProperty("CurrentMutable").GetValue(null);
+            object helper = locator.GetType().GetMethod("Bind").MakeGenericMethod(typeof(IStorageProviderFactory)).Invoke(locator, null);
+            helper.GetType().GetMethod("ToConstant").MakeGenericMethod(typeof(PickerStub)).Invoke(helper, new object[] { new PickerStub() });
+        }
+    }
+
+    /// <summary>
+    /// Drives the started program as a user: menu items, dialogs, buttons, text boxes.
+    /// </summary>
+    internal sealed class AppDriver
+    {
+        public readonly ClassicDesktopStyleApplicationLifetime Lifetime = (ClassicDesktopStyleApplicationLifetime)Application.Current.ApplicationLifetime;
+        public readonly MainWindow Window;
+
+        public MainViewModel Main => (MainViewModel)((Control)Window.Content).DataContext;
+        public HydroDataBaseViewModel Db => Main.HydroDataBaseItems.Count > 0 ? Main.HydroDataBaseItems[0] : null;
+        public HydroDataBaseView View => Main.OpenedHydroDataBaseView;
+
+        /// <summary>
+        /// Starts as the program does: the App's own start creates the main window.
+        /// </summary>
+        public static AppDriver Start()
+        {
+            var driver = new AppDriver();
+            driver.Window.Show();
+            Pump();
+            return driver;
+        }
+
+        private AppDriver()
+        {
+            Window = (MainWindow)Lifetime.MainWindow;
+        }
+
+        public static void Pump()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Dispatcher.UIThread.RunJobs();
+            }
+        }
+
+        public MenuItem Menu(string name)
+        {
+            IEnumerable<MenuItem> all(IEnumerable<object> items) =>
+                items.OfType<MenuItem>().SelectMany(m => new[] { m }.Concat(all(m.Items.Cast<object>())));
+            return all(Main.MenuItems.Cast<object>()).Single(m => m.Name == name);
+        }
+
+        /// <summary>
+        /// Runs a menu item's command, as a click on the item does.
+        /// </summary>
+        public void Click(string menuName)
+        {
+            MenuItem item = Menu(menuName);
+            Assert.True(item.Command.CanExecute(null), menuName + " is disabled");
+            item.Command.Execute(null);
+            Pump();
+        }
+
+        public bool IsEnabled(string menuName) => Menu(menuName).Command.CanExecute(null);
+
+        /// <summary>
+        /// The topmost open dialog of type T.
+        /// </summary>
+        public T Dialog<T>() where T : Window
+        {
+            Pump();
+            T dialog = Lifetime.Windows.OfType<T>().LastOrDefault();
+            Assert.True(dialog != null, typeof(T).Name + " is not open");
+            return dialog;
+        }
+
+        public bool IsOpen<T>() where T : Window
+        {
+            Pump();
+            return Lifetime.Windows.OfType<T>().Any();
+        }
+
+        /// <summary>
+        /// Every text the window shows (labels, text blocks, text boxes), in tree order.
+        /// </summary>
+        public static string Texts(Control root) =>
+            string.Join("\n", root.GetLogicalDescendants().Select(c => c switch
+            {
+                TextBlock tb => tb.Text,
+                Label lb when lb.Content is string s => s,
+                TextBox tx => tx.Text,
+                _ => null
+            }).Where(t => !string.IsNullOrEmpty(t)));
+
+        /// <summary>
+        /// Clicks the enabled button whose caption is Caption.
+        /// </summary>
+        public static void Press(Control root, string caption)
+        {
+            Button button = root.GetLogicalDescendants().OfType<Button>()
+                .Single(b => (b.Content as TextBlock)?.Text == caption || b.Content as string == caption);
+            Assert.True(button.IsEffectivelyEnabled, caption + " is disabled");
+            button.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            Pump();
+        }
+
+        public static void Press(Control root, Zenravo.Common.Resource.Key caption) => Press(root, Zenravo.Common.Resource.Text(caption));
+
+        public static bool CanPress(Control root, Zenravo.Common.Resource.Key caption) =>
+            root.GetLogicalDescendants().OfType<Button>()
+                .Single(b => (b.Content as TextBlock)?.Text == Zenravo.Common.Resource.Text(caption)).IsEffectivelyEnabled;
+
+        /// <summary>
+        /// Types Text into the Index-th text box of the window.
+        /// </summary>
+        public static void Type(Control root, int index, string text)
+        {
+            root.GetLogicalDescendants().OfType<TextBox>().ElementAt(index).Text = text;
+            Pump();
+        }
+
+        /// <summary>
+        /// Answers the open message box (MessageDLG) with its button and returns its text.
+        /// </summary>
+        public string Message()
+        {
+            var box = Dialog<Zenravo.Common.UIControls.MessageDLG>();
+            string text = Texts(box);
+            Press(box, Zenravo.Common.Resource.Key.Button_OK);
+            return text;
+        }
+    }
+
+    /// <summary>
+    /// File picker of the test windows: answers with NextPath (once), or with nothing. Avalonia's
+    /// storage interfaces can't be implemented in code, so DispatchProxy implements them.
+    /// </summary>
+    internal sealed class PickerStub : IStorageProviderFactory
+    {
+        public static string NextPath;
+
+        public IStorageProvider CreateProvider(TopLevel topLevel) => DispatchProxy.Create<IStorageProvider, Provider>();
+
+        private static string Take()
+        {
+            string path = NextPath;
+            NextPath = null;
+            return path;
+        }
+
+        public class Provider : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                switch (method.Name)
+                {
+                    case "get_CanOpen":
+                    case "get_CanSave":
+                        return true;
+                    case "OpenFilePickerAsync":
+                        string open = Take();
+                        return Task.FromResult<IReadOnlyList<IStorageFile>>(open == null ? Array.Empty<IStorageFile>() : new[] { File(open) });
+                    case "SaveFilePickerAsync":
+                        string save = Take();
+                        return Task.FromResult(save == null ? null : File(save));
+                    case "TryGetFolderFromPathAsync":
+                        return Task.FromResult<IStorageFolder>(null);
+                    default:
+                        throw new NotSupportedException(method.Name);
+                }
+            }
+        }
+
+        public class PickedFile : DispatchProxy
+        {
+            public string FilePath;
+
+            protected override object Invoke(MethodInfo method, object[] args) => method.Name switch
+            {
+                "get_Name" => System.IO.Path.GetFileName(FilePath),
+                "get_Path" => new Uri(FilePath),
+                "Dispose" => null,
+                _ => throw new NotSupportedException(method.Name)
+            };
+        }
+
+        private static IStorageFile File(string path)
+        {
+            IStorageFile file = DispatchProxy.Create<IStorageFile, PickedFile>();
+            ((PickedFile)(object)file).FilePath = path;
+            return file;
+        }
+    }
+}
