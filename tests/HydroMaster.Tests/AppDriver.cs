@@ -167,6 +167,58 @@ namespace Zenravo.HydroMaster.Tests
         }
 
         /// <summary>
+        /// Types Text into the InputTextBox captioned Caption.
+        /// </summary>
+        public static void Type(Control root, string caption, string text)
+        {
+            root.GetLogicalDescendants().OfType<Zenravo.Common.UIControls.InputTextBox>()
+                .Single(i => (i.Children[0] as Label)?.Content as string == caption).SetText(text);
+            Pump();
+        }
+
+        /// <summary>
+        /// A private field of the database view, such as "dgRivers" or "tbHydroDatabase".
+        /// </summary>
+        public T ViewPart<T>(string name) =>
+            (T)typeof(HydroDataBaseView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(View);
+
+        /// <summary>
+        /// Shows tab Index of the database view (0 rivers, 1 posts, 2 observed, 3 prolonged).
+        /// </summary>
+        public void Tab(int index)
+        {
+            ViewPart<TabControl>("tbHydroDatabase").SelectedIndex = index;
+            Pump();
+        }
+
+        public static DataGridColumn Column(DataGrid grid, string path) =>
+            grid.Columns.Single(c => ((global::Avalonia.Data.Binding)c.ClipboardContentBinding).Path == path);
+
+        /// <summary>
+        /// Starts editing a cell as a double click does (the grid raises BeginningEdit); with Text
+        /// it types into the cell's editor and commits (the grid raises CellEditEnding).
+        /// </summary>
+        public static void EditCell(DataGrid grid, int row, string path, string text)
+        {
+            DataGridColumn column = Column(grid, path);
+            grid.SelectedIndex = row;
+            grid.CurrentColumn = column;
+            grid.ScrollIntoView(grid.SelectedItem, column);
+            Pump();
+            grid.BeginEdit();
+            Pump();
+            if (text != null)
+            {
+                if (column.GetCellContent(grid.SelectedItem) is TextBox editor)
+                {
+                    editor.Text = text;
+                }
+                grid.CommitEdit();
+                Pump();
+            }
+        }
+
+        /// <summary>
         /// Answers the open message box (MessageDLG) with its button and returns its text.
         /// </summary>
         public string Message()
