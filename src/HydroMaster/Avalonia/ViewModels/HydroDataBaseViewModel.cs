@@ -429,15 +429,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         public async void CorrelationMatrix() {
             // Pending grid edits are written into the model first, so the calculation sees what
             // the user currently has on screen.
-            if (IsObservedDataChanged) {
-                RefreshObservedData();
-            }
-            if (IsHydroPostListChanged) {
-                RefreshHydroPostList();
-            }
-            if (IsRiverListChanged) {
-                RefreshRiverList();
-            }
+            RefreshChangedData();
             Zenravo.HydroMaster.Avalonia.Views.Dialog_SelectHydroDataType dlgDataType
                 = new Zenravo.HydroMaster.Avalonia.Views.Dialog_SelectHydroDataType(null, LastSelectedDataTypeIndex);
             // If there is no classic desktop lifetime or main window, the dialog is not shown.
@@ -537,15 +529,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         /// CorrelationMatrix.
         /// </summary>
         public async void DataLineCount() {
-            if (IsObservedDataChanged) {
-                RefreshObservedData();
-            }
-            if (IsHydroPostListChanged) {
-                RefreshHydroPostList();
-            }
-            if (IsRiverListChanged) {
-                RefreshRiverList();
-            }
+            RefreshChangedData();
             Zenravo.HydroMaster.Avalonia.Views.Dialog_SelectHydroDataType dlgDataType
                 = new Zenravo.HydroMaster.Avalonia.Views.Dialog_SelectHydroDataType(null, LastSelectedDataTypeIndex);
             if (global::Avalonia.Application.Current?.ApplicationLifetime
@@ -608,15 +592,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         /// dialog gets this view model and the id of the post bound in the observed data tab.
         /// </summary>
         public async void DifferenceIntegralCurve() {
-            if (IsObservedDataChanged) {
-                RefreshObservedData();
-            }
-            if (IsHydroPostListChanged) {
-                RefreshHydroPostList();
-            }
-            if (IsRiverListChanged) {
-                RefreshRiverList();
-            }
+            RefreshChangedData();
             int SelectedDataTypeIndex = 0;
             LastSelectedDataTypeIndex = SelectedDataTypeIndex;
             Zenravo.HydroMaster.Avalonia.Views.Dialog_DifferenceIntegralCurve dlg
@@ -634,15 +610,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         /// show up.
         /// </summary>
         public async void ProlongData() {
-            if (IsObservedDataChanged) {
-                RefreshObservedData();
-            }
-            if (IsHydroPostListChanged) {
-                RefreshHydroPostList();
-            }
-            if (IsRiverListChanged) {
-                RefreshRiverList();
-            }
+            RefreshChangedData();
             Zenravo.HydroMaster.Avalonia.Views.Dialog_SelectHydroDataType dlgDataType
                 = new Zenravo.HydroMaster.Avalonia.Views.Dialog_SelectHydroDataType(null, LastSelectedDataTypeIndex);
             if (global::Avalonia.Application.Current?.ApplicationLifetime
