@@ -660,8 +660,12 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                     && desktop_1.MainWindow != null) {
                     await dlgProlong.ShowDialog(desktop_1.MainWindow);
                 }
-                // The rebuild uses the data type currently selected in the extended tab, not the
-                // type just prolonged.
+                // The type flags of the extended tab's post are refreshed, so a type just saved can
+                // be chosen there; the rebuild uses the data type currently selected in the
+                // extended tab, not the type just prolonged.
+                // Флаги типов поста вкладки удлинённых данных обновляются, чтобы только что
+                // записанный тип можно было выбрать.
+                ProlongedDataTypeFlag_Refresh(ProlongedDataPostSelectorIndex);
                 ConstructProlongedDataBindTable(SelectedProlongedDataTypeIndex);
             }
         }

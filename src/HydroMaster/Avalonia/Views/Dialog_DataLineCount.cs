@@ -35,9 +35,14 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             row.Code = Code;
             row.PostName = PostName;
             // StartYear before EndYear: the EndYear setter derives the period and the record count.
-            // StartYear до EndYear: сеттер EndYear вычисляет период и число лет.
-            row.StartYear = StartYear;
-            row.EndYear = EndYear;
+            // A post without values of the type (years 3000 - 0) keeps an empty period and 0.
+            // StartYear до EndYear: сеттер EndYear вычисляет период и число лет. Пост без значений
+            // этого типа (годы 3000 - 0) оставляет пустой период и 0.
+            if (ActualDataCount > 0)
+            {
+                row.StartYear = StartYear;
+                row.EndYear = EndYear;
+            }
             row.DataLineCount = ActualDataCount;
             DataTypeDataTable.Add(row);
         }
