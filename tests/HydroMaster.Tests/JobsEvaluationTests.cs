@@ -292,6 +292,7 @@ namespace Zenravo.HydroMaster.Tests
 
             // R = 0.990 < 0.995: Alpha is no analog any more, only Beta's 2001–2008 remain.
             Assert.Equal(0.995, app.Db.HydroDataBaseInstance.MinR);
+            Assert.True(app.Db.IsChanged);
             Assert.False(Rows<ProlongDataActionAnalogPostListViewModel>(dlg)[0].Selected);
             Assert.Equal(Enumerable.Range(2001, 8), Rows<ProlongDataActionViewModel>(dlg).Select(r => r.Year));
             Assert.Equal(new[] { "8", "0", "60.0" }, Statistics(dlg).Take(3));

@@ -592,6 +592,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 HydroDataBase.HydroDataBaseInstance.MinCommonPeriod = dlg.GetMinCommonPeriod.Value;
                 HydroDataBase.HydroDataBaseInstance.MaxRelativeError = dlg.GetMaxRelativeError.Value;
                 HydroDataBase.HydroDataBaseInstance.CheckUpSettings();
+                // The settings are part of the database, so it now has unsaved changes.
+                // Настройки входят в базу данных, поэтому она теперь изменена.
+                HydroDataBase.IsChanged = true;
                 MinR = HydroDataBase.HydroDataBaseInstance.MinR;
                 MinCommonPeriod = HydroDataBase.HydroDataBaseInstance.MinCommonPeriod;
                 MaxRelativeError = HydroDataBase.HydroDataBaseInstance.MaxRelativeError;
