@@ -712,6 +712,9 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 Zenravo.Common.DataTypes.LogicInteger res = dlg.GetDesiredCapacity;
                 if (res.Flag) {
                     Resource.DesiredCapacity = res.Value;
+                    // Prolonged rows hold formatted text, so they are built again with the new digits.
+                    // Строки продлённых данных хранят готовый текст, поэтому строятся заново.
+                    ConstructProlongedDataBindTable(SelectedProlongedDataTypeIndex);
                     DataToleranceValue = res.Value;
                 }
             }
