@@ -769,6 +769,10 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             {
                 message = Resource.Text(Resource.Key.Message_SameOwnerCode);
             }
+            else if (!GetRiverMouthDistance.Flag)
+            {
+                message = Resource.Text(Resource.Key.Message_UnableConvertValue_MouthDistance);
+            }
             else if (!GetRiverAreaTotal.Flag)
             {
                 message = Resource.Text(Resource.Key.Message_UnableConvertValue_AreaTotal);
@@ -817,7 +821,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 // blocked until the message is dismissed.
                 MessageDLG msg = new MessageDLG(message,
                     Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Error),
-                    Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Error));
+                    Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
                 await msg.ShowDialog(this);
 
             }

@@ -488,10 +488,10 @@ public partial class HydroDataBaseView : UserControl
 									{
 										String pstCode = String.Empty;
 										Boolean codeAlreadyExists = false;
-										// The edited row is also in ItemsSource, but its stored
-										// Code still holds the old value at this point, so it
-										// cannot match the new value unless that is unchanged, and
-										// that case is already excluded.
+										// The edited row is also in ItemsSource, and the grid's
+										// editor has already written the new code into it, so that
+										// row is skipped.
+										// Редактор таблицы уже записал новый код в правимую строку: её пропускаем.
 										foreach (Object viewModelObject in dgPosts.ItemsSource)
 										{
 											if (viewModelObject is HydroPostViewModel)
@@ -506,7 +506,7 @@ public partial class HydroDataBaseView : UserControl
 													pstCode = viewModel.Code;
 												}
 											}
-											if (sNewValue == pstCode)
+											if (sNewValue == pstCode && viewModelObject != itemRow)
 											{
 												MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_PostCodeAlreadyExists), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Error), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
 												if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
@@ -526,11 +526,9 @@ public partial class HydroDataBaseView : UserControl
 										{
 											itemRow.Code = sNewValue;
 										}
-										// The edit is cancelled whether or not the code was
-										// accepted, because the new value has already been written
-										// to the row by hand and the grid must not commit the raw
-										// cell text over it.
-										args.Cancel = true;
+										// An accepted code is not cancelled: the cell text equals the
+										// row's code, and a cancelled commit keeps the cell in edit mode.
+										// Принятый код не отменяем: иначе ячейка остаётся в режиме правки.
 									}
 								}
 							}

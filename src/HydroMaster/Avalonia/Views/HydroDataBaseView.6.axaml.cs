@@ -486,7 +486,10 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                                     tempValue = tempRow.Code;
                                                 }
                                             }
-                                            if (sData == tempValue)
+                                            // The grid's editor writes straight into the row, so the
+                                            // edited row already holds the typed code and is skipped.
+                                            // Редактор таблицы пишет прямо в строку: правимую строку пропускаем.
+                                            if (sData == tempValue && o != itemRow)
                                             {
                                                 // Такой код уже есть
                                                 MessageDLG mdlg = new MessageDLG(Resource.Text(Resource.Key.Message_CodeAlreadyExists),
