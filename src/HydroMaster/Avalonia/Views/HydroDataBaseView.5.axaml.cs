@@ -100,9 +100,13 @@ public partial class HydroDataBaseView : UserControl
 							needShowDialog = true;
 						}
 						// A date may only be edited once its matching value is filled in;
-						// otherwise the user is warned and the edit is cancelled.
+						// otherwise the user is warned and the edit is cancelled. Cancel is set
+						// before the await: once the handler awaits, the grid has already opened
+						// the editor.
+						// Отмена ставится до await: после него редактор уже открыт.
 						if (needShowDialog == true)
 						{
+							args.Cancel = true;
 							MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_TargetValueIsEmpty_Date), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
 							if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 							{
@@ -111,7 +115,6 @@ public partial class HydroDataBaseView : UserControl
 									await dlg.ShowDialog(desktop.MainWindow);
 								}
 							}
-							args.Cancel = true;
 						}
 					}
 					else if(columnName == "QYearAverage_Note"
@@ -199,6 +202,10 @@ public partial class HydroDataBaseView : UserControl
 						{
 							yearNoteIndex = new LogicInteger(false, -1);
 						}
+						// The cell is never edited in place: the note comes from the dialog. Cancel
+						// is set before the awaits, after which the grid would already have opened
+						// an editor. / Ячейка не редактируется напрямую; отмена ставится до await.
+						args.Cancel = true;
 						if (yearNoteIndex.Value == 1000)
 						{
 							MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_TargetValueIsEmpty_Note), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
@@ -209,7 +216,6 @@ public partial class HydroDataBaseView : UserControl
 									await dlg.ShowDialog(desktop.MainWindow);
 								}
 							}
-							args.Cancel = true;
 						}
 						else
 						{
@@ -261,14 +267,7 @@ public partial class HydroDataBaseView : UserControl
 								{
 									itemRow.Q30DaysYearMin_Note = Strings.GetStringFromInteger(selectedNoteValue, true);
 								}
-								// Cancelling here keeps the grid from opening an editor for a
-								// value the dialog has already written.
 								IsObservedDataTableChanged = true;
-								args.Cancel = true;
-							}
-							else
-							{
-								args.Cancel = true;
 							}
 						}
 					}
@@ -276,6 +275,8 @@ public partial class HydroDataBaseView : UserControl
 					{
 						// Daily discharge is edited only through the dialog; on OK the day count
 						// is recalculated from the new data before the table is marked as changed.
+						// Cancel is set before the await, as for the notes. / Отмена до await.
+						args.Cancel = true;
 						Dialog_QDayDataGrid dlg = new Dialog_QDayDataGrid(itemRow.Year, itemRow.QDay);
 						if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 						{
@@ -289,11 +290,6 @@ public partial class HydroDataBaseView : UserControl
 							itemRow.QDay = dlg.GetQDay;
 							itemRow.CalcQDaysCount();
 							IsObservedDataTableChanged = true;
-							args.Cancel = true;
-						}
-						else
-						{
-							args.Cancel = true;
 						}
 					}
 				}

@@ -117,7 +117,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                         if (o is ObservedDataViewModel)
                                         {
                                             ObservedDataViewModel? tempRow = o as ObservedDataViewModel;
-                                            if (tempRow != null)
+                                            // The edited row is skipped: its binding has already
+                                            // written the typed year into it, so it would always
+                                            // match itself. / Редактируемая строка пропускается:
+                                            // введённый год в ней уже записан привязкой.
+                                            if (tempRow != null && tempRow != itemRow)
                                             {
                                                 // The year is taken from each row's current state.
                                                 iYear = tempRow.Year;
