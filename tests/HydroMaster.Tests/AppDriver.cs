@@ -90,6 +90,20 @@ namespace Zenravo.HydroMaster.Tests
             }
         }
 
+        /// <summary>
+        /// Pumps until Condition holds, for at most two seconds: some continuations (an awaited
+        /// command's end) arrive from the thread pool.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                System.Threading.Thread.Sleep(10);
+                Pump();
+            }
+            return condition();
+        }
+
         public MenuItem Menu(string name)
         {
             IEnumerable<MenuItem> all(IEnumerable<object> items) =>
@@ -103,7 +117,7 @@ namespace Zenravo.HydroMaster.Tests
         public void Click(string menuName)
         {
             MenuItem item = Menu(menuName);
-            Assert.True(item.Command.CanExecute(null), menuName + " is disabled");
+            Assert.True(WaitFor(() => item.Command.CanExecute(null)), menuName + " is disabled");
             item.Command.Execute(null);
             Pump();
         }
@@ -115,7 +129,7 @@ namespace Zenravo.HydroMaster.Tests
         /// </summary>
         public T Dialog<T>() where T : Window
         {
-            Pump();
+            WaitFor(() => Lifetime.Windows.OfType<T>().Any());
             T dialog = Lifetime.Windows.OfType<T>().LastOrDefault();
             Assert.True(dialog != null, typeof(T).Name + " is not open");
             return dialog;

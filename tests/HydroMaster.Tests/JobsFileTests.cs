@@ -207,7 +207,6 @@ namespace Zenravo.HydroMaster.Tests
                 Assert.Equal("Volga", ReadBack(xml).Rivers.Single().Name);
 
                 PickerStub.NextPath = Path.Combine(dir, "basin.txt");
-                AppDriver.Pump(); // the awaited command re-enables itself a turn after its box closes
                 app.Click("WRITE_AS");
                 Assert.StartsWith(T(Key.Dialog_Save_Content_UnableToSave), app.Message());
                 Assert.Equal(xml, app.Db.FullFileName);

@@ -43,7 +43,7 @@ namespace Zenravo.HydroMaster.Tests
         private static void Icon(AppDriver app, string name)
         {
             Button icon = app.ViewPart<Button>(name);
-            Assert.True(icon.Command.CanExecute(null), name + " is disabled");
+            Assert.True(AppDriver.WaitFor(() => icon.Command.CanExecute(null)), name + " is disabled");
             ((IInvokeProvider)ControlAutomationPeer.CreatePeerForElement(icon)).Invoke();
             AppDriver.Pump();
         }
