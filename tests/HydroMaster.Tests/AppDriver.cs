@@ -9,6 +9,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Controls.Platform;
 using Avalonia.Headless;
+using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.LogicalTree;
 using Avalonia.Platform.Storage;
@@ -80,6 +81,46 @@ namespace Zenravo.HydroMaster.Tests
         private AppDriver()
         {
             Window = (MainWindow)Lifetime.MainWindow;
+        }
+
+        /// <summary>
+        /// Starts the program and creates an empty database named Name through File › Create.
+        /// </summary>
+        public static AppDriver StartWithDatabase(string name)
+        {
+            var app = Start();
+            app.Click("CREATE");
+            var dlg = app.Dialog<Dialog_CreateNewDatabase>();
+            Type(dlg, 0, name);
+            Press(dlg, Zenravo.Common.Resource.Key.Button_OK);
+            return app;
+        }
+
+        /// <summary>
+        /// Writes Database to Path as File › Save does and opens it through File › Open, answering
+        /// the loaded-counts message.
+        /// </summary>
+        public void Open(HydroDataBase database, string path)
+        {
+            database.KillEmptyQDay();
+            new Zenravo.Common.BinaryFile(Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Pattern_HMDB)).WriteAs(path, database, database.GetSerializationVersion);
+            database.RestoreEmptyQDay();
+            PickerStub.NextPath = path;
+            Click("OPEN");
+            Message();
+        }
+
+        /// <summary>
+        /// A left mouse click in the middle of an enabled control (icon, radio or check box).
+        /// </summary>
+        public static void Click(Control control)
+        {
+            Assert.True(control.IsEffectivelyEnabled, control + " is disabled");
+            var window = (Window)TopLevel.GetTopLevel(control);
+            Point centre = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), window).Value;
+            window.MouseDown(centre, MouseButton.Left);
+            window.MouseUp(centre, MouseButton.Left);
+            Pump();
         }
 
         public static void Pump()
@@ -158,7 +199,7 @@ namespace Zenravo.HydroMaster.Tests
         /// </summary>
         public static void Press(Control root, string caption)
         {
-            Button button = root.GetLogicalDescendants().OfType<Button>()
+            Button button = root.GetLogicalDescendants().OfType<Button>().Distinct()
                 .Single(b => (b.Content as TextBlock)?.Text == caption || b.Content as string == caption);
             Assert.True(button.IsEffectivelyEnabled, caption + " is disabled");
             button.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
@@ -168,7 +209,7 @@ namespace Zenravo.HydroMaster.Tests
         public static void Press(Control root, Zenravo.Common.Resource.Key caption) => Press(root, Zenravo.Common.Resource.Text(caption));
 
         public static bool CanPress(Control root, Zenravo.Common.Resource.Key caption) =>
-            root.GetLogicalDescendants().OfType<Button>()
+            root.GetLogicalDescendants().OfType<Button>().Distinct()
                 .Single(b => (b.Content as TextBlock)?.Text == Zenravo.Common.Resource.Text(caption)).IsEffectivelyEnabled;
 
         /// <summary>
@@ -181,11 +222,12 @@ namespace Zenravo.HydroMaster.Tests
         }
 
         /// <summary>
-        /// Types Text into the InputTextBox captioned Caption.
+        /// Types Text into the InputTextBox captioned Caption (a shown tab's content is met twice
+        /// in the logical tree).
         /// </summary>
         public static void Type(Control root, string caption, string text)
         {
-            root.GetLogicalDescendants().OfType<Zenravo.Common.UIControls.InputTextBox>()
+            root.GetLogicalDescendants().OfType<Zenravo.Common.UIControls.InputTextBox>().Distinct()
                 .Single(i => (i.Children[0] as Label)?.Content as string == caption).SetText(text);
             Pump();
         }

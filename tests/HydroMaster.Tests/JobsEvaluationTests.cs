@@ -51,19 +51,9 @@ namespace Zenravo.HydroMaster.Tests
             Post(3, "Delta", 2005).ObservedData.Add(new HydroDataSerie(2005) { LevelYearAverage = 150 });
 
             string path = Path.Combine(Path.GetTempPath(), "eval-" + Guid.NewGuid() + ".hmdb");
-            db.KillEmptyQDay();
-            new BinaryFile(Zenravo.Common.Resource.Text(CommonKey.Pattern_HMDB)).WriteAs(path, db, db.GetSerializationVersion);
-            PickerStub.NextPath = path;
-            app.Click("OPEN");
-            app.Message();
+            app.Open(db, path);
             Assert.Equal(4, app.Db.HydroDataBaseInstance.Posts.Count);
             return path;
-        }
-
-        private static void Click(Control control)
-        {
-            control.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
-            AppDriver.Pump();
         }
 
         private static List<RadioButton> Radios(Window dlg) => dlg.GetLogicalDescendants().OfType<RadioButton>().ToList();
@@ -74,7 +64,7 @@ namespace Zenravo.HydroMaster.Tests
         private static void PickMeanAnnualDischarge(AppDriver app)
         {
             var dlg = app.Dialog<Dialog_SelectHydroDataType>();
-            Click(Radios(dlg).First(r => (string)r.Content == HydroDataTypeName.GetByIndex(0)));
+            AppDriver.Click(Radios(dlg).First(r => (string)r.Content == HydroDataTypeName.GetByIndex(0)));
             AppDriver.Press(dlg, CommonKey.Button_OK);
         }
 
@@ -115,7 +105,7 @@ namespace Zenravo.HydroMaster.Tests
             // Check: no post is ticked, so "selected posts" cannot be chosen.
             var select = app.Dialog<Dialog_SelectPost>();
             Assert.False(Radios(select)[1].IsEnabled);
-            Click(Radios(select)[0]);
+            AppDriver.Click(Radios(select)[0]);
             AppDriver.Press(select, CommonKey.Button_OK);
 
             var dlg = app.Dialog<Dialog_DataLineCount>();
@@ -255,7 +245,7 @@ namespace Zenravo.HydroMaster.Tests
             app.Tab(3);
             var choose = app.ViewPart<Button>("btnSelectProlongedDataType");
             Assert.True(choose.IsEffectivelyEnabled);
-            Click(choose);
+            AppDriver.Click(choose);
             PickMeanAnnualDischarge(app);
             var shown = ((IEnumerable<ProlongedDataViewModel>)app.ViewPart<DataGrid>("dgProlongedData").ItemsSource).ToList();
             Assert.Equal(Enumerable.Range(2001, 10), shown.Select(r => r.Year));
@@ -279,7 +269,7 @@ namespace Zenravo.HydroMaster.Tests
             Assert.Equal("56.2", Rows<ProlongDataActionViewModel>(dlg)[8].ProlongedValue);
 
             // Conditions sits in the shown tab, met twice, so AppDriver.Press (Single) can't take it.
-            Click(dlg.GetLogicalDescendants().OfType<Button>().First(b => (b.Content as TextBlock)?.Text == Resource.Text(Resource.Key.Button_Conditions)));
+            AppDriver.Click(dlg.GetLogicalDescendants().OfType<Button>().First(b => (b.Content as TextBlock)?.Text == Resource.Text(Resource.Key.Button_Conditions)));
             var settings = app.Dialog<Dialog_HydroDataBaseSettings>();
             string minR = Resource.Text(Resource.Key.Dialog_HydroDataBaseSettings_MinR);
             // Check: a value that is not a number keeps the dialog open.

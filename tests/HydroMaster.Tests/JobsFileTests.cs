@@ -23,19 +23,6 @@ namespace Zenravo.HydroMaster.Tests
         private static string T(Key key) => Resource.Text(key);
 
         /// <summary>
-        /// Starts the program and creates an empty database named Name through File › Create.
-        /// </summary>
-        private static AppDriver Created(string name)
-        {
-            var app = AppDriver.Start();
-            app.Click("CREATE");
-            var dlg = app.Dialog<Dialog_CreateNewDatabase>();
-            AppDriver.Type(dlg, 0, name);
-            AppDriver.Press(dlg, CommonKey.Button_OK);
-            return app;
-        }
-
-        /// <summary>
         /// Adds a river through Data › Rivers › Add and its properties dialog.
         /// </summary>
         private static void AddRiver(AppDriver app, string code, string name, string area = "")
@@ -167,7 +154,7 @@ namespace Zenravo.HydroMaster.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             try
             {
-                var app = Created("Basin");
+                var app = AppDriver.StartWithDatabase("Basin");
                 AddRiver(app, "000000001", "Volga");
                 AppDriver.EditCell(app.ViewPart<DataGrid>("dgRivers"), 0, "RiverName", "Volga-2");
                 Assert.Equal("Basin*", Header(app));
@@ -196,7 +183,7 @@ namespace Zenravo.HydroMaster.Tests
             string dir = TempDir();
             try
             {
-                var app = Created("Basin");
+                var app = AppDriver.StartWithDatabase("Basin");
                 AddRiver(app, "000000001", "Volga");
 
                 string xml = Path.Combine(dir, "basin.xml");
@@ -224,7 +211,7 @@ namespace Zenravo.HydroMaster.Tests
             string dir = TempDir();
             try
             {
-                var app = Created("Basin");
+                var app = AppDriver.StartWithDatabase("Basin");
                 AddRiver(app, "000000001", "Volga");
 
                 app.Click("CLOSE");
@@ -270,7 +257,7 @@ namespace Zenravo.HydroMaster.Tests
                     "R;12;Bad;;;;;;;;;;;;;",
                     "P;70001;Kaluga;000000002;;;54.5;;;;;;;;;1900-05-01;;;;;;;;;;;;;;;;;;;;;;;"
                 });
-                var app = Created("Basin");
+                var app = AppDriver.StartWithDatabase("Basin");
 
                 app.Click("IMPORT");
                 PickerStub.NextPath = hcd;
@@ -299,7 +286,7 @@ namespace Zenravo.HydroMaster.Tests
             string dir = TempDir();
             try
             {
-                var app = Created("Basin");
+                var app = AppDriver.StartWithDatabase("Basin");
                 AddRiver(app, "000000001", "Volga");
                 AppDriver.EditCell(app.ViewPart<DataGrid>("dgRivers"), 0, "RiverName", "Volga-2");
 
@@ -329,7 +316,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J9_ExitClosesTheDatabaseAndShutsDownCancelKeepsRunning()
         {
-            var app = Created("Basin");
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
             int exits = 0;
             app.Lifetime.Exit += (_, _) => exits++;
@@ -348,7 +335,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J10_ClosingTheWindowClosesTheDatabaseFirstCancelKeepsTheWindow()
         {
-            var app = Created("Basin");
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
 
             app.Window.Close();
@@ -374,7 +361,7 @@ namespace Zenravo.HydroMaster.Tests
         {
             try
             {
-                var app = Created("Basin");
+                var app = AppDriver.StartWithDatabase("Basin");
                 AddRiver(app, "000000001", "Volga", "1234.5678");
                 Assert.Contains("1235", Cells(app.ViewPart<DataGrid>("dgRivers")));
 
@@ -402,7 +389,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J12_J13_CollapseShrinksColumnsExpandRestoresThemAndBothNeedAGrid()
         {
-            var app = Created("Basin");
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
             var grid = app.ViewPart<DataGrid>("dgRivers");
             double[] before = grid.Columns.Select(c => c.ActualWidth).ToArray();

@@ -35,13 +35,13 @@ namespace Zenravo.HydroMaster.Tests
             Assert.False(kinds.GetRadioButton(0).IsEffectivelyEnabled);
 
             ChoosePost(app, "cbObservedDataPostSelector", 0);
-            Click(kinds.GetRadioButton(0));
+            AppDriver.Click(kinds.GetRadioButton(0));
             var grid = app.ViewPart<DataGrid>("dgObservedData");
             Assert.Equal(new[] { "1950", "1951" }, Column(grid, "Year"));
             Assert.Equal(new[] { "12.5", "14.0" }, Column(grid, "QYearAverage"));
             Assert.Equal(new[] { "2", "" }, Column(grid, "QMomentYearMax_Note"));
 
-            Click(kinds.GetRadioButton(4));
+            AppDriver.Click(kinds.GetRadioButton(4));
             Assert.Equal(new[] { "3.50", "" }, Column(app.ViewPart<DataGrid>("dgObservedData"), "QRainFlood_Before"));
             ChoosePost(app, "cbObservedDataPostSelector", 1);
             Assert.Empty(Column(app.ViewPart<DataGrid>("dgObservedData"), "Year"));
@@ -76,7 +76,7 @@ namespace Zenravo.HydroMaster.Tests
             var grid = app.ViewPart<DataGrid>("dgObservedData");
             grid.SelectedIndex = 0;
             AppDriver.Pump();
-            ClickIcon(app, "iconEraseObserved");
+            AppDriver.Click(app.ViewPart<Control>("iconEraseObserved"));
             AppDriver.Press(app.Dialog<QuestionDLG>(), CommonKey.Button_Yes);
             Assert.Contains("1950", app.Message());
 
@@ -116,7 +116,7 @@ namespace Zenravo.HydroMaster.Tests
 
             AppDriver.EditCell(grid, 0, "QYearAverage_Note", null);
             var dlg = app.Dialog<Dialog_SelectNote>();
-            Click(dlg.GetLogicalDescendants().OfType<RadioButton>().ElementAt(3));
+            AppDriver.Click(dlg.GetLogicalDescendants().OfType<RadioButton>().ElementAt(3));
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
             Assert.Equal("3", Column(grid, "QYearAverage_Note")[0]);
@@ -201,14 +201,8 @@ namespace Zenravo.HydroMaster.Tests
             upper.ProlongedData.Add(p1950);
             db.Posts.Add(upper);
             db.Posts.Add(new HydroPost("10002", "Lower", string.Empty));
-            db.KillEmptyQDay();
-            new Zenravo.Common.BinaryFile(Zenravo.Common.Resource.Text(CommonKey.Pattern_HMDB)).WriteAs(path, db, db.GetSerializationVersion);
-            db.RestoreEmptyQDay();
-
             var app = AppDriver.Start();
-            PickerStub.NextPath = path;
-            app.Click("OPEN");
-            app.Message();
+            app.Open(db, path);
             return app;
         }
 
@@ -220,7 +214,7 @@ namespace Zenravo.HydroMaster.Tests
             var app = OpenSample(path);
             app.Tab(2);
             ChoosePost(app, "cbObservedDataPostSelector", 0);
-            Click(app.ViewPart<FramedRadioButton>("frbObservedDataType").GetRadioButton(kind));
+            AppDriver.Click(app.ViewPart<FramedRadioButton>("frbObservedDataType").GetRadioButton(kind));
             return app;
         }
 
@@ -242,29 +236,9 @@ namespace Zenravo.HydroMaster.Tests
             tabs.SelectedIndex = tab;
             AppDriver.Pump();
             Assert.False(AppDriver.CanPress(dlg, CommonKey.Button_OK));
-            Click(((TabItem)tabs.Items[tab]).GetLogicalDescendants().OfType<RadioButton>().ElementAt(index));
+            AppDriver.Click(((TabItem)tabs.Items[tab]).GetLogicalDescendants().OfType<RadioButton>().ElementAt(index));
             AppDriver.Press(dlg, CommonKey.Button_OK);
             return app.ViewPart<DataGrid>("dgProlongedData");
-        }
-
-        private static void Click(RadioButton button)
-        {
-            Assert.True(button.IsEffectivelyEnabled, button.Content + " is disabled");
-            button.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
-            AppDriver.Pump();
-        }
-
-        /// <summary>
-        /// A mouse click on a tab's icon.
-        /// </summary>
-        private static void ClickIcon(AppDriver app, string name)
-        {
-            var icon = app.ViewPart<IconButton>(name);
-            Assert.True(icon.IsEffectivelyEnabled, name + " is disabled");
-            Point centre = icon.TranslatePoint(new Point(icon.Bounds.Width / 2, icon.Bounds.Height / 2), app.Window).Value;
-            app.Window.MouseDown(centre, MouseButton.Left);
-            app.Window.MouseUp(centre, MouseButton.Left);
-            AppDriver.Pump();
         }
 
         /// <summary>

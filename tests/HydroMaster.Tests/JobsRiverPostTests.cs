@@ -24,19 +24,6 @@ namespace Zenravo.HydroMaster.Tests
         private static string T(Key key) => Resource.Text(key);
 
         /// <summary>
-        /// Creates database "Basin" through File › Create.
-        /// </summary>
-        private static AppDriver NewBase()
-        {
-            var app = AppDriver.Start();
-            app.Click("CREATE");
-            var dlg = app.Dialog<Dialog_CreateNewDatabase>();
-            AppDriver.Type(dlg, 0, "Basin");
-            AppDriver.Press(dlg, CommonKey.Button_OK);
-            return app;
-        }
-
-        /// <summary>
         /// Clicks a tab icon of the database view (a field of HydroDataBaseView) through the
         /// button's own click, as its automation peer does.
         /// </summary>
@@ -67,8 +54,8 @@ namespace Zenravo.HydroMaster.Tests
             app.Tab(0);
             app.Click("ADD_RIVER");
             var dlg = app.Dialog<Dialog_RiverProperties>();
-            Fill(dlg, Key.Dialog_RiverProperties_Code, code);
-            Fill(dlg, Key.Dialog_RiverProperties_RiverName, name);
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_Code), code);
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_RiverName), name);
             if (owner != null)
             {
                 Pick(dlg, owner + " |");
@@ -84,8 +71,8 @@ namespace Zenravo.HydroMaster.Tests
             app.Tab(1);
             app.Click("ADD_POST");
             var dlg = app.Dialog<Dialog_PostProperties>();
-            Fill(dlg, Key.Dialog_PostProperties_Code, code);
-            Fill(dlg, Key.Dialog_PostProperties_PostName, name);
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_Code), code);
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_PostName), name);
             if (owner != null)
             {
                 Pick(dlg, owner + " |");
@@ -109,30 +96,8 @@ namespace Zenravo.HydroMaster.Tests
             Assert.NotNull(app.View);
         }
 
-        /// <summary>
-        /// A left mouse click in the middle of Control.
-        /// </summary>
-        private static void Click(Control control)
-        {
-            var window = (Window)TopLevel.GetTopLevel(control);
-            Point centre = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), window).Value;
-            window.MouseDown(centre, MouseButton.Left);
-            window.MouseUp(centre, MouseButton.Left);
-            AppDriver.Pump();
-        }
-
         private static RadioButton Radio(Window dialog, int index) =>
             dialog.GetLogicalDescendants().OfType<RadioButton>().ElementAt(index);
-
-        /// <summary>
-        /// Types Text into the box captioned Caption (a tab's content is listed twice in the tree).
-        /// </summary>
-        private static void Fill(Control dialog, Key caption, string text)
-        {
-            dialog.GetLogicalDescendants().OfType<Zenravo.Common.UIControls.InputTextBox>().Distinct()
-                .Single(i => (i.Children[0] as Label)?.Content as string == T(caption)).SetText(text);
-            AppDriver.Pump();
-        }
 
         /// <summary>
         /// Selects the given rows of the grid (none clears the selection), as Ctrl+clicks do.
@@ -150,18 +115,18 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J15_AddRiverRefusesUsedCodeAndReachesModel()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
 
             app.Click("ADD_RIVER");
             var dlg = app.Dialog<Dialog_RiverProperties>();
-            Fill(dlg, Key.Dialog_RiverProperties_Code, "000000001");
-            Fill(dlg, Key.Dialog_RiverProperties_RiverName, "Oka");
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_Code), "000000001");
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_RiverName), "Oka");
             AppDriver.Press(dlg, CommonKey.Button_OK);
             Assert.Contains(T(Key.Message_CodeAlreadyExists), app.Message());
             Assert.True(app.IsOpen<Dialog_RiverProperties>());
-            Fill(dlg, Key.Dialog_RiverProperties_Code, "000000002");
-            Fill(dlg, Key.Dialog_RiverProperties_AreaTotal, "245");
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_Code), "000000002");
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_AreaTotal), "245");
             Pick(dlg, "000000001 |");
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
@@ -177,7 +142,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J16_EraseRiversKeepsRiverWithTributaryAndErasesTheOther()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
             AddRiver(app, "000000002", "Oka", "000000001");
             var grid = app.ViewPart<DataGrid>("dgRivers");
@@ -202,7 +167,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J17_RiverLinksShowTributaryAndPostForOneRiverOnly()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
             AddRiver(app, "000000002", "Oka", "000000001");
             AddPost(app, "10001", "Kazan", "000000001");
@@ -227,17 +192,17 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J18_RiverPropertiesRefuseTextMouthDistanceAndRename()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
 
             Icon(app, "iconPropertiesRivers");
             var dlg = app.Dialog<Dialog_RiverProperties>();
             Assert.Contains("000000001", AppDriver.Texts(dlg));
-            Fill(dlg, Key.Dialog_RiverProperties_RiverName, "Volga-Kama");
-            Fill(dlg, Key.Dialog_RiverProperties_MouthDistance, "far");
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_RiverName), "Volga-Kama");
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_MouthDistance), "far");
             AppDriver.Press(dlg, CommonKey.Button_OK);
             Assert.Contains(T(Key.Message_UnableConvertValue_MouthDistance), app.Message());
-            Fill(dlg, Key.Dialog_RiverProperties_MouthDistance, "3530");
+            AppDriver.Type(dlg, T(Key.Dialog_RiverProperties_MouthDistance), "3530");
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
             var row = (RiversViewModel)app.ViewPart<DataGrid>("dgRivers").SelectedItem;
@@ -253,7 +218,7 @@ namespace Zenravo.HydroMaster.Tests
             string path = Path.Combine(Path.GetTempPath(), "j19-rivers.hmdb");
             try
             {
-                var app = NewBase();
+                var app = AppDriver.StartWithDatabase("Basin");
                 AddRiver(app, "000000001", "Volga");
                 var grid = app.ViewPart<DataGrid>("dgRivers");
 
@@ -286,17 +251,14 @@ namespace Zenravo.HydroMaster.Tests
                 // A file whose river has no type yet (as an import leaves it).
                 var old = new HydroDataBase("Basin");
                 old.Rivers.Add(new River("000000001", "Volga", string.Empty));
-                new Zenravo.Common.BinaryFile("hmdb").WriteAs(path, old, old.GetSerializationVersion);
                 var app = AppDriver.Start();
-                PickerStub.NextPath = path;
-                app.Click("OPEN");
-                Assert.Contains(T(Key.Message_RiverLoaded), app.Message());
+                app.Open(old, path);
                 var grid = app.ViewPart<DataGrid>("dgRivers");
 
                 AppDriver.EditCell(grid, 0, "Type", null);
                 var dlg = app.Dialog<Dialog_SelectRiverType>();
                 Assert.True(Radio(dlg, 0).IsChecked);
-                Click(Radio(dlg, 3));
+                AppDriver.Click(Radio(dlg, 3));
                 AppDriver.Press(dlg, CommonKey.Button_OK);
 
                 Assert.Equal("4", ((RiversViewModel)grid.SelectedItem).Type);
@@ -312,7 +274,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J21_OwnerRiverPickedInRiverAndPostRowsButNeverItself()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
             AddRiver(app, "000000002", "Oka");
             AddPost(app, "10001", "Kazan");
@@ -342,19 +304,19 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J22_AddPostRefusesShortCodeAndCountsOnItsRiver()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
             app.Tab(1);
 
             Icon(app, "iconAddPost");
             var dlg = app.Dialog<Dialog_PostProperties>();
-            Fill(dlg, Key.Dialog_PostProperties_Code, "123");
-            Fill(dlg, Key.Dialog_PostProperties_PostName, "Kazan");
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_Code), "123");
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_PostName), "Kazan");
             AppDriver.Press(dlg, CommonKey.Button_OK);
             Assert.Contains(T(Key.Message_IncorrectPostCode), app.Message());
             Assert.True(app.IsOpen<Dialog_PostProperties>());
-            Fill(dlg, Key.Dialog_PostProperties_Code, "10001");
-            Fill(dlg, Key.Dialog_PostProperties_DrainageArea, "1360000");
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_Code), "10001");
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_DrainageArea), "1360000");
             Pick(dlg, "000000001 |");
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
@@ -369,7 +331,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J23_ErasePostsAsksFirstAndNeedsASelectedPost()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddPost(app, "10001", "Kazan");
             AddPost(app, "10002", "Samara");
             var grid = app.ViewPart<DataGrid>("dgPosts");
@@ -394,7 +356,7 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J24_PostPropertiesNeedOneRowAndReplaceIt()
         {
-            var app = NewBase();
+            var app = AppDriver.StartWithDatabase("Basin");
             AddPost(app, "10001", "Kazan");
             AddPost(app, "10002", "Samara");
             var grid = app.ViewPart<DataGrid>("dgPosts");
@@ -408,8 +370,8 @@ namespace Zenravo.HydroMaster.Tests
             Icon(app, "iconPostProperties");
             var dlg = app.Dialog<Dialog_PostProperties>();
             Assert.Contains("Samara", AppDriver.Texts(dlg));
-            Fill(dlg, Key.Dialog_PostProperties_PostName, "Samara-2");
-            Fill(dlg, Key.Dialog_PostProperties_NullHeight, "27.5");
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_PostName), "Samara-2");
+            AppDriver.Type(dlg, T(Key.Dialog_PostProperties_NullHeight), "27.5");
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
             Assert.Equal("Samara-2", ((HydroPostViewModel)grid.SelectedItem).PostName);
@@ -424,7 +386,7 @@ namespace Zenravo.HydroMaster.Tests
             string path = Path.Combine(Path.GetTempPath(), "j25-posts.hmdb");
             try
             {
-                var app = NewBase();
+                var app = AppDriver.StartWithDatabase("Basin");
                 AddPost(app, "10001", "Kazan");
                 var grid = app.ViewPart<DataGrid>("dgPosts");
 
