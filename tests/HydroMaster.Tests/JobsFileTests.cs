@@ -389,23 +389,36 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J12_J13_CollapseShrinksColumnsExpandRestoresThemAndBothNeedAGrid()
         {
-            var app = AppDriver.StartWithDatabase("Basin");
-            AddRiver(app, "000000001", "Volga");
-            var grid = app.ViewPart<DataGrid>("dgRivers");
-            double[] before = grid.Columns.Select(c => c.ActualWidth).ToArray();
+            string path = Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid() + ".hmdb");
+            try
+            {
+                var db = new HydroDataBase("Basin");
+                var post = new HydroPost("10001", "Upper", string.Empty);
+                post.ObservedData.Add(new HydroDataSerie(1950) { QYearAverage = 12.5, QMomentYearMax = 80 });
+                db.Posts.Add(post);
+                var app = AppDriver.Start();
+                app.Open(db, path);
 
-            app.Click("COLLAPSE");
-            AppDriver.Pump();
-            double[] collapsed = grid.Columns.Select(c => c.ActualWidth).ToArray();
-            Assert.True(collapsed.Sum() < before.Sum());
+                app.Tab(2); // observed data: no data kind chosen, no grid
+                Assert.False(app.IsEnabled("COLLAPSE"));
+                Assert.False(app.IsEnabled("EXPAND"));
 
-            app.Click("EXPAND");
-            AppDriver.Pump();
-            Assert.Equal(before, grid.Columns.Select(c => c.ActualWidth).ToArray());
+                app.ViewPart<ComboBox>("cbObservedDataPostSelector").SelectedIndex = 0;
+                AppDriver.Pump();
+                AppDriver.Click(app.ViewPart<FramedRadioButton>("frbObservedDataType").GetRadioButton(0));
+                var grid = app.ViewPart<DataGrid>("dgObservedData");
+                double[] before = grid.Columns.Select(c => c.ActualWidth).ToArray();
 
-            app.Tab(2); // observed data: no data kind chosen, no grid
-            Assert.False(app.IsEnabled("COLLAPSE"));
-            Assert.False(app.IsEnabled("EXPAND"));
+                app.Click("COLLAPSE");
+                Assert.True(grid.Columns.Sum(c => c.ActualWidth) < before.Sum());
+
+                app.Click("EXPAND");
+                Assert.Equal(before, grid.Columns.Select(c => c.ActualWidth).ToArray());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [AvaloniaFact]
