@@ -1,6 +1,4 @@
 using Avalonia.Controls;
-using Avalonia.Interactivity;
-using Avalonia.Layout;
 using Zenravo.Common.StringHandle;
 using Zenravo.Common.UIControls;
 using Zenravo.HydroMaster.Avalonia.ViewModels;
@@ -17,11 +15,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
     /// Диалоговое окно: Матрица корреляции постов для одного типа данных; изменяется только
     /// выделенность постов, которую вызывающий код переносит в модель после закрытия.
     /// </summary>
-    internal class Dialog_CorrelationMatrix : WindowDLG
+    internal class Dialog_CorrelationMatrix : Dialog_DataGridClose
     {
-        private const double MIN_COLUMN_WIDTH = 65.0;
-        private DataGrid dgMatrix = new DataGrid();
-
         /// <summary>
         /// Rows in the order of Add calls; row j also gives matrix column j.
         /// Строки в порядке вызовов Add; строка j задаёт и столбец матрицы j.
@@ -55,18 +50,18 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         public void ConstructMatrixDataGrid()
         {
             // Выделенность - the only editable column / единственная редактируемая колонка
-            dgMatrix.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.CheckBox, Resource.Text(Resource.Key.DataGrid_Title_Selected), "Selected", DataGridLength.Auto, MIN_COLUMN_WIDTH, false));
-            dgMatrix.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostCode), "Code", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
-            dgMatrix.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostName), "PostName", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
-            dgMatrix.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_DrainageArea), "DrainageArea", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.CheckBox, Resource.Text(Resource.Key.DataGrid_Title_Selected), "Selected", DataGridLength.Auto, MIN_COLUMN_WIDTH, false));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostCode), "Code", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostName), "PostName", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_DrainageArea), "DrainageArea", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
             // One column per post, headed by its code. / По колонке на пост, заголовок - код поста.
             for (int j = 0; j < MatrixDataTable.Count; j++)
             {
-                dgMatrix.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Template, MatrixDataTable[j].Code,
+                dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Template, MatrixDataTable[j].Code,
                     "CellContent[" + j + "]", "ForegroundColor[" + j + "]", "BackgroundColor[" + j + "]", "ToolTip[" + j + "]", string.Empty,
                     DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
             }
-            dgMatrix.ItemsSource = MatrixDataTable;
+            dgTable.ItemsSource = MatrixDataTable;
         }
 
         /// <summary>
@@ -74,43 +69,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         /// </summary>
         /// <param name="HydroDataTypeIndex">Индекс типа данных</param>
         public Dialog_CorrelationMatrix(int HydroDataTypeIndex)
+            : base(Resource.Text(Resource.Key.Dialog_CorrelationMatrix_Title) + ": " + HydroDataTypeName.GetByIndex(HydroDataTypeIndex))
         {
-            Title = Resource.Text(Resource.Key.Dialog_CorrelationMatrix_Title) + ": " + HydroDataTypeName.GetByIndex(HydroDataTypeIndex);
-
-            dgMatrix.Margin = new global::Avalonia.Thickness(5);
-            dgMatrix.HorizontalAlignment = HorizontalAlignment.Center;
-            dgMatrix.VerticalAlignment = VerticalAlignment.Top;
-            dgMatrix.AutoGenerateColumns = false;
-            dgMatrix.GridLinesVisibility = DataGridGridLinesVisibility.All;
-            dgMatrix.HorizontalScrollBarVisibility = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto;
-            dgMatrix.VerticalScrollBarVisibility = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto;
-            dgMatrix.CanUserReorderColumns = false;
-            dgMatrix.CanUserResizeColumns = true;
-            dgMatrix.CanUserSortColumns = true;
-
-            SomeButton btnClose = new SomeButton(DialogCloseResult.Close, string.Empty);
-            btnClose.Click += btnCloseOnClick;
-
-            // Table on top, Close button below. / Таблица сверху, кнопка закрытия снизу.
-            ConfiguredGrid octContent = new ConfiguredGrid(1, 2);
-            octContent.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
-            octContent.SetRowHeight(1, GridLength.Auto);
-            octContent.Fill(dgMatrix, 0, 0);
-            octContent.Fill(btnClose, 0, 1);
-
-            // At most 90 percent of the primary screen. / Не более 90 процентов основного экрана.
-            if (Screens.Primary != null)
-            {
-                MaxHeight = Screens.Primary.WorkingArea.Height / Screens.Primary.Scaling * 0.9;
-                MaxWidth = Screens.Primary.WorkingArea.Width / Screens.Primary.Scaling * 0.9;
-            }
-            Content = octContent;
-        }
-
-        private void btnCloseOnClick(object? sender, RoutedEventArgs args)
-        {
-            CloseResult = DialogCloseResult.Close;
-            Close();
         }
     }
 }

@@ -1,6 +1,4 @@
 using Avalonia.Controls;
-using Avalonia.Interactivity;
-using Avalonia.Layout;
 using Zenravo.Common.UIControls;
 using Zenravo.HydroMaster.Avalonia.ViewModels;
 using System;
@@ -14,11 +12,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
     /// Диалоговое окно: Количество данных по постам для одного типа данных; изменяется только
     /// выделенность постов, которую вызывающий код переносит в модель после закрытия.
     /// </summary>
-    internal class Dialog_DataLineCount : WindowDLG
+    internal class Dialog_DataLineCount : Dialog_DataGridClose
     {
-        private const double MIN_COLUMN_WIDTH = 65.0;
-        private DataGrid dgDataType = new DataGrid();
-
         /// <summary>
         /// Rows in the order of Add calls. / Строки в порядке вызовов Add.
         /// </summary>
@@ -53,13 +48,13 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         public void ConstructDataTypeDataGrid()
         {
             // Выделенность - the only editable column / единственная редактируемая колонка
-            dgDataType.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.CheckBox, Resource.Text(Resource.Key.DataGrid_Title_Selected), "Selected", DataGridLength.Auto, MIN_COLUMN_WIDTH, false));
-            dgDataType.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostCode), "Code", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
-            dgDataType.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostName), "PostName", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
-            dgDataType.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_ObservationPeriod), "ObservationPeriod", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
-            dgDataType.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_ObservedDataRecordCount), "ObservedDataRecordCount", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
-            dgDataType.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_DataLineCount), "DataLineCount", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
-            dgDataType.ItemsSource = DataTypeDataTable;
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.CheckBox, Resource.Text(Resource.Key.DataGrid_Title_Selected), "Selected", DataGridLength.Auto, MIN_COLUMN_WIDTH, false));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostCode), "Code", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_PostName), "PostName", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_ObservationPeriod), "ObservationPeriod", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_ObservedDataRecordCount), "ObservedDataRecordCount", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.Columns.Add(DataGridColumnConstructor.GetColumn(DataGridColumnConstructor.DataGridColumnType.Text, Resource.Text(Resource.Key.DataGrid_Title_DataLineCount), "DataLineCount", DataGridLength.Auto, MIN_COLUMN_WIDTH, true));
+            dgTable.ItemsSource = DataTypeDataTable;
         }
 
         /// <summary>
@@ -67,43 +62,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         /// </summary>
         /// <param name="HydroDataTypeIndex">Индекс типа данных</param>
         public Dialog_DataLineCount(int HydroDataTypeIndex)
+            : base(Resource.Text(Resource.Key.Dialog_DataLineCount_Title) + ": " + HydroDataTypeName.GetByIndex(HydroDataTypeIndex))
         {
-            Title = Resource.Text(Resource.Key.Dialog_DataLineCount_Title) + ": " + HydroDataTypeName.GetByIndex(HydroDataTypeIndex);
-
-            dgDataType.Margin = new global::Avalonia.Thickness(5);
-            dgDataType.HorizontalAlignment = HorizontalAlignment.Center;
-            dgDataType.VerticalAlignment = VerticalAlignment.Top;
-            dgDataType.AutoGenerateColumns = false;
-            dgDataType.GridLinesVisibility = DataGridGridLinesVisibility.All;
-            dgDataType.HorizontalScrollBarVisibility = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto;
-            dgDataType.VerticalScrollBarVisibility = global::Avalonia.Controls.Primitives.ScrollBarVisibility.Auto;
-            dgDataType.CanUserReorderColumns = false;
-            dgDataType.CanUserResizeColumns = true;
-            dgDataType.CanUserSortColumns = true;
-
-            SomeButton btnClose = new SomeButton(DialogCloseResult.Close, string.Empty);
-            btnClose.Click += btnCloseOnClick;
-
-            // Table on top, Close button below. / Таблица сверху, кнопка закрытия снизу.
-            ConfiguredGrid octContent = new ConfiguredGrid(1, 2);
-            octContent.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
-            octContent.SetRowHeight(1, GridLength.Auto);
-            octContent.Fill(dgDataType, 0, 0);
-            octContent.Fill(btnClose, 0, 1);
-
-            // At most 90 percent of the primary screen. / Не более 90 процентов основного экрана.
-            if (Screens.Primary != null)
-            {
-                MaxHeight = Screens.Primary.WorkingArea.Height / Screens.Primary.Scaling * 0.9;
-                MaxWidth = Screens.Primary.WorkingArea.Width / Screens.Primary.Scaling * 0.9;
-            }
-            Content = octContent;
-        }
-
-        private void btnCloseOnClick(object? sender, RoutedEventArgs args)
-        {
-            CloseResult = DialogCloseResult.Close;
-            Close();
         }
     }
 }
