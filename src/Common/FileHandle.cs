@@ -182,7 +182,7 @@ namespace Zenravo.Common
 					setting.SuggestedStartLocation = folder;
 				}
 
-				setting.DefaultExtension = FileExtension;
+				setting.DefaultExtension = StringHandle.Strings.ExcludeSymbol(FileExtension, '*');
 				setting.ShowOverwritePrompt = true;
 				setting.FileTypeChoices = Filter;
 

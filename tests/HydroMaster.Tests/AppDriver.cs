@@ -275,6 +275,19 @@ namespace Zenravo.HydroMaster.Tests
         }
 
         /// <summary>
+        /// Clicks the Selected check box cell of a row, as a user does: the cell's editor toggles
+        /// and the edit is committed.
+        /// </summary>
+        public static void Tick(DataGrid grid, int row)
+        {
+            EditCell(grid, row, "Selected", null);
+            var box = (CheckBox)Column(grid, "Selected").GetCellContent(grid.SelectedItem);
+            box.IsChecked = !box.IsChecked;
+            grid.CommitEdit();
+            Pump();
+        }
+
+        /// <summary>
         /// Answers the open message box (MessageDLG) with its button and returns its text.
         /// </summary>
         public string Message()
@@ -287,12 +300,14 @@ namespace Zenravo.HydroMaster.Tests
     }
 
     /// <summary>
-    /// File picker of the test windows: answers with NextPath (once), or with nothing. Avalonia's
-    /// storage interfaces can't be implemented in code, so DispatchProxy implements them.
+    /// File picker of the test windows: answers with NextPath (once), or with nothing, and keeps
+    /// the save options it was given. Avalonia's storage interfaces can't be implemented in code,
+    /// so DispatchProxy implements them.
     /// </summary>
     internal sealed class PickerStub : IStorageProviderFactory
     {
         public static string NextPath;
+        public static FilePickerSaveOptions SaveOptions;
 
         public IStorageProvider CreateProvider(TopLevel topLevel) => DispatchProxy.Create<IStorageProvider, Provider>();
 
@@ -316,6 +331,7 @@ namespace Zenravo.HydroMaster.Tests
                         string open = Take();
                         return Task.FromResult<IReadOnlyList<IStorageFile>>(open == null ? Array.Empty<IStorageFile>() : new[] { File(open) });
                     case "SaveFilePickerAsync":
+                        SaveOptions = (FilePickerSaveOptions)args[0];
                         string save = Take();
                         return Task.FromResult(save == null ? null : File(save));
                     case "TryGetFolderFromPathAsync":

@@ -83,15 +83,19 @@ namespace Zenravo.HydroMaster.Tests
             Math.Round(double.Parse(text, CultureInfo.InvariantCulture), digits);
 
         /// <summary>
-        /// Clicks a check box cell of a grid without a BeginningEdit handler of its own.
+        /// Posts › Add of 10005 Epsilon with the first row selected: the posts grid shows it
+        /// second, the model and the post combo boxes last.
         /// </summary>
-        private static void Tick(DataGrid grid, int row)
+        private static void AddPostBelowFirst(AppDriver app)
         {
-            AppDriver.EditCell(grid, row, "Selected", null);
-            var box = (CheckBox)AppDriver.Column(grid, "Selected").GetCellContent(grid.SelectedItem);
-            box.IsChecked = !box.IsChecked;
-            grid.CommitEdit();
+            app.Tab(1);
+            app.ViewPart<DataGrid>("dgPosts").SelectedIndex = 0;
             AppDriver.Pump();
+            app.Click("ADD_POST");
+            var dlg = app.Dialog<Dialog_PostProperties>();
+            AppDriver.Type(dlg, Resource.Text(Resource.Key.Dialog_PostProperties_Code), "10005");
+            AppDriver.Type(dlg, Resource.Text(Resource.Key.Dialog_PostProperties_PostName), "Epsilon");
+            AppDriver.Press(dlg, CommonKey.Button_OK);
         }
 
         [AvaloniaFact]
@@ -117,8 +121,8 @@ namespace Zenravo.HydroMaster.Tests
 
             // The user ticks Alpha and Gamma in the table; the ticks reach the posts and the posts grid.
             var grid = Grid<FindDataTypeViewModel>(dlg);
-            Tick(grid, 0);
-            Tick(grid, 2);
+            AppDriver.Tick(grid, 0);
+            AppDriver.Tick(grid, 2);
             AppDriver.Press(dlg, CommonKey.Button_Close);
             Assert.False(app.IsOpen<Dialog_DataLineCount>());
             Assert.Equal(new[] { true, false, true, false }, app.Db.HydroDataBaseInstance.Posts.Select(p => p.Selected));
@@ -165,6 +169,7 @@ namespace Zenravo.HydroMaster.Tests
         {
             var app = AppDriver.Start();
             string path = OpenBasin(app);
+            AddPostBelowFirst(app);
 
             app.Click("DIFFERENCE_INTEGRAL_CURVE");
             var dlg = app.Dialog<Dialog_DifferenceIntegralCurve>();
@@ -201,6 +206,7 @@ namespace Zenravo.HydroMaster.Tests
         {
             var app = AppDriver.Start();
             string path = OpenBasin(app);
+            AddPostBelowFirst(app);
             app.Tab(2);
             app.ViewPart<ComboBox>("cbObservedDataPostSelector").SelectedIndex = 1;
             AppDriver.Pump();
@@ -208,18 +214,20 @@ namespace Zenravo.HydroMaster.Tests
             app.Click("PROLONG_DATA");
             PickMeanAnnualDischarge(app);
             var dlg = app.Dialog<Dialog_ProlongDataAction>();
+            Assert.Equal("10002 | Beta", dlg.GetLogicalDescendants().OfType<ComboBox>().Distinct().Single().SelectedItem);
+            // The analog list follows the posts grid: Alpha, Epsilon, Beta, Gamma, Delta.
             var tabs = dlg.GetLogicalDescendants().OfType<TabControl>().Single();
             tabs.SelectedIndex = 1;
             AppDriver.Pump();
             var analogs = Grid<ProlongDataActionAnalogPostListViewModel>(dlg);
             // Check: the target post cannot be its own analog.
-            AppDriver.EditCell(analogs, 1, "Selected", null);
+            AppDriver.EditCell(analogs, 2, "Selected", null);
             Assert.Contains(Resource.Text(Resource.Key.Message_PostIsTargetPost), app.Message());
             AppDriver.EditCell(analogs, 0, "Selected", null);
             var alpha = Rows<ProlongDataActionAnalogPostListViewModel>(dlg)[0];
             Assert.Equal(new object[] { true, "0.990", 8, 2, "y = 0.475x + 12.5" },
                 new object[] { alpha.Selected, alpha.R, alpha.CommonObservationPeriod, alpha.ExtraPeriod, alpha.RegressionEquation });
-            Assert.False(Rows<ProlongDataActionAnalogPostListViewModel>(dlg)[1].Selected);
+            Assert.False(Rows<ProlongDataActionAnalogPostListViewModel>(dlg)[2].Selected);
             tabs.SelectedIndex = 0;
             AppDriver.Pump();
 

@@ -42,6 +42,12 @@ namespace Zenravo.HydroMaster.Tests
         private static string Header(AppDriver app) => (string)((GroupBox)app.View.Content).Header;
 
         /// <summary>
+        /// Whether the main window draws Text, as a laid-out text block.
+        /// </summary>
+        private static bool IsShown(AppDriver app, string text) =>
+            app.Window.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == text && t.IsEffectivelyVisible);
+
+        /// <summary>
         /// Answers the open QuestionDLG with the button Answer and returns its text.
         /// </summary>
         private static string Answer(AppDriver app, CommonKey answer)
@@ -107,6 +113,9 @@ namespace Zenravo.HydroMaster.Tests
             Assert.NotNull(app.View);
             Assert.Equal("Basin", app.Db.HydroDataBaseInstance.Name);
             Assert.True(app.IsEnabled("SAVE"));
+            Assert.True(IsShown(app, "Basin"));
+            AddRiver(app, "000000001", "Volga");
+            Assert.True(IsShown(app, "Basin*"));
         }
 
         [AvaloniaFact]
@@ -190,6 +199,8 @@ namespace Zenravo.HydroMaster.Tests
                 PickerStub.NextPath = xml;
                 app.Click("WRITE_AS");
                 Assert.StartsWith(T(Key.Dialog_Save_Content_SuccessfullySaved) + "\n" + xml, app.Message());
+                // The picker appends the default extension to a name typed without one.
+                Assert.Equal(".hmdb", PickerStub.SaveOptions.DefaultExtension);
                 Assert.Equal(xml, app.Db.FullFileName);
                 Assert.Equal("Volga", ReadBack(xml).Rivers.Single().Name);
 

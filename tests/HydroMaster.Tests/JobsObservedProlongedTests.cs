@@ -9,6 +9,7 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.LogicalTree;
+using Avalonia.VisualTree;
 using Xunit;
 using Zenravo.Common.UIControls;
 using Zenravo.HydroMaster.Avalonia.ViewModels;
@@ -128,16 +129,20 @@ namespace Zenravo.HydroMaster.Tests
         {
             var app = OpenObserved(path, 5);
             var grid = app.ViewPart<DataGrid>("dgObservedData");
-            Assert.Equal(new[] { "0", "0" }, Column(grid, "QDaysCount"));
+            Assert.Equal(new[] { "1", "0" }, Column(grid, "QDaysCount"));
 
             AppDriver.EditCell(grid, 0, "QDaysCount", null);
             var dlg = app.Dialog<Dialog_QDayDataGrid>();
             var days = dlg.GetLogicalDescendants().OfType<DataGrid>().Single();
+            // The day rows are laid out within the grid, the first showing 1 January's stored value.
+            var firstRow = days.GetVisualDescendants().OfType<DataGridRow>().Single(r => r.Index == 0);
+            Assert.True(firstRow.Bounds.Height > 0 && firstRow.TranslatePoint(new Point(0, firstRow.Bounds.Height), days).Value.Y <= days.Bounds.Height);
+            Assert.Contains(firstRow.GetVisualDescendants().OfType<TextBlock>(), t => t.Text == "50.5" && t.IsEffectivelyVisible);
             AppDriver.EditCell(days, 0, "QMonth_03", "7.5");
             AppDriver.EditCell(days, 1, "QMonth_03", "abc");
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
-            Assert.Equal(new[] { "1", "0" }, Column(grid, "QDaysCount"));
+            Assert.Equal(new[] { "2", "0" }, Column(grid, "QDaysCount"));
             double[] qday = Saved(app).Posts[0].ObservedData[0].QDay;
             Assert.Equal(7.5, qday[2 * 31]);
             Assert.True(double.IsNaN(qday[2 * 31 + 1]));
@@ -182,8 +187,9 @@ namespace Zenravo.HydroMaster.Tests
         // ---- helpers ----
 
         /// <summary>
-        /// Two posts: "Upper" with two observed years and prolonged values of two types in 1949,
-        /// one in 1950; "Lower" with nothing. Written as Save writes it, opened through File › Open.
+        /// Two posts: "Upper" with two observed years (1 January 1950's discharge 50.5) and
+        /// prolonged values of two types in 1949, one in 1950; "Lower" with nothing. Written as
+        /// Save writes it, opened through File › Open.
         /// </summary>
         private static AppDriver OpenSample(string path)
         {
@@ -191,6 +197,7 @@ namespace Zenravo.HydroMaster.Tests
             var upper = new HydroPost("10001", "Upper", string.Empty);
             upper.ObservedData.Add(new HydroDataSerie(1950) { QYearAverage = 12.5, QMomentYearMax = 80, QMomentYearMax_Note = 2, QRainFlood_Before = 3.5 });
             upper.ObservedData.Add(new HydroDataSerie(1951) { QYearAverage = 14 });
+            upper.ObservedData[0].QDay[0] = 50.5;
             var p1949 = new HydroDataSerieProlonged(1949);
             p1949.QYearAverage.Value = 11;
             p1949.QYearAverage.Error = 1.5;

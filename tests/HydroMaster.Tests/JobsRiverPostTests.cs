@@ -194,6 +194,7 @@ namespace Zenravo.HydroMaster.Tests
         {
             var app = AppDriver.StartWithDatabase("Basin");
             AddRiver(app, "000000001", "Volga");
+            AppDriver.Tick(app.ViewPart<DataGrid>("dgRivers"), 0);
 
             Icon(app, "iconPropertiesRivers");
             var dlg = app.Dialog<Dialog_RiverProperties>();
@@ -206,10 +207,10 @@ namespace Zenravo.HydroMaster.Tests
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
             var row = (RiversViewModel)app.ViewPart<DataGrid>("dgRivers").SelectedItem;
-            Assert.Equal("Volga-Kama", row.RiverName);
+            Assert.Equal(("Volga-Kama", true), (row.RiverName, row.Selected));
             app.Tab(1);
             River river = app.Db.HydroDataBaseInstance.Rivers.Single();
-            Assert.Equal(("Volga-Kama", 3530.0), (river.Name, river.MouthDistance));
+            Assert.Equal(("Volga-Kama", 3530.0, true), (river.Name, river.MouthDistance, river.Selected));
         }
 
         [AvaloniaFact]
@@ -356,10 +357,18 @@ namespace Zenravo.HydroMaster.Tests
         [AvaloniaFact]
         public void J24_PostPropertiesNeedOneRowAndReplaceIt()
         {
-            var app = AppDriver.StartWithDatabase("Basin");
-            AddPost(app, "10001", "Kazan");
-            AddPost(app, "10002", "Samara");
+            var db = new HydroDataBase("Basin");
+            db.Posts.Add(new HydroPost("10001", "Kazan", string.Empty));
+            db.Posts.Add(new HydroPost("10002", "Samara", string.Empty));
+            db.Posts[1].ObservedData.Add(new HydroDataSerie(1950));
+            db.Posts[1].ObservedData.Add(new HydroDataSerie(1951));
+            string path = Path.Combine(Path.GetTempPath(), "j24-posts.hmdb");
+            var app = AppDriver.Start();
+            app.Open(db, path);
+            File.Delete(path);
+            app.Tab(1);
             var grid = app.ViewPart<DataGrid>("dgPosts");
+            AppDriver.Tick(grid, 1);
 
             Select(grid, 0, 1);
             app.Click("POST_PROPERTIES");
@@ -374,10 +383,11 @@ namespace Zenravo.HydroMaster.Tests
             AppDriver.Type(dlg, T(Key.Dialog_PostProperties_NullHeight), "27.5");
             AppDriver.Press(dlg, CommonKey.Button_OK);
 
-            Assert.Equal("Samara-2", ((HydroPostViewModel)grid.SelectedItem).PostName);
+            var row = (HydroPostViewModel)grid.SelectedItem;
+            Assert.Equal(("Samara-2", true, 2), (row.PostName, row.Selected, row.ObservedDataRecordCount));
             app.Tab(0);
             HydroPost post = app.Db.HydroDataBaseInstance.Posts.Single(p => p.Code == "10002");
-            Assert.Equal(("Samara-2", 27.5), (post.PostName, post.NullHeight));
+            Assert.Equal(("Samara-2", 27.5, true), (post.PostName, post.NullHeight, post.Selected));
         }
 
         [AvaloniaFact]
@@ -397,10 +407,7 @@ namespace Zenravo.HydroMaster.Tests
                 Assert.False(app.IsOpen<Zenravo.Common.UIControls.MessageDLG>());
                 AppDriver.EditCell(grid, 0, "PostName", "Kazan-2");
                 AppDriver.EditCell(grid, 0, "OpenDate", "1950.05.01");
-                AppDriver.EditCell(grid, 0, "Selected", null);
-                ((CheckBox)AppDriver.Column(grid, "Selected").GetCellContent(grid.SelectedItem)).IsChecked = true;
-                grid.CommitEdit();
-                AppDriver.Pump();
+                AppDriver.Tick(grid, 0);
 
                 SaveCloseReopen(app, path);
                 Assert.Equal("Kazan-2", app.ViewPart<DataGrid>("dgPosts").ItemsSource.Cast<HydroPostViewModel>().Single().PostName);

@@ -1,3 +1,4 @@
+using System;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
@@ -9,6 +10,10 @@ namespace Zenravo.Common.UIControls
 	/// </summary>
 	public class GroupBox : HeaderedContentControl
 	{
+		// The theme is looked up by the control's own type; HeaderedContentControl's theme draws the header.
+		// Тема ищется по типу элемента; тема HeaderedContentControl рисует заголовок.
+		protected override Type StyleKeyOverride => typeof(HeaderedContentControl);
+
 		public GroupBox()
 		{
 		}

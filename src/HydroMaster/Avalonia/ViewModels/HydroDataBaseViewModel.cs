@@ -1413,7 +1413,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                     && SelectedPostIndex < PostDataTable.Count
                                     && SelectedPostIndex >= 0) {
                                 if (PostDataTable[SelectedPostIndex].Id.Equals(t.GetId)) {
-                                    PostDataTable[SelectedPostIndex] = new HydroPostViewModel(t);
+                                    // The row keeps its tick and its count of observed years.
+                                    PostDataTable[SelectedPostIndex] = new HydroPostViewModel(t) { Selected = observedDataViewModel.Selected, ObservedDataRecordCount = observedDataViewModel.ObservedDataRecordCount };
                                     // The -1 step forces the grid to re-select the replaced row,
                                     // because the index itself did not change.
                                     if (SelectedPostIndex == tmpSelectedPostIndex) {
@@ -2466,7 +2467,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                         if (dlg.CloseResult == DialogCloseResult.OK) {
                             River t = dlg.GetRiverProperties;
                             if (t != null) {
-                                river = new RiversViewModel(t);
+                                river = new RiversViewModel(t) { Selected = river.Selected };
                                 if (RiversDataTable != null
                                     && SelectedRiverIndex < RiversDataTable.Count
                                     && SelectedRiverIndex >= 0) {

@@ -1284,8 +1284,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public int ObservedDataRecordCount
         {
             get { return _observedDataRecordCount; }
-            // Set only from the given record at construction. It is not written back by
-            // GetHydroPost.
+            // Set from the given record at construction, or kept from the row that a Properties
+            // edit replaces. It is not written back by GetHydroPost.
             set => this.RaiseAndSetIfChanged(ref _observedDataRecordCount, value);
         }
 

@@ -143,11 +143,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
       this.Context = new DifferenceIntegralCurveDialogContextViewModel();
       this.DataContext = this.Context;
       int PostSelectedIndex = -1;
-      // The outer loop only repeats the same search; the last row whose Id matches gives the
-      // index, and -1 stays when the station is absent.
+      // The outer loop only repeats the same search; the last post of the model (the order of
+      // PostList) whose Id matches gives the index, and -1 stays when the station is absent.
       foreach (HydroPostViewModel post in hydroDataBaseViewModel.PostDataTable)
-        for (int i = 0; i < hydroDataBaseViewModel.PostDataTable.Count; i++)
-          if (hydroDataBaseViewModel.PostDataTable[i].Id == SelectedPostId)
+        for (int i = 0; i < hydroDataBaseViewModel.HydroDataBaseInstance.Posts.Count; i++)
+          if (hydroDataBaseViewModel.HydroDataBaseInstance.Posts[i].GetId == SelectedPostId)
             PostSelectedIndex = i;
       cbPostSelector.ItemsSource = hydroDataBaseViewModel.PostList;
       cbPostSelector.VerticalAlignment = VerticalAlignment.Top;
@@ -332,7 +332,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
       if (cbPostSelector.SelectedIndex >= 0 && cbPostSelector.SelectedIndex < HydroDataBase.PostDataTable.Count && HydroDataBase.HydroDataBaseInstance != null)
       {
         // SelectedPostId follows the combo box from here on, not the id given to the constructor.
-        SelectedPostId = HydroDataBase.PostDataTable[cbPostSelector.SelectedIndex].Id;
+        SelectedPostId = HydroDataBase.HydroDataBaseInstance.Posts[cbPostSelector.SelectedIndex].GetId;
         foreach (HydroPost post in HydroDataBase.HydroDataBaseInstance.Posts)
           if (post.GetId == SelectedPostId)
             foreach (HydroDataSerie data in post.ObservedData)

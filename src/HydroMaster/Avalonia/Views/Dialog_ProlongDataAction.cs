@@ -377,13 +377,13 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             int TargetSelectedIndex = -1;
             // The outer loop only repeats the same search, so the result is the last index whose
-            // Id matches the target. If nothing matches, the index stays at -1 and the combo box
-            // starts with no selection.
+            // Id matches the target in the model's post list, which PostList is built from. If
+            // nothing matches, the index stays at -1 and the combo box starts with no selection.
             foreach (HydroPostViewModel hydroPost in hydroDataBaseViewModel.PostDataTable)
             {
-                for (int i = 0; i < hydroDataBaseViewModel.PostDataTable.Count; i++)
+                for (int i = 0; i < hydroDataBaseViewModel.HydroDataBaseInstance.Posts.Count; i++)
                 {
-                    if (hydroDataBaseViewModel.PostDataTable[i].Id == TargetPostId)
+                    if (hydroDataBaseViewModel.HydroDataBaseInstance.Posts[i].GetId == TargetPostId)
                     {
                         TargetSelectedIndex = i;
                     }
@@ -1161,9 +1161,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 cbTargetPostSelector.SelectedIndex < HydroDataBase.PostDataTable.Count &&
                 HydroDataBase.HydroDataBaseInstance != null)
             {
-                // The combo box index is used as an index into PostDataTable, which assumes
-                // PostList and PostDataTable hold the posts in the same order.
-                TargetPostId = HydroDataBase.PostDataTable[cbTargetPostSelector.SelectedIndex].Id;
+                // The combo box lists the model's posts in their order (PostList).
+                TargetPostId = HydroDataBase.HydroDataBaseInstance.Posts[cbTargetPostSelector.SelectedIndex].GetId;
 
                 foreach (ProlongDataActionAnalogPostListViewModel hydroPost in Context.AnalogPostList)
                 {

@@ -376,6 +376,13 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             VerticalPanel vertpanMainLayout = new VerticalPanel(2);
             vertpanMainLayout.Fill(qdaydatagrid, 0);
             vertpanMainLayout.Fill(horpanButtons, 1);
+            // The grid takes the height left above the buttons, at most 90 percent of the primary
+            // screen. / Таблица занимает высоту над кнопками, не более 90 процентов основного экрана.
+            vertpanMainLayout.RowDefinitions[0].Height = new GridLength(1, GridUnitType.Star);
+            if (Screens.Primary != null)
+            {
+                MaxHeight = Screens.Primary.WorkingArea.Height / Screens.Primary.Scaling * 0.9;
+            }
 
             Content = vertpanMainLayout;
         }
