@@ -1414,7 +1414,10 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                     && SelectedPostIndex >= 0) {
                                 if (PostDataTable[SelectedPostIndex].Id.Equals(t.GetId)) {
                                     // The row keeps its tick and its count of observed years.
-                                    PostDataTable[SelectedPostIndex] = new HydroPostViewModel(t) { Selected = observedDataViewModel.Selected, ObservedDataRecordCount = observedDataViewModel.ObservedDataRecordCount };
+                                    PostDataTable[SelectedPostIndex] = new HydroPostViewModel(t) {
+                                        Selected = observedDataViewModel.Selected,
+                                        ObservedDataRecordCount = observedDataViewModel.ObservedDataRecordCount
+                                    };
                                     // The -1 step forces the grid to re-select the replaced row,
                                     // because the index itself did not change.
                                     if (SelectedPostIndex == tmpSelectedPostIndex) {

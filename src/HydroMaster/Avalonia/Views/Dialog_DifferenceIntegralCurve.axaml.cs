@@ -329,7 +329,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
       // The collection is replaced even when no station matches, so the table empties.
       Context.DifferenceIntegralCurveDataTable = new System.Collections.ObjectModel.ObservableCollection<DifferenceIntegralCurveViewModel>();
       // Besides the range check on the index, the database instance may be null.
-      if (cbPostSelector.SelectedIndex >= 0 && cbPostSelector.SelectedIndex < HydroDataBase.PostDataTable.Count && HydroDataBase.HydroDataBaseInstance != null)
+      if (HydroDataBase.HydroDataBaseInstance != null && cbPostSelector.SelectedIndex >= 0 && cbPostSelector.SelectedIndex < HydroDataBase.HydroDataBaseInstance.Posts.Count)
       {
         // SelectedPostId follows the combo box from here on, not the id given to the constructor.
         SelectedPostId = HydroDataBase.HydroDataBaseInstance.Posts[cbPostSelector.SelectedIndex].GetId;

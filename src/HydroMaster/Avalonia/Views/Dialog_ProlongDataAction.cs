@@ -1157,9 +1157,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         {
             Context.ProlongActionDataTable = new ObservableCollection<ProlongDataActionViewModel>();
             Context.Comparators = new List<AnalogPostComparator>();
-            if (cbTargetPostSelector.SelectedIndex >= 0 &&
-                cbTargetPostSelector.SelectedIndex < HydroDataBase.PostDataTable.Count &&
-                HydroDataBase.HydroDataBaseInstance != null)
+            if (HydroDataBase.HydroDataBaseInstance != null &&
+                cbTargetPostSelector.SelectedIndex >= 0 &&
+                cbTargetPostSelector.SelectedIndex < HydroDataBase.HydroDataBaseInstance.Posts.Count)
             {
                 // The combo box lists the model's posts in their order (PostList).
                 TargetPostId = HydroDataBase.HydroDataBaseInstance.Posts[cbTargetPostSelector.SelectedIndex].GetId;
