@@ -156,18 +156,13 @@ namespace Zenravo.Common
                 else
                 {
                     // Counts decimal places needed to show DesiredCapacity significant digits.
-                    // Example: 0.0123 with capacity 3 scales to 12.3 then 123, giving 4; the loop
-                    // stops once the count reaches the capacity.
+                    // Example: 0.0123 with capacity 3 scales to 12.3 then 123, giving 4.
                     double _CheckValue = Math.Pow(10, DesiredCapacity - 1);
                     int _Tolerance = 0;
                     while (Value < _CheckValue)
                     {
                         Value = Value * 10;
                         _Tolerance++;
-                        if (_Tolerance >= DesiredCapacity)
-                        {
-                            break;
-                        }
                     }
                     return _Tolerance;
                 }

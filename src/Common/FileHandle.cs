@@ -392,9 +392,8 @@ namespace Zenravo.Common
 			try
 			{
 				XmlSerializer serializerOut = new(DataType);
-				// The stream is only closed on success; on a deserialisation error it stays open
-				// until finalised, which can keep the file locked.
-				Stream stream = new FileStream(TargetFileName, FileMode.Open);
+				// Opened for reading only; using closes it on a deserialisation error too.
+				using Stream stream = new FileStream(TargetFileName, FileMode.Open, FileAccess.Read);
 				_data = serializerOut.Deserialize(stream);
 				stream.Close();
 				_isRead = true;
@@ -432,7 +431,7 @@ namespace Zenravo.Common
 						CloseOutput = true
 					};
 					XmlSerializer serializerOut = new(_dataType);
-					System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(new FileStream(TargetFileName, FileMode.Create), _wsettings);
+					using System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(new FileStream(TargetFileName, FileMode.Create), _wsettings);
 					serializerOut.Serialize(writer, Data);
 
 					writer.Close();
@@ -516,7 +515,7 @@ namespace Zenravo.Common
 			{
 				try
 				{
-					BinaryWriter writer = new BinaryWriter(File.Create(TargetFileName), GetEncoding, false);
+					using BinaryWriter writer = new BinaryWriter(File.Create(TargetFileName), GetEncoding, false);
 
 					Type _dataType = Data.GetType();
 

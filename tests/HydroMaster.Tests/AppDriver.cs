@@ -275,6 +275,13 @@ namespace Zenravo.HydroMaster.Tests
         }
 
         /// <summary>
+        /// Whether the selected row's cell of the column Path shows its editor: a text box, or a
+        /// check box that takes clicks.
+        /// </summary>
+        public static bool IsEditing(DataGrid grid, string path) =>
+            Column(grid, path).GetCellContent(grid.SelectedItem) is TextBox or CheckBox { IsHitTestVisible: true };
+
+        /// <summary>
         /// Clicks the Selected check box cell of a row, as a user does: the cell's editor toggles
         /// and the edit is committed.
         /// </summary>

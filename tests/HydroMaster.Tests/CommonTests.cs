@@ -12,7 +12,7 @@ namespace Zenravo.HydroMaster.Tests
     {
         [Theory]
         [InlineData(12.345, 3, "12.3")]
-        [InlineData(0.0123, 3, "0.012")]
+        [InlineData(0.0123, 3, "0.0123")]
         [InlineData(-1500.4, 3, "-1500")]
         [InlineData(0.0, 4, "0.000")]
         public void NumberTextFollowsToleranceAndReadsBack(double value, int capacity, string expected)

@@ -223,6 +223,7 @@ namespace Zenravo.HydroMaster.Tests
             // Check: the target post cannot be its own analog.
             AppDriver.EditCell(analogs, 2, "Selected", null);
             Assert.Contains(Resource.Text(Resource.Key.Message_PostIsTargetPost), app.Message());
+            Assert.False(AppDriver.IsEditing(analogs, "Selected")); // its check box takes no click
             AppDriver.EditCell(analogs, 0, "Selected", null);
             var alpha = Rows<ProlongDataActionAnalogPostListViewModel>(dlg)[0];
             Assert.Equal(new object[] { true, "0.990", 8, 2, "y = 0.475x + 12.5" },

@@ -93,15 +93,25 @@ namespace Zenravo.HydroMaster.Tests
 
             AppDriver.EditCell(grid, 0, "Year", "19x5");
             Assert.Contains(Resource.Text(Resource.Key.Message_UnableConvertValue), app.Message());
+            Assert.True(AppDriver.IsEditing(grid, "Year")); // the refused edit is not committed
             grid.CancelEdit(); // Esc closes the refused editor
             Assert.Equal("1950", Column(grid, "Year")[0]);
+            AppDriver.EditCell(grid, 0, "Year", "1951");
+            Assert.Contains(Resource.Text(Resource.Key.Message_YearAlreadyExists), app.Message());
+            Assert.True(AppDriver.IsEditing(grid, "Year"));
+            grid.CancelEdit();
             AppDriver.EditCell(grid, 0, "Year", "1945");
             AppDriver.EditCell(grid, 1, "QYearAverage", "15.5");
+            // Clearing a value blanks its date cell. / Очистка значения очищает его дату.
+            Assert.Equal("1951.08.04", Column(grid, "QMomentYearMin_Date")[1]);
+            AppDriver.EditCell(grid, 1, "QMomentYearMin", "");
+            Assert.Equal("", Column(grid, "QMomentYearMin_Date")[1]);
 
             Assert.Equal(new[] { "1945", "1951" }, Column(grid, "Year"));
             var years = Saved(app).Posts[0].ObservedData;
             Assert.Equal(new[] { 1945, 1951 }, years.Select(s => s.Year));
             Assert.Equal(15.5, years[1].QYearAverage);
+            Assert.True(double.IsNaN(years[1].QMomentYearMin));
         }
 
         [AvaloniaFact]
@@ -187,7 +197,8 @@ namespace Zenravo.HydroMaster.Tests
         // ---- helpers ----
 
         /// <summary>
-        /// Two posts: "Upper" with two observed years (1 January 1950's discharge 50.5) and
+        /// Two posts: "Upper" with two observed years (1 January 1950's discharge 50.5, 1951's
+        /// minimum 6 on 4 August) and
         /// prolonged values of two types in 1949, one in 1950; "Lower" with nothing. Written as
         /// Save writes it, opened through File › Open.
         /// </summary>
@@ -196,7 +207,7 @@ namespace Zenravo.HydroMaster.Tests
             var db = new HydroDataBase("Basin");
             var upper = new HydroPost("10001", "Upper", string.Empty);
             upper.ObservedData.Add(new HydroDataSerie(1950) { QYearAverage = 12.5, QMomentYearMax = 80, QMomentYearMax_Note = 2, QRainFlood_Before = 3.5 });
-            upper.ObservedData.Add(new HydroDataSerie(1951) { QYearAverage = 14 });
+            upper.ObservedData.Add(new HydroDataSerie(1951) { QYearAverage = 14, QMomentYearMin = 6, QMomentYearMin_Date = new DateTime(1951, 8, 4) });
             upper.ObservedData[0].QDay[0] = 50.5;
             var p1949 = new HydroDataSerieProlonged(1949);
             p1949.QYearAverage.Value = 11;

@@ -221,10 +221,16 @@ namespace Zenravo.HydroMaster.Tests
             {
                 var app = AppDriver.StartWithDatabase("Basin");
                 AddRiver(app, "000000001", "Volga");
+                AddRiver(app, "000000002", "Oka");
                 var grid = app.ViewPart<DataGrid>("dgRivers");
 
+                AppDriver.EditCell(grid, 1, "Code", "000000001");
+                Assert.Contains(T(Key.Message_CodeAlreadyExists), app.Message());
+                Assert.True(AppDriver.IsEditing(grid, "Code")); // the refused edit is not committed
+                grid.CancelEdit();
                 AppDriver.EditCell(grid, 0, "Code", "12345");
                 Assert.Contains(T(Key.Message_IncorrectRiverCode), app.Message());
+                Assert.True(AppDriver.IsEditing(grid, "Code"));
                 Assert.Equal("000000001", ((RiversViewModel)grid.SelectedItem).Code);
                 AppDriver.EditCell(grid, 0, "Code", "000000007");
                 Assert.False(app.IsOpen<Zenravo.Common.UIControls.MessageDLG>());
@@ -233,9 +239,10 @@ namespace Zenravo.HydroMaster.Tests
                 Assert.True(app.Db.IsRiverListChanged);
 
                 SaveCloseReopen(app, path);
-                River river = app.Db.HydroDataBaseInstance.Rivers.Single();
+                River river = app.Db.HydroDataBaseInstance.Rivers.Single(r => r.Name == "Kama");
                 Assert.Equal(("000000007", "Kama", 1805.0), (river.Code, river.Name, river.LenghtTotal));
-                Assert.Equal("Kama", app.ViewPart<DataGrid>("dgRivers").ItemsSource.Cast<RiversViewModel>().Single().RiverName);
+                Assert.Equal("000000002", app.Db.HydroDataBaseInstance.Rivers.Single(r => r.Name == "Oka").Code);
+                Assert.Contains("Kama", app.ViewPart<DataGrid>("dgRivers").ItemsSource.Cast<RiversViewModel>().Select(r => r.RiverName));
             }
             finally
             {
@@ -259,6 +266,10 @@ namespace Zenravo.HydroMaster.Tests
                 AppDriver.EditCell(grid, 0, "Type", null);
                 var dlg = app.Dialog<Dialog_SelectRiverType>();
                 Assert.True(Radio(dlg, 0).IsChecked);
+                AppDriver.Press(dlg, CommonKey.Button_Cancel);
+                Assert.False(AppDriver.IsEditing(grid, "Type")); // the type is never typed in
+                AppDriver.EditCell(grid, 0, "Type", null);
+                dlg = app.Dialog<Dialog_SelectRiverType>();
                 AppDriver.Click(Radio(dlg, 3));
                 AppDriver.Press(dlg, CommonKey.Button_OK);
 
@@ -289,12 +300,15 @@ namespace Zenravo.HydroMaster.Tests
             Pick(dlg, "000000001 |");
             AppDriver.Press(dlg, CommonKey.Button_OK);
             Assert.Equal("000000001", ((RiversViewModel)rivers.SelectedItem).OwnerCode);
+            Assert.False(AppDriver.IsEditing(rivers, "OwnerCode"));
 
             app.Tab(1);
-            AppDriver.EditCell(app.ViewPart<DataGrid>("dgPosts"), 0, "OwnerCode", null);
+            var posts = app.ViewPart<DataGrid>("dgPosts");
+            AppDriver.EditCell(posts, 0, "OwnerCode", null);
             dlg = app.Dialog<Dialog_SelectOwnerRiver>();
             Pick(dlg, "000000002 |");
             AppDriver.Press(dlg, CommonKey.Button_OK);
+            Assert.False(AppDriver.IsEditing(posts, "OwnerCode"));
 
             app.Tab(0);
             Assert.Equal((1, 1), (app.Db.RiversDataTable[0].ChildrenRiverCount, app.Db.RiversDataTable[1].ChildrenPostCount));
@@ -402,6 +416,7 @@ namespace Zenravo.HydroMaster.Tests
 
                 AppDriver.EditCell(grid, 0, "Code", "1234");
                 Assert.Contains(T(Key.Message_IncorrectPostCode), app.Message());
+                Assert.True(AppDriver.IsEditing(grid, "Code"));
                 Assert.Equal("10001", ((HydroPostViewModel)grid.SelectedItem).Code);
                 AppDriver.EditCell(grid, 0, "Code", "10005");
                 Assert.False(app.IsOpen<Zenravo.Common.UIControls.MessageDLG>());

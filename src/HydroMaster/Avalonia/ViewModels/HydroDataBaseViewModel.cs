@@ -834,7 +834,13 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 ConstructObservedDataBindTable();
             }
         }
-        public ObservableCollection<ObservedDataViewModel> ObservedDataTable { get; set; }
+        // The grid binds to this table, so each replacement is announced.
+        // Таблица привязана к сетке, поэтому каждая замена объявляется.
+        private ObservableCollection<ObservedDataViewModel> _observedDataTable;
+        public ObservableCollection<ObservedDataViewModel> ObservedDataTable {
+            get => _observedDataTable;
+            set => this.RaiseAndSetIfChanged(ref _observedDataTable, value);
+        }
 
         /// <summary>
         /// Adds one empty year row. The dialog receives the years already present, so it can reject

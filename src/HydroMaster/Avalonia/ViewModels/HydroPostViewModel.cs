@@ -692,7 +692,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public void SetOpenDate(DateTime date)
         {
             _openDateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date);
-            this.RaiseAndSetIfChanged(ref _openDate, date);
+            this.RaiseAndSetIfChanged(ref _openDate, date, nameof(OpenDate));
         }
         public void RestoreOpenDate()
         {
@@ -706,8 +706,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             // to the placeholder and then back to force two change notices. A view that shows the
             // typed text will then reread the date. If the stored date already equals the
             // placeholder, neither call raises anything.
-            this.RaiseAndSetIfChanged(ref _openDate, DateManipulator.FakeDate);
-            this.RaiseAndSetIfChanged(ref _openDate, goodOpenDate);
+            this.RaiseAndSetIfChanged(ref _openDate, DateManipulator.FakeDate, nameof(OpenDate));
+            this.RaiseAndSetIfChanged(ref _openDate, goodOpenDate, nameof(OpenDate));
         }
         /// <summary>
         /// This text is never parsed here. The stored close date changes only through SetCloseDate
@@ -730,7 +730,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public void SetCloseDate(DateTime date)
         {
             _closeDateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date);
-            this.RaiseAndSetIfChanged(ref _closeDate, date);
+            this.RaiseAndSetIfChanged(ref _closeDate, date, nameof(CloseDate));
         }
         public void RestoreCloseDate()
         {
@@ -739,8 +739,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             DateTime goodCloseDate = _closeDate;
             // The round trip through the placeholder forces a change notice even though the date
             // ends up the same. Nothing is raised when the stored date already is the placeholder.
-            this.RaiseAndSetIfChanged(ref _closeDate, DateManipulator.FakeDate);
-            this.RaiseAndSetIfChanged(ref _closeDate, goodCloseDate);
+            this.RaiseAndSetIfChanged(ref _closeDate, DateManipulator.FakeDate, nameof(CloseDate));
+            this.RaiseAndSetIfChanged(ref _closeDate, goodCloseDate, nameof(CloseDate));
         }
         /// <summary>
         /// This text is never parsed here. The stored reopening date changes only through
@@ -764,7 +764,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public void SetReopeningDate(DateTime date)
         {
             _reopeningDateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date);
-            this.RaiseAndSetIfChanged(ref _reopeningDate, date);
+            this.RaiseAndSetIfChanged(ref _reopeningDate, date, nameof(ReopeningDate));
         }
         public void RestoreReopeningDate()
         {
@@ -773,8 +773,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             DateTime goodReopeningDate = _reopeningDate;
             // The round trip through the placeholder forces a change notice even though the date
             // ends up the same. Nothing is raised when the stored date already is the placeholder.
-            this.RaiseAndSetIfChanged(ref _reopeningDate, DateManipulator.FakeDate);
-            this.RaiseAndSetIfChanged(ref _reopeningDate, goodReopeningDate);
+            this.RaiseAndSetIfChanged(ref _reopeningDate, DateManipulator.FakeDate, nameof(ReopeningDate));
+            this.RaiseAndSetIfChanged(ref _reopeningDate, goodReopeningDate, nameof(ReopeningDate));
         }
         public string CategoryCode
         {

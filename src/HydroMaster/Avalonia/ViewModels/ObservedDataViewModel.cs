@@ -445,7 +445,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             // user typed, not the stored number.
             if (string.IsNullOrEmpty(this.QSpringFloodMomentMax)) { this._qSpringFloodMomentMax_DateTemp = string.Empty; }
             else { this._qSpringFloodMomentMax_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qSpringFloodMomentMax_Date, date);
+            this.RaiseAndSetIfChanged(ref _qSpringFloodMomentMax_Date, date, nameof(QSpringFloodMomentMax_Date));
         }
         /// <summary>
         /// Rebuilds the date text from the stored DateTime and discards any text typed into the
@@ -501,7 +501,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QSpringFloodMaxAveragePerDay)) { this._qSpringFloodMaxAveragePerDay_DateTemp = string.Empty; }
             else { this._qSpringFloodMaxAveragePerDay_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qSpringFloodMaxAveragePerDay_Date, date);
+            this.RaiseAndSetIfChanged(ref _qSpringFloodMaxAveragePerDay_Date, date, nameof(QSpringFloodMaxAveragePerDay_Date));
         }
         public void RestoreQSpringFloodMaxAveragePerDay_Date()
         {
@@ -644,7 +644,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public void SetSpringFloodStart_Date(DateTime date)
         {
             this._springFloodStart_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date);
-            this.RaiseAndSetIfChanged(ref _springFloodStart_Date, date);
+            this.RaiseAndSetIfChanged(ref _springFloodStart_Date, date, nameof(SpringFloodStart_Date));
             this.RefreshCellColorSpringFloodDuration();
         }
         public void RestoreSpringFloodStart_Date()
@@ -668,7 +668,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public void SetSpringFloodEnd_Date(DateTime date)
         {
             this._springFloodEnd_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date);
-            this.RaiseAndSetIfChanged(ref _springFloodEnd_Date, date);
+            this.RaiseAndSetIfChanged(ref _springFloodEnd_Date, date, nameof(SpringFloodEnd_Date));
             this.RefreshCellColorSpringFloodDuration();
         }
         public void RestoreSpringFloodEnd_Date()
@@ -720,7 +720,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QRainFloodMomentMax)) { this._qRainFloodMomentMax_DateTemp = string.Empty; }
             else { this._qRainFloodMomentMax_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qRainFloodMomentMax_Date, date);
+            this.RaiseAndSetIfChanged(ref _qRainFloodMomentMax_Date, date, nameof(QRainFloodMomentMax_Date));
         }
         public void RestoreQRainFloodMomentMax_Date()
         {
@@ -834,7 +834,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QRainFlood_Before)) { this._qRainFlood_Before_DateTemp = string.Empty; }
             else { this._qRainFlood_Before_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qRainFlood_Before_Date, date);
+            this.RaiseAndSetIfChanged(ref _qRainFlood_Before_Date, date, nameof(QRainFlood_Before_Date));
             this.RefreshCellColorRainFloodDuration();
         }
         public void RestoreQRainFlood_Before_Date()
@@ -858,7 +858,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public void SetQRainFlood_End_Date(DateTime date)
         {
             this._qRainFlood_End_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date);
-            this.RaiseAndSetIfChanged(ref _qRainFlood_End_Date, date);
+            this.RaiseAndSetIfChanged(ref _qRainFlood_End_Date, date, nameof(QRainFlood_End_Date));
             this.RefreshCellColorRainFloodDuration();
         }
         public void RestoreQRainFlood_End_Date()
@@ -1074,7 +1074,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QMomentSummerMin)) { this._qMomentSummerMin_DateTemp = string.Empty; }
             else { this._qMomentSummerMin_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qMomentSummerMin_Date, date);
+            this.RaiseAndSetIfChanged(ref _qMomentSummerMin_Date, date, nameof(QMomentSummerMin_Date));
         }
         public void RestoreQMomentSummerMin_Date()
         {
@@ -1125,7 +1125,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QMonthSummerMinAverage)) { this._qMonthSummerMinAverage_DateTemp = string.Empty; }
             else { this._qMonthSummerMinAverage_DateTemp = DateManipulator.GetMonthFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qMonthSummerMinAverage_Date, date);
+            this.RaiseAndSetIfChanged(ref _qMonthSummerMinAverage_Date, date, nameof(QMonthSummerMinAverage_Date));
         }
         /// <summary>
         /// Here the string field itself is passed to RaiseAndSetIfChanged with its own value, so
@@ -1202,7 +1202,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QMomentWinterMin)) { this._qMomentWinterMin_DateTemp = string.Empty; }
             else { this._qMomentWinterMin_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qMomentWinterMin_Date, date);
+            this.RaiseAndSetIfChanged(ref _qMomentWinterMin_Date, date, nameof(QMomentWinterMin_Date));
         }
         public void RestoreQMomentWinterMin_Date()
         {
@@ -1252,7 +1252,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QMonthWinterMinAverage)) { this._qMonthWinterMinAverage_DateTemp = string.Empty; }
             else { this._qMonthWinterMinAverage_DateTemp = DateManipulator.GetMonthFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qMonthWinterMinAverage_Date, date);
+            this.RaiseAndSetIfChanged(ref _qMonthWinterMinAverage_Date, date, nameof(QMonthWinterMinAverage_Date));
         }
         public void RestoreQMonthWinterMinAverage_Date()
         {
@@ -1326,7 +1326,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QMomentYearMin)) { this._qMomentYearMin_DateTemp = string.Empty; }
             else { this._qMomentYearMin_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qMomentYearMin_Date, date);
+            this.RaiseAndSetIfChanged(ref _qMomentYearMin_Date, date, nameof(QMomentYearMin_Date));
         }
         public void RestoreQMomentYearMin_Date()
         {
@@ -1396,7 +1396,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.QMonthYearMinAverage)) { this._qMonthYearMinAverage_DateTemp = string.Empty; }
             else { this._qMonthYearMinAverage_DateTemp = DateManipulator.GetMonthFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _qMonthYearMinAverage_Date, date);
+            this.RaiseAndSetIfChanged(ref _qMonthYearMinAverage_Date, date, nameof(QMonthYearMinAverage_Date));
         }
         public void RestoreQMonthYearMinAverage_Date()
         {
@@ -1748,7 +1748,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.LevelYearMax)) { this._levelYearMax_DateTemp = string.Empty; }
             else { this._levelYearMax_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _levelYearMax_Date, date);
+            this.RaiseAndSetIfChanged(ref _levelYearMax_Date, date, nameof(LevelYearMax_Date));
         }
         /// <summary>
         /// The text is rebuilt from the stored date even when the level is empty, unlike the Set
@@ -1776,7 +1776,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         {
             if (string.IsNullOrEmpty(this.LevelSpringIceDriftMax)) { this._levelSpringIceDriftMax_DateTemp = string.Empty; }
             else { this._levelSpringIceDriftMax_DateTemp = DateManipulator.GetYearAndMonthAndDayFromDate(date); }
-            this.RaiseAndSetIfChanged(ref _levelSpringIceDriftMax_Date, date);
+            this.RaiseAndSetIfChanged(ref _levelSpringIceDriftMax_Date, date, nameof(LevelSpringIceDriftMax_Date));
         }
         public void RestoreLevelSpringIceDriftMax_Date()
         {

@@ -652,38 +652,35 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                         Binding? bind = args.Column.ClipboardContentBinding as Binding;
                         if (bind != null && bind.Path == "Selected")
                         {
+                            // The edit is always cancelled, before any await: once the handler
+                            // awaits, the grid has already started the edit. The Selected flag is
+                            // never changed through the cell itself, only in the else branch below.
+                            // Правка всегда отменяется до await; флаг меняется только в коде.
+                            args.Cancel = true;
                             if (itemRow.Id == TargetPostId)
                             {
                                 MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_PostIsTargetPost), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
                                 await dlg.ShowDialog(this);
-                                // Cancel is set only after the await, when the grid may already
-                                // have started the edit. The Selected flag is never changed
-                                // through the cell itself, only in the else branch below.
-                                args.Cancel = true;
                             }
                             else if (double.IsNaN(itemRow.GetR))
                             {
                                 MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_NoCommonObservationPeriod), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
                                 await dlg.ShowDialog(this);
-                                args.Cancel = true;
                             }
                             else if (itemRow.GetR < MinR)
                             {
                                 MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_CorrelationCoefficientIsTooLow), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
                                 await dlg.ShowDialog(this);
-                                args.Cancel = true;
                             }
                             else if (itemRow.CommonObservationPeriod < MinCommonPeriod)
                             {
                                 MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_CommonObservationPeriodIsTooShort), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
                                 await dlg.ShowDialog(this);
-                                args.Cancel = true;
                             }
                             else if (itemRow.ExtraPeriod < 1)
                             {
                                 MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_NoExtraPeriod), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
                                 await dlg.ShowDialog(this);
-                                args.Cancel = true;
                             }
                             else
                             {
@@ -695,9 +692,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                 {
                                     itemRow.Selected = true;
                                 }
-                                // The edit is always cancelled. The checkbox is toggled in code,
-                                // so a row can change only after it passes all the checks above.
-                                args.Cancel = true;
+                                // The checkbox is toggled in code, so a row can change only after
+                                // it passes all the checks above.
                             }
                         }
                     }
@@ -808,6 +804,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                         StartPostId = itemRow.AnalogPostId;
                                     }
 
+                                    // The analog comes from the picker only; Cancel is set before
+                                    // the await, after which the grid has already opened the editor.
+                                    args.Cancel = true;
                                     Dialog_SelectAnalogPost dlg = new Dialog_SelectAnalogPost(hydroPostList, StartPostId, WindowWidth);
                                     await dlg.ShowDialog(this);
                                     if (dlg.CloseResult == DialogCloseResult.OK)
@@ -824,11 +823,6 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                         }
 
                                         CalcRegressionEquation();
-                                        args.Cancel = true;
-                                    }
-                                    else
-                                    {
-                                        args.Cancel = true;
                                     }
                                 }
                                 else
@@ -1237,10 +1231,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                             {
                                 // An invalid comparison leaves R empty, and the edit handler's
                                 // GetR check shows this as "no common observation period".
-                                // ExtraPeriod is not reset here, so it can keep the value from a
-                                // previous target.
                                 hydroPost1.R = string.Empty;
                                 hydroPost1.CommonObservationPeriod = 0;
+                                hydroPost1.ExtraPeriod = 0;
                                 hydroPost1.SetRegressionEquation(double.NaN, double.NaN);
                                 hydroPost1.Selected = false;
                             }

@@ -192,7 +192,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             DataGridColumn dgcRiverNameChildrenPosts = DataGridColumnConstructor.GetColumn
             (
                 DataGridColumnConstructor.DataGridColumnType.Text,
-                Resource.Text(Resource.Key.DataGrid_Title_RiverName),
+                Resource.Text(Resource.Key.DataGrid_Title_PostName),
                 "PostName",
                 global::Avalonia.Controls.DataGridLength.Auto,
                 PostMinWidth,

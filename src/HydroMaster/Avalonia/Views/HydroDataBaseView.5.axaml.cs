@@ -107,6 +107,7 @@ public partial class HydroDataBaseView : UserControl
 						if (needShowDialog == true)
 						{
 							args.Cancel = true;
+							itemRow.InEditByUser = false;
 							MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_TargetValueIsEmpty_Date), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
 							if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 							{
@@ -206,6 +207,7 @@ public partial class HydroDataBaseView : UserControl
 						// is set before the awaits, after which the grid would already have opened
 						// an editor. / Ячейка не редактируется напрямую; отмена ставится до await.
 						args.Cancel = true;
+						itemRow.InEditByUser = false;
 						if (yearNoteIndex.Value == 1000)
 						{
 							MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_TargetValueIsEmpty_Note), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Warning), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
@@ -277,6 +279,7 @@ public partial class HydroDataBaseView : UserControl
 						// is recalculated from the new data before the table is marked as changed.
 						// Cancel is set before the await, as for the notes. / Отмена до await.
 						args.Cancel = true;
+						itemRow.InEditByUser = false;
 						Dialog_QDayDataGrid dlg = new Dialog_QDayDataGrid(itemRow.Year, itemRow.QDay);
 						if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 						{
@@ -338,6 +341,11 @@ public partial class HydroDataBaseView : UserControl
 						{
 							typeIndex = new LogicInteger(false, -1);
 						}
+						// The type comes from the dialog, never from the cell. Cancel is set before the
+						// await, after which the grid has already opened the editor; the row is left
+						// unmarked, as no edit begins. / Отмена до await: тип задаётся только диалогом.
+						args.Cancel = true;
+						itemRow.InEditByUser = false;
 						Dialog_SelectRiverType dlg = new Dialog_SelectRiverType(typeIndex.Value);
 						if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 						{
@@ -364,11 +372,6 @@ public partial class HydroDataBaseView : UserControl
 							}
 							itemRow.Type = Strings.GetStringFromInteger(selectedRiverTypeValue, true);
 							IsRiverDataTableChanged = true;
-							args.Cancel = true;
-						}
-						else
-						{
-							args.Cancel = true;
 						}
 					}
 					else if (columnName == "OwnerCode")
@@ -381,6 +384,10 @@ public partial class HydroDataBaseView : UserControl
 							// its river name column to the longest name.
 							CheckUpRiverNameColumnMaxWidth();
 							double columnMaxWidth = RiverNameColumnMaxWidth;
+							// Cancel is set before the await, as for the river type: the owner comes
+							// from the dialog only. / Отмена до await: владелец задаётся диалогом.
+							args.Cancel = true;
+							itemRow.InEditByUser = false;
 							Dialog_SelectOwnerRiver dlg = new Dialog_SelectOwnerRiver(rivers, itemRow.OwnerCode, itemRow.Code, columnMaxWidth);
 							if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 							{
@@ -394,7 +401,6 @@ public partial class HydroDataBaseView : UserControl
 								String selectedRiverCode = dlg.GetSelectedRiverCode;
 								itemRow.OwnerCode = selectedRiverCode;
 								IsRiverDataTableChanged = true;
-								args.Cancel = true;
 								var context = this.DataContext;
 								if ((context != null) && (context is HydroDataBaseViewModel))
 								{
@@ -408,10 +414,6 @@ public partial class HydroDataBaseView : UserControl
 										hydroDataContext.RecalcDenendencyRiversDataTableFields();
 									}
 								}
-							}
-							else
-							{
-								args.Cancel = true;
 							}
 						}
 					}
@@ -504,6 +506,9 @@ public partial class HydroDataBaseView : UserControl
 											}
 											if (sNewValue == pstCode && viewModelObject != itemRow)
 											{
+												// Cancel is set before the await, after which the grid
+												// has already committed. / Отмена ставится до await.
+												args.Cancel = true;
 												MessageDLG dlg = new MessageDLG(Resource.Text(Resource.Key.Message_PostCodeAlreadyExists), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Error), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
 												if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 												{
@@ -513,7 +518,6 @@ public partial class HydroDataBaseView : UserControl
 													}
 												}
 												itemRow.RestorePreviousCode();
-												args.Cancel = true;
 												codeAlreadyExists = true;
 												break;
 											}
@@ -534,6 +538,7 @@ public partial class HydroDataBaseView : UserControl
 							}
 							if (sErrorMessage != String.Empty)
 							{
+								args.Cancel = true;
 								MessageDLG dlg = new MessageDLG(sErrorMessage, Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Title_Error), Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Button_OK));
 								if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 								{
@@ -543,7 +548,6 @@ public partial class HydroDataBaseView : UserControl
 									}
 								}
 								itemRow.RestorePreviousCode();
-								args.Cancel = true;
 							}
 						}
 						else if (columnName == "PostName")
@@ -653,6 +657,10 @@ public partial class HydroDataBaseView : UserControl
 							List<River> rivers = ((HydroDataBaseViewModel)DataContext).GetRiverList;
 							CheckUpRiverNameColumnMaxWidth();
 							double columnMaxWidth = RiverNameColumnMaxWidth;
+							// Cancel is set before the await, as for the river type: the owner comes
+							// from the dialog only. / Отмена до await: владелец задаётся диалогом.
+							args.Cancel = true;
+							itemRow.InEditByUser = false;
 							Dialog_SelectOwnerRiver dlg = new Dialog_SelectOwnerRiver(rivers, itemRow.OwnerCode, itemRow.Code, columnMaxWidth);
 							if (global::Avalonia.Application.Current?.ApplicationLifetime is global::Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop)
 							{
@@ -666,7 +674,6 @@ public partial class HydroDataBaseView : UserControl
 								String selectedRiverCode = dlg.GetSelectedRiverCode;
 								itemRow.OwnerCode = selectedRiverCode;
 								IsPostDataTableChanged = true;
-								args.Cancel = true;
 								var context = this.DataContext;
 								if ((context != null) && (context is HydroDataBaseViewModel))
 								{
@@ -679,10 +686,6 @@ public partial class HydroDataBaseView : UserControl
 										hydroDataContext.RecalcDenendencyRiversDataTableFields();
 									}
 								}
-							}
-							else
-							{
-								args.Cancel = true;
 							}
 						}
 					}

@@ -84,6 +84,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                 LogicInteger liCheck = Evaluations.GetLogicInteger(sData);
                                 if (liCheck.Flag == false)
                                 {
+                                    // Cancel is set before the await: once the handler awaits, the
+                                    // grid has already committed the edit. / Отмена ставится до await.
+                                    args.Cancel = true;
                                     // Неверное значение года
                                     IClassicDesktopStyleApplicationLifetime? desktop =
                                         global::Avalonia.Application.Current?.ApplicationLifetime
@@ -98,10 +101,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                                 .ShowDialog(desktop.MainWindow);
                                         }
                                     }
-                                    // The previous year is restored before the edit is cancelled,
-                                    // so the row and the cell both end up showing the old value.
+                                    // The row gets its previous year back; the refused editor stays
+                                    // open until the year is corrected or the edit is left (Esc).
                                     itemRow.RestorePreviousYear();
-                                    args.Cancel = true;
                                 }
                                 else if (liCheck.Value != itemRow.GetPreviousYear())
                                 {
@@ -131,6 +133,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                         // the typed value.
                                         if (iYear == liCheck.Value)
                                         {
+                                            args.Cancel = true;
                                             // Такой год уже есть
                                             IClassicDesktopStyleApplicationLifetime? desktop =
                                                     global::Avalonia.Application.Current?.ApplicationLifetime
@@ -146,7 +149,6 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                                 }
                                             }
                                             itemRow.RestorePreviousYear();
-                                            args.Cancel = true;
                                             break;
                                         }
                                     }
@@ -495,6 +497,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                             // Редактор таблицы пишет прямо в строку: правимую строку пропускаем.
                                             if (sData == tempValue && o != itemRow)
                                             {
+                                                args.Cancel = true;
                                                 // Такой код уже есть
                                                 MessageDLG mdlg = new MessageDLG(Resource.Text(Resource.Key.Message_CodeAlreadyExists),
                                                                 Common.Resource.Text(Common.Resource.Key.Title_Error),
@@ -510,7 +513,6 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                                     }
                                                 }
                                                 itemRow.RestorePreviousCode();
-                                                args.Cancel = true;
                                                 break;
                                             }
                                         }
@@ -525,6 +527,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                 // here.
                                 if (sErrorMessage != string.Empty)
                                 {
+                                    // Cancel is set before the await, as for the year.
+                                    args.Cancel = true;
                                     // Выдаём сообщение о неверном коде
                                     IClassicDesktopStyleApplicationLifetime? desktop =
                                                     global::Avalonia.Application.Current?.ApplicationLifetime
@@ -542,7 +546,6 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                     // The previous code is restored even when no main window
                                     // exists to show the message.
                                     itemRow.RestorePreviousCode();
-                                    args.Cancel = true;
                                 }
                             }
                             else if (sColumnName == "RiverName")

@@ -528,9 +528,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 					if (block.Text == Zenravo.HydroMaster.Resource.Text(Zenravo.HydroMaster.Resource.Key.DataGrid_Title_PostName) ||
 						block.Text == Zenravo.HydroMaster.Resource.Text(Zenravo.HydroMaster.Resource.Key.DataGrid_Title_PostCode))
 					{
-						// Unlike the river version, this sum does not skip NaN, so one unmeasured
-						// column makes PostNameColumnMaxWidth NaN.
-						width += column.ActualWidth;
+						// As for rivers, an unmeasured column (NaN) is skipped.
+						if (!double.IsNaN(column.ActualWidth))
+						{
+							width += column.ActualWidth;
+						}
 					}
 				}
 			}

@@ -37,7 +37,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         /// Сетка выбора типа (расход, уровни, ...) отображаемых данных и паспортички поста. - Сетка справа в таблице наблюденных данных.
         /// </summary>
         ConfiguredGrid gridObservedDataSelector =
-            new ConfiguredGrid(1, 2);
+            new ConfiguredGrid(1, 3);
 
         GroupBox gbProlongedDataType = new GroupBox();
 
