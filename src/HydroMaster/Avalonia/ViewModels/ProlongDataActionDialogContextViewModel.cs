@@ -43,9 +43,9 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         public HydroDataLineComparator Comparator { get => _comparator; set => _comparator = value; }
 
         /// <summary>
-        /// Any station with a NaN R counts as greater than the one compared with, so in an
-        /// ascending sort stations with no correlation are not placed first. Two NaN stations each
-        /// rank above the other, which does not give a consistent order.
+        /// A station with a NaN R ranks below any station with a number, so after the descending
+        /// sort stations with no correlation come last. Two NaN stations rank equal.
+        /// Станция с R = NaN ниже любой другой; две такие станции равны.
         /// </summary>
         public int CompareTo(AnalogPostComparator? other)
         {
@@ -53,7 +53,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             if (other == null) return 1;
 
             if (double.IsNaN(other.Comparator.R))
-                return 1;
+                return double.IsNaN(Comparator.R) ? 0 : 1;
             if (double.IsNaN(Comparator.R))
                 return -1;
             if (Comparator.R > other.Comparator.R)
