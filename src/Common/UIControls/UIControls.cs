@@ -128,7 +128,7 @@ namespace Zenravo.Common.UIControls
 		}
 
 
-		public static LinearGradientBrush VerticalGradienBrush(Color ColorTop, Color ColorBottom)
+		public static LinearGradientBrush VerticalGradientBrush(Color ColorTop, Color ColorBottom)
 		{
 			// With RelativeUnit.Relative the points are fractions of the size, so (0.5,0) to (0.5,1)
 			// draws a vertical gradient from top centre to bottom centre.
@@ -288,7 +288,7 @@ namespace Zenravo.Common.UIControls
 			Margin = new Thickness(5);
 			HorizontalAlignment = HorizontalAlignment.Center;
 
-			Background = ColorSelector.VerticalGradienBrush(ColorSelector.ActualBackgroundColorTop, ColorSelector.ActualBackgroundColorBottom);
+			Background = ColorSelector.VerticalGradientBrush(ColorSelector.ActualBackgroundColorTop, ColorSelector.ActualBackgroundColorBottom);
 			CornerRadius = new CornerRadius(4.0);
 
 			SizeChanged += new EventHandler<SizeChangedEventArgs>(OnSizeChanged);
