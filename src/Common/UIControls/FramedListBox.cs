@@ -14,12 +14,12 @@ namespace Zenravo.Common.UIControls
 		/// exception on.
 		/// </summary>
 		public void SetSelectedIndex(int Index)
-		{	int ln = -1;
-			try {	ln = listBox.SelectedIndex;
+		{	int previousIndex = -1;
+			try {	previousIndex = listBox.SelectedIndex;
 					listBox.SelectedIndex = Index;
 				}
 			catch
-			{ listBox.SelectedIndex = ln; }
+			{ listBox.SelectedIndex = previousIndex; }
 		}
 		public int GetSelectedIndex => listBox.SelectedIndex;
 		public object GetSelectedItem => listBox.SelectedItem;

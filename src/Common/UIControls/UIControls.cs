@@ -34,20 +34,20 @@ namespace Zenravo.Common.UIControls
 			{
 				var _res = new ControlTheme();
 
-				var set0 = new Setter(TemplatedControl.BackgroundProperty, new BrushConverter().ConvertFrom("#FFD3D3D3"));
+				var backgroundSetter = new Setter(TemplatedControl.BackgroundProperty, new BrushConverter().ConvertFrom("#FFD3D3D3"));
 
-				_res.Setters.Add(set0);
+				_res.Setters.Add(backgroundSetter);
 
-				var set1 = new Setter(TemplatedControl.BackgroundProperty, new BrushConverter().ConvertFrom("#FFD3D3D3"));
-				_res.Setters.Add(set1);
+				var editBackgroundSetter = new Setter(TemplatedControl.BackgroundProperty, new BrushConverter().ConvertFrom("#FFD3D3D3"));
+				_res.Setters.Add(editBackgroundSetter);
 
-				var set00 = new Setter(TemplatedControl.BackgroundProperty, new BrushConverter().ConvertFrom("#77ecedf0"));
-				var set01 = new Setter(TemplatedControl.BorderBrushProperty, new BrushConverter().ConvertFrom("#FF7d7d7d"));
-				var set02 = new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(1.0));
+				var translucentBackgroundSetter = new Setter(TemplatedControl.BackgroundProperty, new BrushConverter().ConvertFrom("#77ecedf0"));
+				var borderBrushSetter = new Setter(TemplatedControl.BorderBrushProperty, new BrushConverter().ConvertFrom("#FF7d7d7d"));
+				var borderThicknessSetter = new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(1.0));
 
-				_res.Setters.Add(set00);
-				_res.Setters.Add(set01);
-				_res.Setters.Add(set02);
+				_res.Setters.Add(translucentBackgroundSetter);
+				_res.Setters.Add(borderBrushSetter);
+				_res.Setters.Add(borderThicknessSetter);
 
 				return _res;
 			}
@@ -136,13 +136,13 @@ namespace Zenravo.Common.UIControls
 			Avalonia.Point _end = new(0.5, 1.0); ;
 			var _br = new LinearGradientBrush();
 
-			var _sigTop = new GradientStop()
+			var _stopTop = new GradientStop()
 			{
 				Color = ColorTop,
 				Offset = 0.0
 			};
 
-			var _sigBottom = new GradientStop()
+			var _stopBottom = new GradientStop()
 			{
 				Color = ColorBottom,
 				Offset = 1.0
@@ -151,8 +151,8 @@ namespace Zenravo.Common.UIControls
 			_br.StartPoint = new RelativePoint(_start, RelativeUnit.Relative);
 			_br.EndPoint = new RelativePoint(_end, RelativeUnit.Relative);
 
-			_br.GradientStops.Add(_sigTop);
-			_br.GradientStops.Add(_sigBottom);
+			_br.GradientStops.Add(_stopTop);
+			_br.GradientStops.Add(_stopBottom);
 
 			return _br;
 		}
