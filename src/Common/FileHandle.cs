@@ -391,10 +391,10 @@ namespace Zenravo.Common
 
 			try
 			{
-				XmlSerializer serializerOut = new(DataType);
+				XmlSerializer serializerIn = new(DataType);
 				// Opened for reading only; using closes it on a deserialisation error too.
 				using Stream stream = new FileStream(TargetFileName, FileMode.Open, FileAccess.Read);
-				_data = serializerOut.Deserialize(stream);
+				_data = serializerIn.Deserialize(stream);
 				stream.Close();
 				_isRead = true;
 			}

@@ -105,20 +105,20 @@ namespace Zenravo.Common
 
             if (ConsolidatedName != string.Empty)
             {
-                var FT1 = new FilePickerFileType(ConsolidatedName);
+                var consolidatedType = new FilePickerFileType(ConsolidatedName);
                 // The caller's list is stored as is, not copied, so later changes to it reach the
                 // filter.
-                FT1.Patterns = Extensions;
-                FT1.MimeTypes = ["*/*"];
-                FT1.AppleUniformTypeIdentifiers = ["public.item"];
-                _List.Add(FT1);
-                var FT3 = new FilePickerFileType(Resource.Text(Resource.Key.FileFilter_Files) + SPACE + FILES_ALL)
+                consolidatedType.Patterns = Extensions;
+                consolidatedType.MimeTypes = ["*/*"];
+                consolidatedType.AppleUniformTypeIdentifiers = ["public.item"];
+                _List.Add(consolidatedType);
+                var allFilesType = new FilePickerFileType(Resource.Text(Resource.Key.FileFilter_Files) + SPACE + FILES_ALL)
                 {
                     Patterns = [FILES_ALL],
                     AppleUniformTypeIdentifiers = ["public.item"],
                     MimeTypes = ["*/*"]
                 };
-                _List.Add(FT3);
+                _List.Add(allFilesType);
             }
             else
             {
