@@ -517,8 +517,6 @@ namespace Zenravo.Common
 				{
 					using BinaryWriter writer = new BinaryWriter(File.Create(TargetFileName), GetEncoding, false);
 
-					Type _dataType = Data.GetType();
-
 					ICustomSerializable? SerializationTarget = Data as ICustomSerializable;
 					if (SerializationTarget != null)
 					{
