@@ -89,7 +89,7 @@ namespace Zenravo.HydroMaster
         private static Dictionary<int, int> BuildHCD_DataTypeIndex()
         {
             Dictionary<int, int> Result = new Dictionary<int, int>();
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < HydroDataBase.DataTypeCount; i++)
             {
                 Result.Add(i, i);
             }

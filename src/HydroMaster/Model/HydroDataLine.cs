@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 
+using Zenravo.Common;
+
 namespace Zenravo.HydroMaster
 {
     /// <summary>
@@ -19,7 +21,7 @@ namespace Zenravo.HydroMaster
         /// StartYear пустого ряда (DateManipulator.FakeYear); вместе с EndYear = 0 даёт
         /// StartYear > EndYear, и цикл по годам пустого ряда не выполняется ни разу.
         /// </summary>
-        private const int EmptyStartYear = 3000;
+        private const int EmptyStartYear = DateManipulator.FakeYear;
         private const int EmptyEndYear = 0;
 
         private readonly List<HydroData> _dataLine = new List<HydroData>();

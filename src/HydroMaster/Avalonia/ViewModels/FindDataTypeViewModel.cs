@@ -1,3 +1,4 @@
+using Zenravo.Common;
 using Zenravo.Common.StringHandle;
 using ReactiveUI;
 using System;
@@ -22,10 +23,10 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         /// StartYear must be set before EndYear. The period text and record count are derived only
         /// in the EndYear setter, so a later StartYear change leaves them stale.
         /// </summary>
-        private int _startYear = 3000;
+        private int _startYear = DateManipulator.FakeYear;
         public int StartYear { get => _startYear; set => this.RaiseAndSetIfChanged(ref _startYear, value); }
 
-        private int _endYear = 3000;
+        private int _endYear = DateManipulator.FakeYear;
         public int EndYear
         {
             get { return _endYear; }

@@ -76,7 +76,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         /// The length is fixed at 50. A new data type needs a larger array, a slot here and a
         /// branch in GetDataGridTableHeader.
         /// </summary>
-        private static string[] Names = new string[50];
+        private static string[] Names = new string[HydroDataBase.DataTypeCount];
         /// <summary>
         /// Returns the shared array itself, not a copy. Writing to an element changes that name for
         /// every caller.
