@@ -1281,7 +1281,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                     SelectedPostIndex = tmpSelectedPostIndex;
                     // Child post counts of rivers depend on post owner codes, so they are
                     // recounted after each post change.
-                    RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                    RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                 }
             }
             IsPostDataGridFocused = false;
@@ -1342,7 +1342,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                             // The list is marked changed whenever the user confirmed and the table
                             // exists, even if nothing matched.
                             IsHydroPostListChanged = true;
-                            RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                            RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                         }
                         if (lstRemoveData.Count == 1) {
                             Zenravo.Common.UIControls.MessageDLG dlgMessage
@@ -1432,7 +1432,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                     SelectedPostIndex = tmpSelectedPostIndex;
                                 }
                                 IsHydroPostListChanged = true;
-                                RecalcDenendencyRiversDataTableFields();
+                                RecalcDependencyRiversDataTableFields();
                             }
                         }
                     }
@@ -2416,7 +2416,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         /// For example, rivers A, B and C with B and C owned by A and one post owned by A give A 2
         /// child rivers and 1 child post.
         /// </summary>
-        public void RecalcDenendencyRiversDataTableFields() {
+        public void RecalcDependencyRiversDataTableFields() {
             if (RiversDataTable != null) {
                 for (int i = 0; i < RiversDataTable.Count; i++) {
                     int j = 0;
@@ -2485,7 +2485,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                         SelectedRiverIndex = -1;
                                     }
                                     SelectedRiverIndex = tmpSelectedRiverIndex;
-                                    RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                                    RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                                     IsRiverListChanged = true;
                                 }
                             }
@@ -2536,7 +2536,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                             RiversDataTable.Add(river);
                             tmpSelectedRiverIndex = RiversDataTable.Count - 1;
                         }
-                        RecalcDenendencyRiversDataTableFields();
+                        RecalcDependencyRiversDataTableFields();
                         IsRiverListChanged = true;
                         if (SelectedRiverIndex == tmpSelectedRiverIndex) {
                             SelectedRiverIndex = -1;
@@ -2562,7 +2562,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 List<string> lstRemoveData = new List<string>();
                 List<int> lstEraseEnableSelectedRiverIndex = new List<int>();
                 foreach (object item in selectedCollection) {
-                    // The counts come from the last RecalcDenendencyRiversDataTableFields pass
+                    // The counts come from the last RecalcDependencyRiversDataTableFields pass
                     // over the grid.
                     if (((RiversViewModel)item).ChildrenPostCount > 0) {
                         intRiverOwnerCount++;
@@ -2675,7 +2675,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                 lstRemoveData.Add(sRiverName);
                             }
                         }
-                        RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                        RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                         IsRiverListChanged = true;
                     }
                     if (lstRemoveData.Count == 1) {
@@ -2794,7 +2794,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                     RiversViewModel obj = new RiversViewModel(river);
                     RiversDataTable.Add(obj);
                 }
-                RecalcDenendencyRiversDataTableFields();
+                RecalcDependencyRiversDataTableFields();
             }
         }
 

@@ -411,7 +411,7 @@ public partial class HydroDataBaseView : UserControl
 										// Changing the parent river affects fields derived from
 										// the river hierarchy, so they are recalculated once a new
 										// owner is chosen.
-										hydroDataContext.RecalcDenendencyRiversDataTableFields();
+										hydroDataContext.RecalcDependencyRiversDataTableFields();
 									}
 								}
 							}
@@ -683,7 +683,7 @@ public partial class HydroDataBaseView : UserControl
 									{
 										// Posts also recalculate the river table's dependent
 										// fields after their owner river changes.
-										hydroDataContext.RecalcDenendencyRiversDataTableFields();
+										hydroDataContext.RecalcDependencyRiversDataTableFields();
 									}
 								}
 							}
