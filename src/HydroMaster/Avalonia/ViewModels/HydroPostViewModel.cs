@@ -91,7 +91,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         /// <summary>
         /// Код территории.
         /// </summary>
-        private string _territiryCode = string.Empty;
+        private string _territoryCode = string.Empty;
 
         /// <summary>
         /// Код природной зоны.
@@ -557,8 +557,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
         }
         public string TerritoryCode
         {
-            get { return _territiryCode; }
-            set => this.RaiseAndSetIfChanged(ref _territiryCode, value);
+            get { return _territoryCode; }
+            set => this.RaiseAndSetIfChanged(ref _territoryCode, value);
         }
         public string LandscapeZoneCode
         {
@@ -1400,7 +1400,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 RiverBedNetworkDensity = _riverBedNetworkDensity,
                 Selected = _selected,
                 SourceDistance = _sourceDistance,
-                TerritoryCode = _territiryCode,
+                TerritoryCode = _territoryCode,
                 TundraDensity = _tundraDensity,
                 TypeCode = _typeCode,
                 UGMSCode = _UGMSCode,
