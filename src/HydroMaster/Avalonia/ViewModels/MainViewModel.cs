@@ -189,10 +189,10 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             var mnuItemProlongedDataDeleteAll = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Data_ProlongedData_DeleteAll), Command_DeleteProlonged, COMMAND_PROLONGED_DATA_DELETE_ALL);
 
             var mnuItemEvaluations = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations), null, COMMAND_EVALUATIONS);
-            var mmnItemDataLineCount = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DataLineCount), Command_DataLineCount, COMMAND_EVALUATIONS_DATA_LINE_COUNT);
-            var mmnItemCorrelationMatrix = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_CorrelationMatrix), Command_CorrelationMatrix, COMMAND_EVALUATIONS_CORRELATION_MATRIX);
-            var mmnItemDifferenceIntegralCurve = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DifferenceIntegralCurve), Command_DifferenceIntegralCurve, COMMAND_DIFFERENCE_INTEGRAL_CURVE);
-            var mmnItemProlongData = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_ProlongData), Command_ProlongData, COMMAND_PROLONG_DATA);
+            var mnuItemDataLineCount = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DataLineCount), Command_DataLineCount, COMMAND_EVALUATIONS_DATA_LINE_COUNT);
+            var mnuItemCorrelationMatrix = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_CorrelationMatrix), Command_CorrelationMatrix, COMMAND_EVALUATIONS_CORRELATION_MATRIX);
+            var mnuItemDifferenceIntegralCurve = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DifferenceIntegralCurve), Command_DifferenceIntegralCurve, COMMAND_DIFFERENCE_INTEGRAL_CURVE);
+            var mnuItemProlongData = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_ProlongData), Command_ProlongData, COMMAND_PROLONG_DATA);
 
             var mnuItemHelp = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Help), null, COMMAND_HELP);
             var mnuItemAbout = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Help_About), Command_About, COMMAND_HELP_ABOUT);
@@ -249,10 +249,10 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             );
 
             mnuItemEvaluations = MenuCreator.AddMenuItem(mnuItemEvaluations, new List<Control>() {//item is:Avalonia.Controls.MenuItem || item is:Avalonia.Controls.Separator
-                    mmnItemDataLineCount, 
-                    mmnItemCorrelationMatrix,
-                    mmnItemDifferenceIntegralCurve,
-                    mmnItemProlongData 
+                    mnuItemDataLineCount, 
+                    mnuItemCorrelationMatrix,
+                    mnuItemDifferenceIntegralCurve,
+                    mnuItemProlongData 
                 }
             );
 
