@@ -581,19 +581,19 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                     switch (selectedFile.FileType)
                     {
                         case Zenravo.Common.FileType.XML:
-                            var f0 = new XMLFile();
-                            var obj0 = f0.Read(selectedFile.FullFileName, typeof(HydroDataBase));
+                            var xmlFile = new XMLFile();
+                            var xmlObject = xmlFile.Read(selectedFile.FullFileName, typeof(HydroDataBase));
                             // A failed read puts the reader's Error into the message. A successful
                             // read that returns null gives the message without a cause.
-                            if (f0.IsRead)
+                            if (xmlFile.IsRead)
                             {
                                 // A cast failure is caught here, so a file of another serialized
                                 // type is reported to the user instead of thrown.
                                 try
                                 {
-                                    if (obj0 != null)
+                                    if (xmlObject != null)
                                     {
-                                        hydroDataBase = (HydroDataBase)obj0;
+                                        hydroDataBase = (HydroDataBase)xmlObject;
                                     }
                                 }
                                 catch (Exception ex)
@@ -603,19 +603,19 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                             }
                             else
                             {
-                                error = f0.Error;
+                                error = xmlFile.Error;
                             }
                             break;
                         case Zenravo.Common.FileType.HMDB:
-                            var f1 = new BinaryFile(Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Pattern_HMDB));
-                            var obj1 = f1.Read(selectedFile.FullFileName, typeof(HydroDataBase));
-                            if (f1.IsRead)
+                            var binaryFile = new BinaryFile(Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Pattern_HMDB));
+                            var binaryObject = binaryFile.Read(selectedFile.FullFileName, typeof(HydroDataBase));
+                            if (binaryFile.IsRead)
                             {
                                 try
                                 {
-                                    if (obj1 != null)
+                                    if (binaryObject != null)
                                     {
-                                        hydroDataBase = (HydroDataBase)obj1;
+                                        hydroDataBase = (HydroDataBase)binaryObject;
                                     }
                                 }
                                 catch (Exception ex)
@@ -625,7 +625,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                             }
                             else
                             {
-                                error = f1.Error;
+                                error = binaryFile.Error;
                             }
                             break;
                         default:
