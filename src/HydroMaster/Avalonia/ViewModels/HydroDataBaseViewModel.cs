@@ -1398,7 +1398,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
             int tmpSelectedPostIndex = SelectedPostIndex;
             if (SelectedPostItems is IList selectedCollection) {
                 if (selectedCollection.Count == 1) {
-                    if (selectedCollection[0] is HydroPostViewModel observedDataViewModel) {
+                    if (selectedCollection[0] is HydroPostViewModel hydroPostViewModel) {
                         object o = selectedCollection[0];
                         // The dialog gets a copy built from the row, so cancelling leaves the row
                         // untouched.
@@ -1421,8 +1421,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                 if (PostDataTable[SelectedPostIndex].Id.Equals(t.GetId)) {
                                     // The row keeps its tick and its count of observed years.
                                     PostDataTable[SelectedPostIndex] = new HydroPostViewModel(t) {
-                                        Selected = observedDataViewModel.Selected,
-                                        ObservedDataRecordCount = observedDataViewModel.ObservedDataRecordCount
+                                        Selected = hydroPostViewModel.Selected,
+                                        ObservedDataRecordCount = hydroPostViewModel.ObservedDataRecordCount
                                     };
                                     // The -1 step forces the grid to re-select the replaced row,
                                     // because the index itself did not change.
