@@ -1399,10 +1399,9 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
             if (SelectedPostItems is IList selectedCollection) {
                 if (selectedCollection.Count == 1) {
                     if (selectedCollection[0] is HydroPostViewModel hydroPostViewModel) {
-                        object o = selectedCollection[0];
                         // The dialog gets a copy built from the row, so cancelling leaves the row
                         // untouched.
-                        HydroPost p = ((HydroPostViewModel)o).GetHydroPost(null);
+                        HydroPost p = hydroPostViewModel.GetHydroPost(null);
                         List<River> lstRiver = GetRiverList;
                         List<HydroPost> lstHydroPost = GetHydroPostList;
                         Zenravo.HydroMaster.Avalonia.Views.Dialog_PostProperties dlg
@@ -2232,7 +2231,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                     ProlongedDataViewModel obj = new ProlongedDataViewModel();
                     obj.Year = ECProlonged.Year;
                     ProlongedData objPD
-                        = (ECProlonged).GetSpecifiedValue(ActualProlongedDataTypeIndex);
+                        = ECProlonged.GetSpecifiedValue(ActualProlongedDataTypeIndex);
                     obj.ProlongedValue = Strings.GetStringFromDouble(
                         objPD.Value
                         , Common.Evaluations.GetDesiredTolerance(

@@ -505,7 +505,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 if ((ss != null) && (ss.MainWindow != null))
                 {
                     await dlg.ShowDialog(ss.MainWindow);
-                    if ((dlg).CloseResult == DialogCloseResult.OK)
+                    if (dlg.CloseResult == DialogCloseResult.OK)
                     {
                         string nameHydroDataBase = dlg.GetDatabaseName;
                         // An empty name aborts creation with no message.
@@ -960,7 +960,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
 
                 // Cancelling the settings dialog, or having no main window to show it on, leaves
                 // the database untouched.
-                if ((dlg).CloseResult == DialogCloseResult.OK)
+                if (dlg.CloseResult == DialogCloseResult.OK)
                 {// add date from csv to current opened HydroDataBase
                     HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                     // The four options are read before the file picker opens, so they reflect the
@@ -1094,7 +1094,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                     await dlg.ShowDialog(ss.MainWindow);
                 }
 
-                if ((dlg).CloseResult == DialogCloseResult.OK)
+                if (dlg.CloseResult == DialogCloseResult.OK)
                 {
                     HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                     bool bOnlySelectedPosts = dlg.OnlySelectedPosts;
@@ -1192,7 +1192,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 await dlg.ShowDialog(ss.MainWindow);
             }
 
-            if ((dlg).CloseResult == DialogCloseResult.OK)
+            if (dlg.CloseResult == DialogCloseResult.OK)
             {
                 LogicInteger desireCapacity = dlg.GetDesiredCapacity;
                 // The value is stored only when the dialog flags it as valid. Otherwise the
