@@ -750,7 +750,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 // whenever either input changes.
                 this.RaiseAndSetIfChanged(ref _isObservedDataGridVisible, value);
                 IsTabItemObservedDataSelectedAndGridVisible
-                    = IsTabItemObservedDataSelected && IsObservedDataGridVisible; ;
+                    = IsTabItemObservedDataSelected && IsObservedDataGridVisible;
             }
         }
 
