@@ -1620,7 +1620,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 // One slot per data type. The slot numbers follow the data type index order. For
                 // example, slot 0 is QYearAverage and slot 44 is IceThicknessMax. They must match
                 // the slots read back below.
-                bool[] objFlags = new bool[50];
+                bool[] objFlags = new bool[HydroDataBase.DataTypeCount];
                 for (int intRowCounter = 0; intRowCounter < objFlags.Length; intRowCounter++) {
                     objFlags[intRowCounter] = false;
                 }
