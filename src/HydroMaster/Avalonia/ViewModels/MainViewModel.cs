@@ -1352,7 +1352,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
 
         #region COMMON
 
-        #region 
+        #region SetOpenedHydroDataBaseView
         /// <summary>
         /// Shows the database at the given index, or hides the view for a negative index. An index
         /// at or past the end changes nothing and leaves any previous view in place.
