@@ -850,8 +850,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         public async void AddObserved() {
             List<int> lstObservedDataYears = new List<int>();
             if (ObservedDataTable != null) {
-                foreach (ObservedDataViewModel wl in ObservedDataTable) {
-                    lstObservedDataYears.Add(wl.Year);
+                foreach (ObservedDataViewModel observedItem in ObservedDataTable) {
+                    lstObservedDataYears.Add(observedItem.Year);
                 }
             }
             Zenravo.HydroMaster.Avalonia.Views.Dialog_NewObservedData dlg
@@ -1080,8 +1080,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         public void CheckUpPostList() {
             ObservableCollection<string> tempList = new ObservableCollection<string>();
             if (HydroDataBaseInstance != null) {
-                foreach (HydroPost posts in HydroDataBaseInstance.Posts) {
-                    tempList.Add(posts.Code + " | " + posts.PostName);
+                foreach (HydroPost post in HydroDataBaseInstance.Posts) {
+                    tempList.Add(post.Code + " | " + post.PostName);
                 }
             }
             PostList = tempList;
