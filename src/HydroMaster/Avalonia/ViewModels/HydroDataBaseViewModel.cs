@@ -750,7 +750,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 // whenever either input changes.
                 this.RaiseAndSetIfChanged(ref _isObservedDataGridVisible, value);
                 IsTabItemObservedDataSelectedAndGridVisible
-                    = IsTabItemObservedDataSelected && IsObservedDataGridVisible; ;
+                    = IsTabItemObservedDataSelected && IsObservedDataGridVisible;
             }
         }
 
@@ -850,8 +850,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         public async void AddObserved() {
             List<int> lstObservedDataYears = new List<int>();
             if (ObservedDataTable != null) {
-                foreach (ObservedDataViewModel wl in ObservedDataTable) {
-                    lstObservedDataYears.Add(wl.Year);
+                foreach (ObservedDataViewModel observedItem in ObservedDataTable) {
+                    lstObservedDataYears.Add(observedItem.Year);
                 }
             }
             Zenravo.HydroMaster.Avalonia.Views.Dialog_NewObservedData dlg
@@ -1080,8 +1080,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         public void CheckUpPostList() {
             ObservableCollection<string> tempList = new ObservableCollection<string>();
             if (HydroDataBaseInstance != null) {
-                foreach (HydroPost posts in HydroDataBaseInstance.Posts) {
-                    tempList.Add(posts.Code + " | " + posts.PostName);
+                foreach (HydroPost post in HydroDataBaseInstance.Posts) {
+                    tempList.Add(post.Code + " | " + post.PostName);
                 }
             }
             PostList = tempList;
@@ -1281,7 +1281,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                     SelectedPostIndex = tmpSelectedPostIndex;
                     // Child post counts of rivers depend on post owner codes, so they are
                     // recounted after each post change.
-                    RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                    RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                 }
             }
             IsPostDataGridFocused = false;
@@ -1342,7 +1342,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                             // The list is marked changed whenever the user confirmed and the table
                             // exists, even if nothing matched.
                             IsHydroPostListChanged = true;
-                            RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                            RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                         }
                         if (lstRemoveData.Count == 1) {
                             Zenravo.Common.UIControls.MessageDLG dlgMessage
@@ -1398,11 +1398,10 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
             int tmpSelectedPostIndex = SelectedPostIndex;
             if (SelectedPostItems is IList selectedCollection) {
                 if (selectedCollection.Count == 1) {
-                    if (selectedCollection[0] is HydroPostViewModel observedDataViewModel) {
-                        object o = selectedCollection[0];
+                    if (selectedCollection[0] is HydroPostViewModel hydroPostViewModel) {
                         // The dialog gets a copy built from the row, so cancelling leaves the row
                         // untouched.
-                        HydroPost p = ((HydroPostViewModel)o).GetHydroPost(null);
+                        HydroPost p = hydroPostViewModel.GetHydroPost(null);
                         List<River> lstRiver = GetRiverList;
                         List<HydroPost> lstHydroPost = GetHydroPostList;
                         Zenravo.HydroMaster.Avalonia.Views.Dialog_PostProperties dlg
@@ -1421,8 +1420,8 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                 if (PostDataTable[SelectedPostIndex].Id.Equals(t.GetId)) {
                                     // The row keeps its tick and its count of observed years.
                                     PostDataTable[SelectedPostIndex] = new HydroPostViewModel(t) {
-                                        Selected = observedDataViewModel.Selected,
-                                        ObservedDataRecordCount = observedDataViewModel.ObservedDataRecordCount
+                                        Selected = hydroPostViewModel.Selected,
+                                        ObservedDataRecordCount = hydroPostViewModel.ObservedDataRecordCount
                                     };
                                     // The -1 step forces the grid to re-select the replaced row,
                                     // because the index itself did not change.
@@ -1432,7 +1431,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                     SelectedPostIndex = tmpSelectedPostIndex;
                                 }
                                 IsHydroPostListChanged = true;
-                                RecalcDenendencyRiversDataTableFields();
+                                RecalcDependencyRiversDataTableFields();
                             }
                         }
                     }
@@ -1621,7 +1620,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 // One slot per data type. The slot numbers follow the data type index order. For
                 // example, slot 0 is QYearAverage and slot 44 is IceThicknessMax. They must match
                 // the slots read back below.
-                bool[] objFlags = new bool[50];
+                bool[] objFlags = new bool[HydroDataBase.DataTypeCount];
                 for (int intRowCounter = 0; intRowCounter < objFlags.Length; intRowCounter++) {
                     objFlags[intRowCounter] = false;
                 }
@@ -2232,7 +2231,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                     ProlongedDataViewModel obj = new ProlongedDataViewModel();
                     obj.Year = ECProlonged.Year;
                     ProlongedData objPD
-                        = (ECProlonged).GetSpecifiedValue(ActualProlongedDataTypeIndex);
+                        = ECProlonged.GetSpecifiedValue(ActualProlongedDataTypeIndex);
                     obj.ProlongedValue = Strings.GetStringFromDouble(
                         objPD.Value
                         , Common.Evaluations.GetDesiredTolerance(
@@ -2416,7 +2415,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
         /// For example, rivers A, B and C with B and C owned by A and one post owned by A give A 2
         /// child rivers and 1 child post.
         /// </summary>
-        public void RecalcDenendencyRiversDataTableFields() {
+        public void RecalcDependencyRiversDataTableFields() {
             if (RiversDataTable != null) {
                 for (int i = 0; i < RiversDataTable.Count; i++) {
                     int j = 0;
@@ -2485,7 +2484,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                         SelectedRiverIndex = -1;
                                     }
                                     SelectedRiverIndex = tmpSelectedRiverIndex;
-                                    RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                                    RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                                     IsRiverListChanged = true;
                                 }
                             }
@@ -2536,7 +2535,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                             RiversDataTable.Add(river);
                             tmpSelectedRiverIndex = RiversDataTable.Count - 1;
                         }
-                        RecalcDenendencyRiversDataTableFields();
+                        RecalcDependencyRiversDataTableFields();
                         IsRiverListChanged = true;
                         if (SelectedRiverIndex == tmpSelectedRiverIndex) {
                             SelectedRiverIndex = -1;
@@ -2562,7 +2561,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                 List<string> lstRemoveData = new List<string>();
                 List<int> lstEraseEnableSelectedRiverIndex = new List<int>();
                 foreach (object item in selectedCollection) {
-                    // The counts come from the last RecalcDenendencyRiversDataTableFields pass
+                    // The counts come from the last RecalcDependencyRiversDataTableFields pass
                     // over the grid.
                     if (((RiversViewModel)item).ChildrenPostCount > 0) {
                         intRiverOwnerCount++;
@@ -2675,7 +2674,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                                 lstRemoveData.Add(sRiverName);
                             }
                         }
-                        RecalcDenendencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
+                        RecalcDependencyRiversDataTableFields(); //Пересчитываем дочерние с новым кодом
                         IsRiverListChanged = true;
                     }
                     if (lstRemoveData.Count == 1) {
@@ -2794,7 +2793,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels {
                     RiversViewModel obj = new RiversViewModel(river);
                     RiversDataTable.Add(obj);
                 }
-                RecalcDenendencyRiversDataTableFields();
+                RecalcDependencyRiversDataTableFields();
             }
         }
 

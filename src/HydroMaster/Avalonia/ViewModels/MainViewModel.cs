@@ -189,10 +189,10 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             var mnuItemProlongedDataDeleteAll = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Data_ProlongedData_DeleteAll), Command_DeleteProlonged, COMMAND_PROLONGED_DATA_DELETE_ALL);
 
             var mnuItemEvaluations = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations), null, COMMAND_EVALUATIONS);
-            var mmnItemDataLineCount = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DataLineCount), Command_DataLineCount, COMMAND_EVALUATIONS_DATA_LINE_COUNT);
-            var mmnItemCorrelationMatrix = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_CorrelationMatrix), Command_CorrelationMatrix, COMMAND_EVALUATIONS_CORRELATION_MATRIX);
-            var mmnItemDifferenceIntegralCurve = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DifferenceIntegralCurve), Command_DifferenceIntegralCurve, COMMAND_DIFFERENCE_INTEGRAL_CURVE);
-            var mmnItemProlongData = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_ProlongData), Command_ProlongData, COMMAND_PROLONG_DATA);
+            var mnuItemDataLineCount = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DataLineCount), Command_DataLineCount, COMMAND_EVALUATIONS_DATA_LINE_COUNT);
+            var mnuItemCorrelationMatrix = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_CorrelationMatrix), Command_CorrelationMatrix, COMMAND_EVALUATIONS_CORRELATION_MATRIX);
+            var mnuItemDifferenceIntegralCurve = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_DifferenceIntegralCurve), Command_DifferenceIntegralCurve, COMMAND_DIFFERENCE_INTEGRAL_CURVE);
+            var mnuItemProlongData = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Evaluations_ProlongData), Command_ProlongData, COMMAND_PROLONG_DATA);
 
             var mnuItemHelp = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Help), null, COMMAND_HELP);
             var mnuItemAbout = MenuCreator.CreateMenuItem(Resource.Text(Resource.Key.Menu_Help_About), Command_About, COMMAND_HELP_ABOUT);
@@ -249,10 +249,10 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
             );
 
             mnuItemEvaluations = MenuCreator.AddMenuItem(mnuItemEvaluations, new List<Control>() {//item is:Avalonia.Controls.MenuItem || item is:Avalonia.Controls.Separator
-                    mmnItemDataLineCount, 
-                    mmnItemCorrelationMatrix,
-                    mmnItemDifferenceIntegralCurve,
-                    mmnItemProlongData 
+                    mnuItemDataLineCount, 
+                    mnuItemCorrelationMatrix,
+                    mnuItemDifferenceIntegralCurve,
+                    mnuItemProlongData 
                 }
             );
 
@@ -505,7 +505,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 if ((ss != null) && (ss.MainWindow != null))
                 {
                     await dlg.ShowDialog(ss.MainWindow);
-                    if ((dlg).CloseResult == DialogCloseResult.OK)
+                    if (dlg.CloseResult == DialogCloseResult.OK)
                     {
                         string nameHydroDataBase = dlg.GetDatabaseName;
                         // An empty name aborts creation with no message.
@@ -581,19 +581,19 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                     switch (selectedFile.FileType)
                     {
                         case Zenravo.Common.FileType.XML:
-                            var f0 = new XMLFile();
-                            var obj0 = f0.Read(selectedFile.FullFileName, typeof(HydroDataBase));
+                            var xmlFile = new XMLFile();
+                            var xmlObject = xmlFile.Read(selectedFile.FullFileName, typeof(HydroDataBase));
                             // A failed read puts the reader's Error into the message. A successful
                             // read that returns null gives the message without a cause.
-                            if (f0.IsRead)
+                            if (xmlFile.IsRead)
                             {
                                 // A cast failure is caught here, so a file of another serialized
                                 // type is reported to the user instead of thrown.
                                 try
                                 {
-                                    if (obj0 != null)
+                                    if (xmlObject != null)
                                     {
-                                        hydroDataBase = (HydroDataBase)obj0;
+                                        hydroDataBase = (HydroDataBase)xmlObject;
                                     }
                                 }
                                 catch (Exception ex)
@@ -603,19 +603,19 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                             }
                             else
                             {
-                                error = f0.Error;
+                                error = xmlFile.Error;
                             }
                             break;
                         case Zenravo.Common.FileType.HMDB:
-                            var f1 = new BinaryFile(Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Pattern_HMDB));
-                            var obj1 = f1.Read(selectedFile.FullFileName, typeof(HydroDataBase));
-                            if (f1.IsRead)
+                            var binaryFile = new BinaryFile(Zenravo.Common.Resource.Text(Zenravo.Common.Resource.Key.Pattern_HMDB));
+                            var binaryObject = binaryFile.Read(selectedFile.FullFileName, typeof(HydroDataBase));
+                            if (binaryFile.IsRead)
                             {
                                 try
                                 {
-                                    if (obj1 != null)
+                                    if (binaryObject != null)
                                     {
-                                        hydroDataBase = (HydroDataBase)obj1;
+                                        hydroDataBase = (HydroDataBase)binaryObject;
                                     }
                                 }
                                 catch (Exception ex)
@@ -625,7 +625,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                             }
                             else
                             {
-                                error = f1.Error;
+                                error = binaryFile.Error;
                             }
                             break;
                         default:
@@ -960,7 +960,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
 
                 // Cancelling the settings dialog, or having no main window to show it on, leaves
                 // the database untouched.
-                if ((dlg).CloseResult == DialogCloseResult.OK)
+                if (dlg.CloseResult == DialogCloseResult.OK)
                 {// add date from csv to current opened HydroDataBase
                     HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                     // The four options are read before the file picker opens, so they reflect the
@@ -1094,7 +1094,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                     await dlg.ShowDialog(ss.MainWindow);
                 }
 
-                if ((dlg).CloseResult == DialogCloseResult.OK)
+                if (dlg.CloseResult == DialogCloseResult.OK)
                 {
                     HydroDataBaseItems[SelectedHydroDataBaseIndex].RefreshChangedData();
                     bool bOnlySelectedPosts = dlg.OnlySelectedPosts;
@@ -1192,7 +1192,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
                 await dlg.ShowDialog(ss.MainWindow);
             }
 
-            if ((dlg).CloseResult == DialogCloseResult.OK)
+            if (dlg.CloseResult == DialogCloseResult.OK)
             {
                 LogicInteger desireCapacity = dlg.GetDesiredCapacity;
                 // The value is stored only when the dialog flags it as valid. Otherwise the
@@ -1352,7 +1352,7 @@ namespace Zenravo.HydroMaster.Avalonia.ViewModels
 
         #region COMMON
 
-        #region 
+        #region SetOpenedHydroDataBaseView
         /// <summary>
         /// Shows the database at the given index, or hides the view for a negative index. An index
         /// at or past the end changes nothing and leaves any previous view in place.
