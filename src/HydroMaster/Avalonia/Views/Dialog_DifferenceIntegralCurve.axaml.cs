@@ -157,7 +157,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
       // Setting SelectedIndex to its current value raises no SelectionChanged, so the fill is
       // called directly in that case.
       if (cbPostSelector.SelectedIndex == PostSelectedIndex)
-        FillDataGrigs();
+        FillDataGrids();
       else
         cbPostSelector.SelectedIndex = PostSelectedIndex;
       // The grids are recreated here after the selector may already have filled Context; they bind
@@ -190,7 +190,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
       dgStatistic.CanUserSortColumns = true;
       ConstructStatisticDataGrid();
       // Filled again after the grids exist so that the tables match the selected station.
-      FillDiffeerenceIntegralCurve();
+      FillDifferenceIntegralCurve();
       FillStatisticDataGrid();
       gbPostSelector = new GroupBox();
       gbPostSelector.Header = Resource.Text(Resource.Key.GroupBox_PostSelector_Title);
@@ -324,7 +324,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
     /// <summary>
     /// Заполнение таблицы кривой интегральных разниц
     /// </summary>
-    private void FillDiffeerenceIntegralCurve()
+    private void FillDifferenceIntegralCurve()
     {
       // The collection is replaced even when no station matches, so the table empties.
       Context.DifferenceIntegralCurveDataTable = new System.Collections.ObjectModel.ObservableCollection<DifferenceIntegralCurveViewModel>();
@@ -347,14 +347,14 @@ namespace Zenravo.HydroMaster.Avalonia.Views
     }
 
     // Заполнить выходные таблицы
-    private void FillDataGrigs()
+    private void FillDataGrids()
     {
-      FillDiffeerenceIntegralCurve();
+      FillDifferenceIntegralCurve();
       FillStatisticDataGrid();
     }
 
     // Для замены таблиц при смене пункта наблюдений
-    private void PostSelectionChanged(object sender, SelectionChangedEventArgs args) => FillDataGrigs();
+    private void PostSelectionChanged(object sender, SelectionChangedEventArgs args) => FillDataGrids();
 
     // Закрыть без сохранения данных
     private void btnCancelOnClick(object sender, RoutedEventArgs args)
