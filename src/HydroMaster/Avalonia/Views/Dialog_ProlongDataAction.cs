@@ -473,31 +473,31 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             tcMain.HorizontalAlignment = HorizontalAlignment.Center;
             tcMain.SelectionChanged += OnTabSelectionChanged;
 
-            TabItem tabItem1 = new TabItem();
-            TextBlock textBlock1 = new TextBlock();
-            textBlock1.Text = Resource.Text(Resource.Key.Tab_Header_ProlongAction);
-            tabItem1.Header = textBlock1;
+            TabItem tabItemProlongAction = new TabItem();
+            TextBlock textBlockProlongAction = new TextBlock();
+            textBlockProlongAction.Text = Resource.Text(Resource.Key.Tab_Header_ProlongAction);
+            tabItemProlongAction.Header = textBlockProlongAction;
 
-            TabItem tabItem2 = new TabItem();
-            TextBlock textBlock2 = new TextBlock();
-            textBlock2.Text = Resource.Text(Resource.Key.Tab_Header_AnalogPostList);
-            tabItem2.Header = textBlock2;
+            TabItem tabItemAnalogPostList = new TabItem();
+            TextBlock textBlockAnalogPostList = new TextBlock();
+            textBlockAnalogPostList.Text = Resource.Text(Resource.Key.Tab_Header_AnalogPostList);
+            tabItemAnalogPostList.Header = textBlockAnalogPostList;
 
-            tcMain.Items.Add(tabItem1);
-            tcMain.Items.Add(tabItem2);
+            tcMain.Items.Add(tabItemProlongAction);
+            tcMain.Items.Add(tabItemAnalogPostList);
 
-            ConfiguredGrid grid04 = new ConfiguredGrid(3, 3);
-            grid04.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
-            grid04.SetRowHeight(1, new GridLength(98, GridUnitType.Star));
-            grid04.SetRowHeight(2, new GridLength(1, GridUnitType.Star));
+            ConfiguredGrid analogPostListGrid = new ConfiguredGrid(3, 3);
+            analogPostListGrid.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
+            analogPostListGrid.SetRowHeight(1, new GridLength(98, GridUnitType.Star));
+            analogPostListGrid.SetRowHeight(2, new GridLength(1, GridUnitType.Star));
 
-            grid04.SetColumnWidth(0, new GridLength(1, GridUnitType.Star));
-            grid04.SetColumnWidth(1, new GridLength(98, GridUnitType.Star));
-            grid04.SetColumnWidth(2, new GridLength(1, GridUnitType.Star));
+            analogPostListGrid.SetColumnWidth(0, new GridLength(1, GridUnitType.Star));
+            analogPostListGrid.SetColumnWidth(1, new GridLength(98, GridUnitType.Star));
+            analogPostListGrid.SetColumnWidth(2, new GridLength(1, GridUnitType.Star));
 
-            grid04.Fill(dgAnalogPostList, 1, 1);
+            analogPostListGrid.Fill(dgAnalogPostList, 1, 1);
 
-            tabItem2.Content = grid04;
+            tabItemAnalogPostList.Content = analogPostListGrid;
 
             gbTargetPostSelector = new GroupBox();
             gbTargetPostSelector.Header = Resource.Text(Resource.Key.GroupBox_TargetPostSelector_Title);
@@ -512,49 +512,49 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             btnConditions.Click += btnConditionsOnClick;
 
-            ConfiguredGrid grid05 = new ConfiguredGrid(1, 4);
-            grid05.SetColumnWidth(0, GridLength.Auto);
-            grid05.SetRowHeight(0, GridLength.Auto);
-            grid05.SetRowHeight(1, GridLength.Auto);
-            grid05.SetRowHeight(2, GridLength.Auto);
-            grid05.SetRowHeight(3, GridLength.Auto);
+            ConfiguredGrid postStatisticGrid = new ConfiguredGrid(1, 4);
+            postStatisticGrid.SetColumnWidth(0, GridLength.Auto);
+            postStatisticGrid.SetRowHeight(0, GridLength.Auto);
+            postStatisticGrid.SetRowHeight(1, GridLength.Auto);
+            postStatisticGrid.SetRowHeight(2, GridLength.Auto);
+            postStatisticGrid.SetRowHeight(3, GridLength.Auto);
 
-            grid05.Fill(gbTargetPostSelector, 0, 0);
-            grid05.Fill(dgStatistic, 0, 1);
-            grid05.Fill(btnConditions, 0, 2);
+            postStatisticGrid.Fill(gbTargetPostSelector, 0, 0);
+            postStatisticGrid.Fill(dgStatistic, 0, 1);
+            postStatisticGrid.Fill(btnConditions, 0, 2);
 
-            ConfiguredGrid grid06 = new ConfiguredGrid(1, 3);
-            grid06.SetColumnWidth(0, GridLength.Auto);
-            grid06.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
-            grid06.SetRowHeight(1, new GridLength(98, GridUnitType.Star));
-            grid06.SetRowHeight(2, new GridLength(1, GridUnitType.Star));
+            ConfiguredGrid prolongDataActionGrid = new ConfiguredGrid(1, 3);
+            prolongDataActionGrid.SetColumnWidth(0, GridLength.Auto);
+            prolongDataActionGrid.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
+            prolongDataActionGrid.SetRowHeight(1, new GridLength(98, GridUnitType.Star));
+            prolongDataActionGrid.SetRowHeight(2, new GridLength(1, GridUnitType.Star));
 
-            grid06.Fill(dgProlongDataAction, 0, 1);
+            prolongDataActionGrid.Fill(dgProlongDataAction, 0, 1);
 
             btnClose.Click += btnCancelOnClick;
             btnSaveProlongedValues.Click += btnSaveProlongedValuesOnClick;
 
-            ConfiguredGrid grid07 = new ConfiguredGrid(2, 3);
-            grid07.SetColumnWidth(0, GridLength.Auto);
-            grid07.SetColumnWidth(1, GridLength.Auto);
-            grid07.SetRowHeight(0, GridLength.Auto);
+            ConfiguredGrid prolongActionTabGrid = new ConfiguredGrid(2, 3);
+            prolongActionTabGrid.SetColumnWidth(0, GridLength.Auto);
+            prolongActionTabGrid.SetColumnWidth(1, GridLength.Auto);
+            prolongActionTabGrid.SetRowHeight(0, GridLength.Auto);
             // Row 0 is first set to Auto and then overridden by a star height. Only the star
             // height takes effect.
-            grid07.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
-            grid07.SetRowHeight(1, new GridLength(98, GridUnitType.Star));
-            grid07.SetRowHeight(2, new GridLength(1, GridUnitType.Star));
+            prolongActionTabGrid.SetRowHeight(0, new GridLength(1, GridUnitType.Star));
+            prolongActionTabGrid.SetRowHeight(1, new GridLength(98, GridUnitType.Star));
+            prolongActionTabGrid.SetRowHeight(2, new GridLength(1, GridUnitType.Star));
 
-            grid07.Fill(grid05, 0, 1);
-            grid07.Fill(grid06, 1, 1);
-            tabItem1.Content = grid07;
+            prolongActionTabGrid.Fill(postStatisticGrid, 0, 1);
+            prolongActionTabGrid.Fill(prolongDataActionGrid, 1, 1);
+            tabItemProlongAction.Content = prolongActionTabGrid;
 
-            ConfiguredGrid grid08 = new ConfiguredGrid(1, 2);
-            grid08.HorizontalAlignment = HorizontalAlignment.Center;
-            grid08.SetColumnWidth(0, GridLength.Auto);
-            grid08.SetRowHeight(0, new GridLength(100, GridUnitType.Star));
-            grid08.SetRowHeight(1, GridLength.Auto);
-            grid08.Fill(tcMain, 0, 0);
-            grid08.Fill(horizontalPanel, 0, 1);
+            ConfiguredGrid mainGrid = new ConfiguredGrid(1, 2);
+            mainGrid.HorizontalAlignment = HorizontalAlignment.Center;
+            mainGrid.SetColumnWidth(0, GridLength.Auto);
+            mainGrid.SetRowHeight(0, new GridLength(100, GridUnitType.Star));
+            mainGrid.SetRowHeight(1, GridLength.Auto);
+            mainGrid.Fill(tcMain, 0, 0);
+            mainGrid.Fill(horizontalPanel, 0, 1);
 
             if (Screens.Primary != null)
             {
@@ -564,7 +564,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 MaxHeight = Screens.Primary.WorkingArea.Height / Screens.Primary.Scaling * 0.9;
                 MaxWidth = Screens.Primary.WorkingArea.Width / Screens.Primary.Scaling * 0.9;
             }
-            Content = grid08;
+            Content = mainGrid;
 
             // The minimum size is taken from the first laid-out size, so the user can enlarge the
             // window but never shrink it below its initial layout.
