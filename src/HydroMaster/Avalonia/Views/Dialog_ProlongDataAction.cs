@@ -754,23 +754,23 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                     // The picker offers only selected analogs whose regression
                                     // gives an estimate for this row's year.
                                     List<HydroPost> hydroPostList = new List<HydroPost>();
-                                    foreach (ProlongDataActionAnalogPostListViewModel dataAction in Context.AnalogPostList)
+                                    foreach (ProlongDataActionAnalogPostListViewModel analogRow in Context.AnalogPostList)
                                     {
-                                        if (dataAction.Selected)
+                                        if (analogRow.Selected)
                                         {
-                                            double a = double.NaN;
+                                            double estimate = double.NaN;
                                             foreach (AnalogPostComparator comparator in Context.Comparators)
                                             {
-                                                if (comparator.Id == dataAction.Id)
+                                                if (comparator.Id == analogRow.Id)
                                                 {
-                                                    a = comparator.Comparator.RegressionEquation(itemRow.Year, true);
+                                                    estimate = comparator.Comparator.RegressionEquation(itemRow.Year, true);
                                                 }
                                             }
-                                            if (!double.IsNaN(a))
+                                            if (!double.IsNaN(estimate))
                                             {
-                                                HydroPost hydroPost = new HydroPost(dataAction.Id);
-                                                hydroPost.Code = dataAction.Code;
-                                                hydroPost.PostName = dataAction.PostName;
+                                                HydroPost hydroPost = new HydroPost(analogRow.Id);
+                                                hydroPost.Code = analogRow.Code;
+                                                hydroPost.PostName = analogRow.PostName;
                                                 hydroPostList.Add(hydroPost);
                                             }
                                         }
@@ -1003,17 +1003,17 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         /// </summary>
         private void FillStatisticDataGrid()
         {
-            StatisticViewModel von = new StatisticViewModel();
-            von.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_TargetValueCount);
+            StatisticViewModel targetValueCount = new StatisticViewModel();
+            targetValueCount.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_TargetValueCount);
 
             StatisticViewModel prolongYearCount = new StatisticViewModel();
             prolongYearCount.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_ProlongedValueCount);
 
-            StatisticViewModel avgV1 = new StatisticViewModel();
-            avgV1.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_TargetObservedAverage);
+            StatisticViewModel observedAverage = new StatisticViewModel();
+            observedAverage.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_TargetObservedAverage);
 
-            StatisticViewModel avgV2 = new StatisticViewModel();
-            avgV2.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_TargetProlongedAverage);
+            StatisticViewModel prolongedAverage = new StatisticViewModel();
+            prolongedAverage.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_TargetProlongedAverage);
 
             StatisticViewModel fisher = new StatisticViewModel();
             fisher.PropertyName = Resource.Text(Resource.Key.DataGrid_PropertyName_FisherCoefficient);
@@ -1026,7 +1026,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             if (cbTargetPostSelector.SelectedIndex >= 0 && cbTargetPostSelector.SelectedIndex < HydroDataBase.PostDataTable.Count)
             {
                 int ProlongSelectedCount = 0;
-                int ProlongAbleCount = 0;
+                int ObservedValueCount = 0;
                 foreach (ProlongDataActionViewModel itemRow in Context.ProlongActionDataTable)
                 {
                     if (itemRow.ProlongSelected)
@@ -1036,27 +1036,27 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     // This counts years with observed values, not years that could be filled.
                     if (!double.IsNaN(itemRow.GetTargetValue))
                     {
-                        ProlongAbleCount++;
+                        ObservedValueCount++;
                     }
                 }
                 prolongYearCount.SimpleValue = ProlongSelectedCount.ToString();
-                von.SimpleValue = ProlongAbleCount.ToString();
+                targetValueCount.SimpleValue = ObservedValueCount.ToString();
 
                 HydroDataLine hydroDataLine = new HydroDataLine();
                 foreach (ProlongDataActionViewModel itemRow in Context.ProlongActionDataTable)
                 {
                     int Year = itemRow.Year;
-                    double Value1 = itemRow.GetProlongedValue;
-                    double Value2 = itemRow.GetTargetValue;
+                    double ProlongedValue = itemRow.GetProlongedValue;
+                    double TargetValue = itemRow.GetTargetValue;
                     // The combined series uses the observed value where one exists and the
                     // estimate otherwise. Unmarked gap years have no estimate and are left out.
-                    if (!double.IsNaN(Value2))
+                    if (!double.IsNaN(TargetValue))
                     {
-                        hydroDataLine.Add(Year, Value2);
+                        hydroDataLine.Add(Year, TargetValue);
                     }
-                    else if (!double.IsNaN(Value1))
+                    else if (!double.IsNaN(ProlongedValue))
                     {
-                        hydroDataLine.Add(Year, Value1);
+                        hydroDataLine.Add(Year, ProlongedValue);
                     }
                 }
 
@@ -1070,7 +1070,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     double fc = hydroDataLine.FisherCoefficient();
                     double sc = hydroDataLine.StudentCoefficient();
 
-                    avgV2.SimpleValue = Strings.GetStringFromDouble(av, Evaluations.GetDesiredTolerance(av, Resource.DesiredCapacity));
+                    prolongedAverage.SimpleValue = Strings.GetStringFromDouble(av, Evaluations.GetDesiredTolerance(av, Resource.DesiredCapacity));
                     if (double.IsNaN(fc))
                     {
                         fisher.SimpleValue = " - ";
@@ -1091,7 +1091,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 }
                 else
                 {
-                    avgV2.SimpleValue = " - ";
+                    prolongedAverage.SimpleValue = " - ";
                     fisher.SimpleValue = " - ";
                     student.SimpleValue = " - ";
                 }
@@ -1099,8 +1099,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             else
             {
                 prolongYearCount.SimpleValue = " - ";
-                von.SimpleValue = " - ";
-                avgV2.SimpleValue = " - ";
+                targetValueCount.SimpleValue = " - ";
+                prolongedAverage.SimpleValue = " - ";
                 fisher.SimpleValue = " - ";
                 student.SimpleValue = " - ";
             }
@@ -1121,25 +1121,25 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 if (counter > 0)
                 {
                     double av = sum / counter;
-                    avgV1.SimpleValue = Strings.GetStringFromDouble(av, Evaluations.GetDesiredTolerance(av, Resource.DesiredCapacity));
+                    observedAverage.SimpleValue = Strings.GetStringFromDouble(av, Evaluations.GetDesiredTolerance(av, Resource.DesiredCapacity));
                 }
                 else
                 {
-                    avgV1.SimpleValue = " - ";
+                    observedAverage.SimpleValue = " - ";
                 }
             }
             else
             {
-                avgV1.SimpleValue = " - ";
+                observedAverage.SimpleValue = " - ";
             }
 
             // A new collection replaces the old one so the bound grid redraws. The rows are always
             // added in the same order.
             Context.StatisticDataTable = new ObservableCollection<StatisticViewModel>();
-            Context.StatisticDataTable.Add(von);
+            Context.StatisticDataTable.Add(targetValueCount);
             Context.StatisticDataTable.Add(prolongYearCount);
-            Context.StatisticDataTable.Add(avgV1);
-            Context.StatisticDataTable.Add(avgV2);
+            Context.StatisticDataTable.Add(observedAverage);
+            Context.StatisticDataTable.Add(prolongedAverage);
             Context.StatisticDataTable.Add(fisher);
             Context.StatisticDataTable.Add(student);
         }
@@ -1180,9 +1180,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     }
                 }
 
-                HydroDataLine hydroDataLine2 = target.GetSpecifiedHydroDataLine(SelectedHydroDataTypeIndex);
-                YearStart = hydroDataLine2.StartYear;
-                int YearEnd = hydroDataLine2.EndYear;
+                HydroDataLine targetDataLine = target.GetSpecifiedHydroDataLine(SelectedHydroDataTypeIndex);
+                YearStart = targetDataLine.StartYear;
+                int YearEnd = targetDataLine.EndYear;
 
                 // The table covers the union of the target's years and the years of every selected
                 // analog. An analog whose record reaches past the target therefore adds rows that
@@ -1193,59 +1193,59 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 foreach (HydroPost post in HydroDataBase.HydroDataBaseInstance.Posts)
                 {
                     analog = post;
-                    HydroDataLine hydroDataLine1 = analog.GetSpecifiedHydroDataLine(SelectedHydroDataTypeIndex);
+                    HydroDataLine analogDataLine = analog.GetSpecifiedHydroDataLine(SelectedHydroDataTypeIndex);
                     // The target series is passed first, so the regression estimates the target
                     // from the analog. This comparator is built for every post, including the
                     // target itself. The target is excluded only because its Selected flag was
                     // cleared above.
-                    HydroDataLineComparator comparator = new HydroDataLineComparator(hydroDataLine2, hydroDataLine1, true, MinR, MinCommonPeriod);
+                    HydroDataLineComparator comparator = new HydroDataLineComparator(targetDataLine, analogDataLine, true, MinR, MinCommonPeriod);
 
-                    foreach (ProlongDataActionAnalogPostListViewModel hydroPost1 in Context.AnalogPostList)
+                    foreach (ProlongDataActionAnalogPostListViewModel analogRow in Context.AnalogPostList)
                     {
-                        if (hydroPost1.Id == analog.GetId)
+                        if (analogRow.Id == analog.GetId)
                         {
                             if (comparator.IsValid)
                             {
-                                hydroPost1.R = Strings.GetStringFromDouble(comparator.R, Evaluations.GetDesiredTolerance(comparator.R, Resource.DesiredCapacity));
-                                hydroPost1.CommonObservationPeriod = comparator.CommonPeriodCount;
-                                hydroPost1.ExtraPeriod = comparator.ExtraPeriodCount;
-                                hydroPost1.SetRegressionEquation(comparator.a, comparator.b);
+                                analogRow.R = Strings.GetStringFromDouble(comparator.R, Evaluations.GetDesiredTolerance(comparator.R, Resource.DesiredCapacity));
+                                analogRow.CommonObservationPeriod = comparator.CommonPeriodCount;
+                                analogRow.ExtraPeriod = comparator.ExtraPeriodCount;
+                                analogRow.SetRegressionEquation(comparator.a, comparator.b);
 
                                 // An analog that fails any threshold is deselected. A user's
                                 // earlier choice does not survive a change of target or
                                 // thresholds.
                                 if (comparator.R < MinR)
                                 {
-                                    hydroPost1.Selected = false;
+                                    analogRow.Selected = false;
                                 }
                                 if (comparator.CommonPeriodCount < MinCommonPeriod)
                                 {
-                                    hydroPost1.Selected = false;
+                                    analogRow.Selected = false;
                                 }
                                 if (comparator.ExtraPeriodCount < 1)
                                 {
-                                    hydroPost1.Selected = false;
+                                    analogRow.Selected = false;
                                 }
                             }
                             else
                             {
                                 // An invalid comparison leaves R empty, and the edit handler's
                                 // GetR check shows this as "no common observation period".
-                                hydroPost1.R = string.Empty;
-                                hydroPost1.CommonObservationPeriod = 0;
-                                hydroPost1.ExtraPeriod = 0;
-                                hydroPost1.SetRegressionEquation(double.NaN, double.NaN);
-                                hydroPost1.Selected = false;
+                                analogRow.R = string.Empty;
+                                analogRow.CommonObservationPeriod = 0;
+                                analogRow.ExtraPeriod = 0;
+                                analogRow.SetRegressionEquation(double.NaN, double.NaN);
+                                analogRow.Selected = false;
                             }
 
                             // Only analogs that are still selected after the checks add
                             // comparators and widen the year range. Deselecting an analog
                             // therefore removes its years from the table when the table is next
                             // rebuilt.
-                            if (hydroPost1.Selected)
+                            if (analogRow.Selected)
                             {
-                                int tempYearMin = hydroDataLine1.StartYear;
-                                int tempYearMax = hydroDataLine1.EndYear;
+                                int tempYearMin = analogDataLine.StartYear;
+                                int tempYearMax = analogDataLine.EndYear;
                                 if (TotalMinYear > tempYearMin)
                                 {
                                     TotalMinYear = tempYearMin;
@@ -1255,9 +1255,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                     TotalMaxYear = tempYearMax;
                                 }
                                 AnalogPostComparator analogPostComparator = new AnalogPostComparator();
-                                analogPostComparator.Id = hydroPost1.Id;
-                                analogPostComparator.Code = hydroPost1.Code;
-                                analogPostComparator.PostName = hydroPost1.PostName;
+                                analogPostComparator.Id = analogRow.Id;
+                                analogPostComparator.Code = analogRow.Code;
+                                analogPostComparator.PostName = analogRow.PostName;
                                 analogPostComparator.Comparator = comparator;
                                 Context.Comparators.Add(analogPostComparator);
                             }
@@ -1265,11 +1265,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     }
                 }
 
-                for (int year_ = TotalMinYear; year_ <= TotalMaxYear; year_++)
+                for (int year = TotalMinYear; year <= TotalMaxYear; year++)
                 {
                     // One row per calendar year with no gaps in the sequence. Years in which
                     // neither the target nor any analog has data still get a row.
-                    ProlongDataActionViewModel prolongDataAction = new ProlongDataActionViewModel(year_, target, SelectedHydroDataTypeIndex, MaxRelativeError);
+                    ProlongDataActionViewModel prolongDataAction = new ProlongDataActionViewModel(year, target, SelectedHydroDataTypeIndex, MaxRelativeError);
                     Context.ProlongActionDataTable.Add(prolongDataAction);
                 }
             }
