@@ -433,14 +433,14 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 LogicDouble lengthTotal = GetRiverLengthTotal;
                 LogicDouble lengthUSSR = GetRiverLengthUSSR;
                 LogicInteger parentRiverCount = GetRiverParentRiverCount;
-                LogicDouble parentLengthTotal = GetRiverParentRiverLength;
+                LogicDouble parentRiverLength = GetRiverParentRiverLength;
                 LogicInteger lakeCount = GetRiverLakeCount;
                 LogicDouble lakeArea = GetRiverLakeArea;
 
                 if (code.Flag && IsRiverCodeUnique && IsOwnerRiverCodeDifferent &&
                     mouthDistance.Flag && areaTotal.Flag && areaUSSR.Flag &&
                     lengthTotal.Flag && lengthUSSR.Flag && parentRiverCount.Flag &&
-                    lakeCount.Flag && parentLengthTotal.Flag && lakeArea.Flag)
+                    lakeCount.Flag && parentRiverLength.Flag && lakeArea.Flag)
                 {
                     value.Code = code.Value;
                     value.Name = GetRiverName;
@@ -456,7 +456,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     value.LenghtTotal = lengthTotal.Value;
                     value.LenghtUSSR = lengthUSSR.Value;
                     value.ParentRiverCount = parentRiverCount.Value;
-                    value.ParenRiverLength = parentLengthTotal.Value;
+                    value.ParenRiverLength = parentRiverLength.Value;
                 }
                 else
                 {
@@ -560,7 +560,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             RiverCodes.Add(string.Empty);
             OwnerRiverList.Add(Resource.Text(Resource.Key.Dialog_SelectOwnerRiver_NoOwner));
             // Counts entries already in the lists. Starting at 1 accounts for the "no owner"
-            // entry, so CurentIndex always matches the combo box position.
+            // entry, so OwnerIndex always matches the combo box position.
             int nCount = 1;
 
 
@@ -569,7 +569,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             // Stays -1 when the owner code is empty or is not among the candidates. The combo box
             // then has no selection, and GetRiverOwnerCode falls back to the river's stored
             // OwnerCode instead of returning the "no owner" entry.
-            int CurentIndex = -1;
+            int OwnerIndex = -1;
             // The caller's list is sorted in place, before CurrentRiverIndex is looked up further
             // down. The index therefore refers to the sorted order, and SortedRiverList is that
             // same list object. Moving the sort below the index search would make
@@ -589,7 +589,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                         RiverCodes.Add(riv.Code);
                         if (riv.Code == CurrentRiver.OwnerCode)
                         {
-                            CurentIndex = nCount;
+                            OwnerIndex = nCount;
                         }
                         OwnerRiverList.Add(riv.Code + " | " + riv.Name);
                         nCount++;
@@ -608,11 +608,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 cbOwnerRivers.Items.Add(owner);
             }
 
-            cbOwnerRivers.SelectedIndex = CurentIndex;
+            cbOwnerRivers.SelectedIndex = OwnerIndex;
 
             nCount = 0;
-            int tempIndex = 0;
-            // tempIndex stays 0 if the river's type is not in HydroDictionaries.RiverType, so an
+            int typeIndex = 0;
+            // typeIndex stays 0 if the river's type is not in HydroDictionaries.RiverType, so an
             // unknown type shows as the first entry. Types keeps the keys in the same order as the
             // combo box items, which is how GetRiverType maps a selection back to a key.
             foreach (KeyValuePair<int, Resource.Key> pair in HydroDictionaries.RiverType)
@@ -622,16 +622,16 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
                 if (CurrentRiver.Type == pair.Key)
                 {
-                    tempIndex = nCount;
+                    typeIndex = nCount;
                 }
                 nCount++;
             }
             cbRiverType = new ComboBox();
-            foreach (string mtt in RiverTypeList)
+            foreach (string riverType in RiverTypeList)
             {
-                cbRiverType.Items.Add(mtt);
+                cbRiverType.Items.Add(riverType);
             }
-            cbRiverType.SelectedIndex = tempIndex;
+            cbRiverType.SelectedIndex = typeIndex;
             cbRiverType.MinWidth = RiverMinWidth;
             cbRiverType.MaxWidth = RiverMinWidth;
             nCount = 0;
@@ -668,27 +668,27 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             Grid.SetRow(itbNaturalResourceMinistryName, 2);
             Grid.SetColumn(itbNaturalResourceMinistryName, 0);
 
-            HorizontalPanel tp3 = new HorizontalPanel(2);
-            TextBlock tbTOP3 = new TextBlock();
-            tbTOP3.Text = Resource.Text(Resource.Key.Dialog_RiverProperties_Type);
-            tp3.Fill(tbTOP3, 0);
-            tp3.Fill(cbRiverType, 1);
+            HorizontalPanel typePanel = new HorizontalPanel(2);
+            TextBlock tbType = new TextBlock();
+            tbType.Text = Resource.Text(Resource.Key.Dialog_RiverProperties_Type);
+            typePanel.Fill(tbType, 0);
+            typePanel.Fill(cbRiverType, 1);
             cbRiverType.HorizontalAlignment = HorizontalAlignment.Stretch;
-            tp3.HorizontalAlignment = HorizontalAlignment.Left;
-            topPanel.Children.Add(tp3);
-            Grid.SetRow(tp3, 3);
-            Grid.SetColumn(tp3, 0);
+            typePanel.HorizontalAlignment = HorizontalAlignment.Left;
+            topPanel.Children.Add(typePanel);
+            Grid.SetRow(typePanel, 3);
+            Grid.SetColumn(typePanel, 0);
 
-            HorizontalPanel tp = new HorizontalPanel(2);
-            TextBlock tbTOP = new TextBlock();
-            tbTOP.Text = Resource.Text(Resource.Key.Dialog_RiverProperties_OwnerCode);
-            tp.Fill(tbTOP, 0);
-            tp.Fill(cbOwnerRivers, 1);
+            HorizontalPanel ownerPanel = new HorizontalPanel(2);
+            TextBlock tbOwner = new TextBlock();
+            tbOwner.Text = Resource.Text(Resource.Key.Dialog_RiverProperties_OwnerCode);
+            ownerPanel.Fill(tbOwner, 0);
+            ownerPanel.Fill(cbOwnerRivers, 1);
             cbOwnerRivers.HorizontalAlignment = HorizontalAlignment.Stretch;
-            tp.HorizontalAlignment = HorizontalAlignment.Left;
-            topPanel.Children.Add(tp);
-            Grid.SetRow(tp, 4);
-            Grid.SetColumn(tp, 0);
+            ownerPanel.HorizontalAlignment = HorizontalAlignment.Left;
+            topPanel.Children.Add(ownerPanel);
+            Grid.SetRow(ownerPanel, 4);
+            Grid.SetColumn(ownerPanel, 0);
 
 
 
