@@ -134,7 +134,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 count = 1;            
             }           
 
-            VerticalPanel verppanChildrenRivers = new VerticalPanel(count);
+            VerticalPanel vertpanChildrenRivers = new VerticalPanel(count);
 
             // Fill position. The text goes in slot 1 after the grid, or in slot 0 when there is no
             // grid.
@@ -142,13 +142,13 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             if (ChildrenRiverList.Count > 0)
             {
-                verppanChildrenRivers.Fill(datagridChildrenRivers, i);
+                vertpanChildrenRivers.Fill(datagridChildrenRivers, i);
                 i += 1;
             }
 
-            verppanChildrenRivers.Fill(twbChildrenRivers, i);
+            vertpanChildrenRivers.Fill(twbChildrenRivers, i);
 
-            tabChildrenRivers.Content = verppanChildrenRivers;
+            tabChildrenRivers.Content = vertpanChildrenRivers;
 
 
 
@@ -189,7 +189,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             if (PostMinWidth <= 0) { PostMinWidth = MIN_COLUMN_WIDTH; }
 
-            DataGridColumn dgcRiverNameChildrenPosts = DataGridColumnConstructor.GetColumn
+            DataGridColumn dgcPostNameChildrenPosts = DataGridColumnConstructor.GetColumn
             (
                 DataGridColumnConstructor.DataGridColumnType.Text,
                 Resource.Text(Resource.Key.DataGrid_Title_PostName),
@@ -200,7 +200,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             );
 
             datagridChildrenPosts.Columns.Add(dgcCodeChildrenPosts);
-            datagridChildrenPosts.Columns.Add(dgcRiverNameChildrenPosts);
+            datagridChildrenPosts.Columns.Add(dgcPostNameChildrenPosts);
 
             // Reset because count may have dropped to 1 on the rivers tab.
             count = 2;
@@ -220,29 +220,29 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 count = 1;
             }
 
-            VerticalPanel verppanChildrenPosts = new VerticalPanel(count);
+            VerticalPanel vertpanChildrenPosts = new VerticalPanel(count);
 
             // Reset so the stations panel fills from slot 0.
             i = 0;
 
             if (ChildrenPostList.Count > 0)
             {
-                verppanChildrenPosts.Fill(datagridChildrenPosts, i);
+                vertpanChildrenPosts.Fill(datagridChildrenPosts, i);
                 i += 1;
             }
 
-            verppanChildrenPosts.Fill(twbChildrenPosts, i);
+            vertpanChildrenPosts.Fill(twbChildrenPosts, i);
 
-            tabChildrenPosts.Content = verppanChildrenPosts;
+            tabChildrenPosts.Content = vertpanChildrenPosts;
 
             tabcLinks.Margin = new global::Avalonia.Thickness(10);
             tabcLinks.Items.Add(tabChildrenRivers); 
             tabcLinks.Items.Add(tabChildrenPosts);
 
-            GroupBox grouxMain = new GroupBox();
+            GroupBox gbMain = new GroupBox();
             // The header combines the river's code and name. CurrentRiver must be non-null.
-            grouxMain.Header = Resource.Text(Resource.Key.Dialog_RiverLinks_RiverName) + CurrentRiver.Code + " | " + CurrentRiver.Name;
-            grouxMain.Content = tabcLinks;
+            gbMain.Header = Resource.Text(Resource.Key.Dialog_RiverLinks_RiverName) + CurrentRiver.Code + " | " + CurrentRiver.Name;
+            gbMain.Content = tabcLinks;
 
 
             // Only an OK button is offered, since nothing here is edited.
@@ -253,7 +253,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             horpanButtons.Fill(btnOK, 0);
 
             VerticalPanel vertpanMainLayout = new VerticalPanel(2);
-            vertpanMainLayout.Fill(grouxMain, 0);
+            vertpanMainLayout.Fill(gbMain, 0);
             vertpanMainLayout.Fill(horpanButtons, 1);
 
             Content = vertpanMainLayout;
