@@ -365,13 +365,13 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
 
             SomeButton btnOK = new SomeButton(DialogCloseResult.OK);
-            SomeButton Cancel = new SomeButton(DialogCloseResult.Cancel);
+            SomeButton btnCancel = new SomeButton(DialogCloseResult.Cancel);
             btnOK.Click += btnOKOnClick;
-            Cancel.Click += btnCancelOnClick;
+            btnCancel.Click += btnCancelOnClick;
 
             HorizontalPanel horpanButtons = new HorizontalPanel(2);
             horpanButtons.Fill(btnOK, 0);
-            horpanButtons.Fill(Cancel, 1);
+            horpanButtons.Fill(btnCancel, 1);
 
             VerticalPanel vertpanMainLayout = new VerticalPanel(2);
             vertpanMainLayout.Fill(qdaydatagrid, 0);
@@ -401,11 +401,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 // Редактируемая строка QDayViewModel помечается и хранит введённый текст.
                 if (args.Row.DataContext is QDayViewModel)
                 {
-                    QDayViewModel Obs = args.Row.DataContext as QDayViewModel;
+                    QDayViewModel qDayRow = args.Row.DataContext as QDayViewModel;
 
-                    if (Obs != null)
+                    if (qDayRow != null)
                     {
-                        Obs.InEditByUser = true;
+                        qDayRow.InEditByUser = true;
                     }
                 }
 
