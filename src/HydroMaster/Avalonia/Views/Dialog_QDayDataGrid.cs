@@ -31,7 +31,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             {
                 // Every month gets a fixed 31 slots, so short months keep unused trailing slots.
                 // The constructor's indexing depends on this layout, so both must change together.
-                double[] _qDay = new double[372];
+                double[] _qDay = new double[DateManipulator.Months * DateManipulator.Days];
 
                 for (var i = 0; i < _qDay.Length; i++)
                 {
@@ -144,17 +144,17 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             QDayViewModel qdayViewModel;
 
             // Always builds exactly 31 rows, even for short months and whatever length QDay has.
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < DateManipulator.Days; i++)
             {
                 qdayViewModel = new QDayViewModel();
 
                 qdayViewModel.Day = i + 1;
 
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < DateManipulator.Months; j++)
                 {
                     // Same month-major layout that GetQDay reads back. Day 10 of December is at
                     // 11*31 + 9 = 350.
-                    int ix = (j * 31) + i;
+                    int ix = (j * DateManipulator.Days) + i;
                     // The bounds check lets a short input array fill only the leading months and
                     // days it covers.
                     if (QDay != null && ix < QDay.Length)
