@@ -32,13 +32,13 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                 if (TabIndex >= 0 && TabIndex < frbDataType.Length)
                 {
                     // Получаем индекс выбранной кнопки в текущей закладке
-                    int TmpIndex = frbDataType[TabIndex].GetSelectedIndex;
+                    int ButtonIndex = frbDataType[TabIndex].GetSelectedIndex;
 
-                    if (TmpIndex >= 0)
+                    if (ButtonIndex >= 0)
                     {
                         // The in-tab index is turned into a global one by adding the sizes of the
                         // earlier groups. For example, tab 2, button 3 gives 3 + 11 + 12 = 26.
-                        Index = TmpIndex + GetPreviousButtonCount(TabIndex);
+                        Index = ButtonIndex + GetPreviousButtonCount(TabIndex);
                     }
                 }
 
@@ -97,11 +97,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             for (int i = 0; i < this.frbDataType.Length; i++)
             {
                 // Определение описания(заголовка) кнопок радиогруппы
-                String[] gg = ViewModels.HydroDataTypeName.GetGroupByIndex(Index, ButtonCount[i]);
+                String[] captions = ViewModels.HydroDataTypeName.GetGroupByIndex(Index, ButtonCount[i]);
 
                 // The group name "TabItem" + i keeps each tab's radio buttons in a separate
                 // mutual-exclusion group.
-                frbDataType[i] = new FramedRadioButton(string.Empty, gg, -1, "TabItem" + i.ToString(), false);
+                frbDataType[i] = new FramedRadioButton(string.Empty, captions, -1, "TabItem" + i.ToString(), false);
 
                 frbDataType[i].AnyRadioButtonClick += new EventHandler<RoutedEventArgs>(OnAnyRadioButtonClick);
 
@@ -313,7 +313,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             // The RowDefinitions below are never attached, and the StackPanel stacks its children
             // vertically.
-            StackPanel grid = new StackPanel();
+            StackPanel pnlMain = new StackPanel();
             
             RowDefinition r1 = new RowDefinition();
             r1.Height = GridLength.Auto;
@@ -321,8 +321,8 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             RowDefinition r2 = new RowDefinition();
             r2.Height = GridLength.Auto;
 
-            grid.Children.Add(tcProlongedDataType);
-            grid.Children.Add(pnlButtons);
+            pnlMain.Children.Add(tcProlongedDataType);
+            pnlMain.Children.Add(pnlButtons);
 
             for (int i = 0; i < this.frbDataType.Length; i++)
             {
@@ -354,7 +354,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             // tab holds a selected button.
             CheckSelectedRadioButton();
          
-            this.Content = grid; 
+            this.Content = pnlMain; 
 
 
         }
@@ -385,9 +385,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             if (TabIndex >= 0 && TabIndex < frbDataType.Length)
             {
                 // Получаем индекс выбранной кнопки в текущей закладке
-                int TmpIndex = frbDataType[TabIndex].GetSelectedIndex;
+                int ButtonIndex = frbDataType[TabIndex].GetSelectedIndex;
 
-                if (TmpIndex >= 0)
+                if (ButtonIndex >= 0)
                 {
                     bSelectedButtonExist = true;
                 }
