@@ -28,21 +28,21 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             get
             {
                 LogicInteger newYear = GetNewYear;
-                bool flag = false;
+                bool isUnique = false;
                 if (newYear.Flag)
                 {
-                    flag = true;
+                    isUnique = true;
 
                     foreach (int year in _commonYearList)
                     {
                         if (newYear.Value == year)
                         {
-                            flag = false;
+                            isUnique = false;
                             break;
                         }
                     }
                 }
-                return flag;
+                return isUnique;
             }
         }
 
@@ -54,7 +54,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
         {
             get
             {
-                bool flag = false;
+                bool isCorrect = false;
 
                 LogicInteger newYear = GetNewYear;
                 if (newYear.Flag)
@@ -62,10 +62,10 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     DateTime now = DateTime.Now;
                     if (newYear.Value >= 1800 && newYear.Value <= now.Year)
                     {
-                        flag = true;
+                        isCorrect = true;
                     }
                 }
-                return flag;
+                return isCorrect;
             }
         }
 
