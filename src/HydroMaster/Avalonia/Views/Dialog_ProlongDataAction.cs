@@ -1356,11 +1356,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     int DataSeriaSavedIntoDataBase = 0;
                     int DataSeriaFailed = 0;
 
-                    int Q_DataTypeIndex = -1;
+                    int hcdCode = -1;
                     // The dialog's data type index is mapped through HCD_DataTypeIndex before
                     // writing. If there is no mapping, nothing is written and IsChanged stays
                     // unset, but the report still shows zero saved.
-                    if (HydroDictionaries.HCD_DataTypeIndex.TryGetValue(SelectedHydroDataTypeIndex, out Q_DataTypeIndex))
+                    if (HydroDictionaries.HCD_DataTypeIndex.TryGetValue(SelectedHydroDataTypeIndex, out hcdCode))
                     {
                         foreach (HydroPost post in HydroDataBase.HydroDataBaseInstance.Posts)
                         {
@@ -1393,7 +1393,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                     {
                                         if (dataSerie.Year == dataAction.Year)
                                         {
-                                            dataSerie.Set(Q_DataTypeIndex, ProlongedValue, ErrorValue);
+                                            dataSerie.Set(hcdCode, ProlongedValue, ErrorValue);
                                             ValueSaved = true;
                                             break;
                                         }
@@ -1402,7 +1402,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                                     if (!ValueSaved)
                                     {
                                         HydroDataSerieProlonged newProlongedValue = new HydroDataSerieProlonged(dataAction.Year);
-                                        newProlongedValue.Set(Q_DataTypeIndex, ProlongedValue, ErrorValue);
+                                        newProlongedValue.Set(hcdCode, ProlongedValue, ErrorValue);
                                         post.ProlongedData.Add(newProlongedValue);
                                         ValueSaved = true;
                                     }
