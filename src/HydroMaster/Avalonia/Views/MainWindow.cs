@@ -48,10 +48,10 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             // DataContext is always a MainViewModel.
             if (mainView.DataContext != null)
             {
-                var ma = (ViewModels.MainViewModel)mainView.DataContext;
+                var mainViewModel = (ViewModels.MainViewModel)mainView.DataContext;
                 // The view model handles window closing itself, which lets it act before the
                 // window shuts.
-                Closing += ma.OnMainWindowClosing;
+                Closing += mainViewModel.OnMainWindowClosing;
             }
 
         }
