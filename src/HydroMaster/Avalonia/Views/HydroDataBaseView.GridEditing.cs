@@ -233,17 +233,17 @@ public partial class HydroDataBaseView : UserControl
 							if (dlg.CloseResult == DialogCloseResult.OK)
 							{
 								int selectedNoteIndex = dlg.GetSelectedNoteIndex;
-								int i1 = 0;
+								int position = 0;
 								// The dialog returns a position in the list, not a key, so the
 								// dictionary is walked in enumeration order to find the key at
 								// that position. If nothing matches, the note is stored as -1.
 								foreach (KeyValuePair<int, Resource.Key> keyValue in HydroDictionaries.HydroDataNote)
 								{
-									if (i1 == selectedNoteIndex)
+									if (position == selectedNoteIndex)
 									{
 										selectedNoteValue = keyValue.Key;
 									}
-									i1++;
+									position++;
 								}
 								if (columnName == "QYearAverage_Note")
 								{
@@ -358,17 +358,17 @@ public partial class HydroDataBaseView : UserControl
 						{
 							// текущий индекс выбранного вида реки (обратите внимание, что индекс имеет значение типа int, а НЕ стиля string)
 							int selectedRiverTypeIndex = dlg.GetSelectedRiverTypeIndex;
-							int i1 = 0;
+							int position = 0;
 							int selectedRiverTypeValue = -1;
 							// The same position-to-key lookup as for notes; the river type is
 							// stored as the text form of the dictionary key.
 							foreach (KeyValuePair<int, Resource.Key> keyValue in HydroDictionaries.RiverType)
 							{
-								if (i1 == selectedRiverTypeIndex)
+								if (position == selectedRiverTypeIndex)
 								{
 									selectedRiverTypeValue = keyValue.Key;
 								}
-								i1++;
+								position++;
 							}
 							itemRow.Type = Strings.GetStringFromInteger(selectedRiverTypeValue, true);
 							IsRiverDataTableChanged = true;
