@@ -357,9 +357,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             // The header text for the selected prolonged type drives everything below. An empty
             // header means the type is not defined, and no grid is shown.
-            var nameKey = HydroDataTypeName.GetDataGridTableHeader(ActualSelectedProlongedDataTypeIndex);
+            var tableHeader = HydroDataTypeName.GetDataGridTableHeader(ActualSelectedProlongedDataTypeIndex);
 
-            if (nameKey == string.Empty)
+            if (tableHeader == string.Empty)
             {
                 dgProlongedData.Name = string.Empty;
 
@@ -371,9 +371,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             if (dgProlongedData.Name != string.Empty)
             {
-                // The columns depend on the header key, so different prolonged types produce
+                // The columns depend on the header text, so different prolonged types produce
                 // different column sets from the same factory.
-                foreach (var column in ProlongedDataTableColumns(nameKey))
+                foreach (var column in ProlongedDataTableColumns(tableHeader))
                 {
                     dgProlongedData.Columns.Add(column);
                 }
@@ -411,9 +411,9 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                     lstProlongedDataColumnMaxWidth.Add(col.ActualWidth);
                 }
 
-                // The caption shows the same key used to build the columns, so the label and the
+                // The caption shows the same header used to build the columns, so the label and the
                 // table always agree.
-                tbSelectedProlongedDataTypeName.Text = nameKey;
+                tbSelectedProlongedDataTypeName.Text = tableHeader;
             }
             else
             {
