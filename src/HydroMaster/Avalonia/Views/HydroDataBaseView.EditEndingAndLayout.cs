@@ -614,7 +614,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             {
                 // Tab indices are fixed: 0 is rivers, 1 is stations, 2 is observed data and 3 is
                 // summary data. Reordering the tabs breaks every index check in this file.
-                if (tbHydroDatabase.SelectedIndex == 2) // Наблюдённые уровни
+                if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.ObservedData) // Наблюдённые уровни
                 {
                     // Если все колонки влезают, то последнюю будем растягивать
                     gridObservedData.UpdateLayout();
@@ -651,7 +651,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                         }
                     }
                 }
-                else if (tbHydroDatabase.SelectedIndex == 3) // Суммарные данные
+                else if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.ProlongedData) // Суммарные данные
                 {
                     // Если все колонки влезают, то последнюю будем растягивать
                     gridProlongedData.UpdateLayout();
@@ -691,7 +691,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
             {
                 // Picker sizing is based on the full tab width.
                 double tabFullWidth = tbHydroDatabase.Bounds.Size.Width;
-                if (tbHydroDatabase.SelectedIndex == 2) // Наблюдённые уровни
+                if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.ObservedData) // Наблюдённые уровни
                 {
                     // Проверим, может необходимо будет расширить список постов
                     if (cbObservedDataPostSelector.SelectedIndex < 0)
@@ -711,7 +711,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
                         }
                     }
                 }
-                else if (tbHydroDatabase.SelectedIndex == 3) // Суммарные данные
+                else if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.ProlongedData) // Суммарные данные
                 {
                     // Проверим, может необходимо будет расширить список постов
                     if (cbProlongedDataPostSelector.SelectedIndex < 0)
@@ -751,23 +751,23 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             if (tbHydroDatabase != null)
             {
-                if (tbHydroDatabase.SelectedIndex == 0) // Рек
+                if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.Rivers) // Рек
                 {
                     curItem = enumHydroDatabaseTabItems.Rivers;
                     // A grid is shown only when its tab is selected and its table has been filled.
                     IsRiverDataGridVisible = IsRiverDataGridFilled;
                 }
-                else if (tbHydroDatabase.SelectedIndex == 1) // Постов
+                else if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.Posts) // Постов
                 {
                     curItem = enumHydroDatabaseTabItems.Posts;
                     IsPostDataGridVisible = IsPostDataGridFilled;
                 }
-                else if (tbHydroDatabase.SelectedIndex == 2) // Наблюдённые данные
+                else if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.ObservedData) // Наблюдённые данные
                 {
                     curItem = enumHydroDatabaseTabItems.ObservedData;
                     IsObservedDataGridVisible = IsObservedDataGridFilled;
                 }
-                else if (tbHydroDatabase.SelectedIndex == 3) // Суммарные данные
+                else if (tbHydroDatabase.SelectedIndex == (int)enumHydroDatabaseTabItems.ProlongedData) // Суммарные данные
                 {
                     curItem = enumHydroDatabaseTabItems.ProlongedData;
                     IsProlongedDataGridVisible = IsProlongedDataGridFilled;
