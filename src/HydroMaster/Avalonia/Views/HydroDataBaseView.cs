@@ -203,17 +203,15 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             vpRiverButtons.VerticalAlignment = VerticalAlignment.Top;
 
-            // Each command is cast to ICommand in place. If the view model hands back an object
-            // that does not implement ICommand, the cast throws while the screen is being built.
-            iconCollapseRivers.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_CollapseRivers;
-            iconExpandRivers.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_ExpandRivers;
+            iconCollapseRivers.Command = hdbViewModel.Command_CollapseRivers;
+            iconExpandRivers.Command = hdbViewModel.Command_ExpandRivers;
             // The tolerance command is one and the same on every tab, so all four tolerance
             // buttons act on a single shared setting.
-            iconToleranceRivers.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_DataTolerance;
-            iconAddRecordRivers.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_AddRiver;
-            iconEraseRivers.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_EraseRivers;
-            iconShowLinkRivers.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_ShowRiverLinks;
-            iconPropertiesRivers.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_RiverProperties;
+            iconToleranceRivers.Command = hdbViewModel.Command_DataTolerance;
+            iconAddRecordRivers.Command = hdbViewModel.Command_AddRiver;
+            iconEraseRivers.Command = hdbViewModel.Command_EraseRivers;
+            iconShowLinkRivers.Command = hdbViewModel.Command_ShowRiverLinks;
+            iconPropertiesRivers.Command = hdbViewModel.Command_RiverProperties;
 
             /* Настраиваем три колонки этой сетки: 1 - ширина по содержимому (Auto);
                2 и 3 - ширина пропорциональная (99 : 1), меняется при изменении размеров окна. */
@@ -288,12 +286,12 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             vpPostButtons.VerticalAlignment = VerticalAlignment.Top;
 
-            iconTolerancePosts.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_DataTolerance;
-            iconCollapsePosts.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_CollapsePosts;
-            iconExpandPosts.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_ExpandPosts;
-            iconAddPost.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_AddPost;
-            iconErasePosts.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_ErasePosts;
-            iconPostProperties.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_PostProperties;
+            iconTolerancePosts.Command = hdbViewModel.Command_DataTolerance;
+            iconCollapsePosts.Command = hdbViewModel.Command_CollapsePosts;
+            iconExpandPosts.Command = hdbViewModel.Command_ExpandPosts;
+            iconAddPost.Command = hdbViewModel.Command_AddPost;
+            iconErasePosts.Command = hdbViewModel.Command_ErasePosts;
+            iconPostProperties.Command = hdbViewModel.Command_PostProperties;
 
             gridPosts.SetColumnWidth(0, GridLength.Auto);
             gridPosts.SetColumnWidth(1, new GridLength(99, GridUnitType.Star));
@@ -369,11 +367,11 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             vpObservedDataButtons.VerticalAlignment = VerticalAlignment.Top;
 
-            iconToleranceObserved.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_DataTolerance;
-            iconCollapseObserved.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_CollapseObserved;
-            iconExpandObserved.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_ExpandObserved;
-            iconAddObserved.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_AddObserved;
-            iconEraseObserved.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_EraseObserved;
+            iconToleranceObserved.Command = hdbViewModel.Command_DataTolerance;
+            iconCollapseObserved.Command = hdbViewModel.Command_CollapseObserved;
+            iconExpandObserved.Command = hdbViewModel.Command_ExpandObserved;
+            iconAddObserved.Command = hdbViewModel.Command_AddObserved;
+            iconEraseObserved.Command = hdbViewModel.Command_EraseObserved;
 
             Bind(IsObservedDataTableChangedProperty,
                  new global::Avalonia.Data.Binding("IsObservedDataChanged") { Mode = global::Avalonia.Data.BindingMode.TwoWay }
@@ -529,10 +527,10 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
             vpProlongedDataButtons.VerticalAlignment = VerticalAlignment.Top;
 
-            iconToleranceProlonged.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_DataTolerance;
-            iconCollapseProlonged.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_CollapseProlonged;
-            iconExpandProlonged.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_ExpandProlonged;
-            iconDeleteProlonged.Command = (System.Windows.Input.ICommand)hdbViewModel.Command_DeleteProlonged;
+            iconToleranceProlonged.Command = hdbViewModel.Command_DataTolerance;
+            iconCollapseProlonged.Command = hdbViewModel.Command_CollapseProlonged;
+            iconExpandProlonged.Command = hdbViewModel.Command_ExpandProlonged;
+            iconDeleteProlonged.Command = hdbViewModel.Command_DeleteProlonged;
 
             Bind(IsProlongedDataGridVisibleProperty,
                  new global::Avalonia.Data.Binding("IsProlongedDataGridVisible") { Mode = global::Avalonia.Data.BindingMode.OneWayToSource }
