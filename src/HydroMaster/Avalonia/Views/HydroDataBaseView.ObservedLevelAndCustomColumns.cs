@@ -57,7 +57,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
 
         /// <summary>
-        /// Built again on each read like the yearly-level list, one column per HydroPostLevelsNSMP
+        /// Built again on each read like the yearly-level list, one column per ObservedDataViewModel
         /// property, and each binding path comes from nameof so renaming a property on that type
         /// breaks the build here instead of leaving an empty column at run time. The spring ice
         /// drift maximum is the only field here with a date column, and that column uses
@@ -122,7 +122,7 @@ namespace Zenravo.HydroMaster.Avalonia.Views
 
 
         /// <summary>
-        /// Columns for HydroPostCustomData, built again on each read. The five UserValue columns
+        /// Columns for the custom data, built again on each read. The five UserValue columns
         /// come before the three UserString columns, and each title key matches the property with
         /// the same number, so adding a sixth value means adding both a resource key and a
         /// property. All columns here use the ordinary minimum width because none of them binds a
