@@ -256,7 +256,7 @@ public class HydroDataBaseDataContext : UserControl
         // Each flag is bound OneWay, so changes on the view model update the control. A value set
         // on the control never flows back to the view model. The paths use nameof, so renaming a
         // view model property breaks the build instead of silently leaving a flag at false. Every
-        // property from 16 to 212 needs exactly one line here; one without a binding stays false
+        // flag property declared above needs exactly one line here; one without a binding stays false
         // forever. These lines are independent of each other, so their order does not matter.
         Bind(IceThicknessMaxFlagProperty, new Avalonia.Data.Binding(nameof(HydroDataBaseViewModel.ProlongedDataTypeFlag_IceThicknessMax)){Mode = Avalonia.Data.BindingMode.OneWay});
         Bind(LevelAutumnIceDriftMaxFlagProperty, new Avalonia.Data.Binding(nameof(HydroDataBaseViewModel.ProlongedDataTypeFlag_LevelAutumnIceDriftMax)){Mode = Avalonia.Data.BindingMode.OneWay});
